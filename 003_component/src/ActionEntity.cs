@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ActionEntity : GameEntity
+{
+    /// <summary>
+    /// Empty by default, so subclasses decide what activation does.
+    /// </summary>
+    public virtual void Activate()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BlockPuzzle : GamePuzzle
+{	
+	public override void OnBegin()
+	{
+		application.Game.Player.DisableInput();
+	}
+}
