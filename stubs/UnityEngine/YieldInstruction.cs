@@ -1,0 +1,12 @@
+// Stand-in for the engine's YieldInstruction, written for this port: what a coroutine can yield to
+// wait on. KeepWaiting tells the frame loop whether the coroutine stays suspended.
+namespace UnityEngine
+{
+	public class YieldInstruction
+	{
+		internal virtual bool KeepWaiting()
+		{
+			return false;
+		}
+	}
+}

@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of every test: a fresh engine state, with the prefs in a new temporary folder.
+/// </summary>
+public abstract class EngineTest : IDisposable
+{
+	readonly string m_prefs;
+
+	protected EngineTest()
+	{
+		m_prefs = Path.Combine(Path.GetTempPath(), "omniverse-tests-" + Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS_DIR", m_prefs);
+		Engine.Reset();
+	}
+
+	/// <summary>
+	/// Runs frames of a thirtieth of a second.
+	/// </summary>
+	protected static void Frames(int p_count, float p_deltaTime = 1f / 30f)
+	{
+		for (int i = 0; i < p_count; i++) Engine.Frame(p_deltaTime);
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		if (Directory.Exists(m_prefs)) Directory.Delete(m_prefs, true);
+	}
+}
