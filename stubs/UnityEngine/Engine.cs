@@ -562,7 +562,7 @@ namespace UnityEngine
 				bool __engine = __type.Assembly == typeof(Engine).Assembly;
 				foreach (FieldInfo __field in __type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (__field.IsNotSerialized || __field.IsInitOnly && !__engine) continue;
+					if ((__field.Attributes & FieldAttributes.NotSerialized) != 0 || __field.IsInitOnly && !__engine) continue;
 					if (!__engine && !__field.IsPublic && !__field.IsDefined(typeof(SerializeField), false)) continue;
 					object __value;
 					if (TryCopyValue(__field.GetValue(p_source), p_map, __engine, 0, out __value)) __field.SetValue(p_target, __value);
@@ -606,7 +606,7 @@ namespace UnityEngine
 				p_copy = __copy;
 				return true;
 			}
-			if ((__type.IsSerializable || __type.Assembly == typeof(Engine).Assembly) && !typeof(Delegate).IsAssignableFrom(__type) && !(p_value is IDictionary))
+			if (((__type.Attributes & TypeAttributes.Serializable) != 0 || __type.Assembly == typeof(Engine).Assembly) && !typeof(Delegate).IsAssignableFrom(__type) && !(p_value is IDictionary))
 			{
 				object __copy = __type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(__type, true) : RuntimeHelpers.GetUninitializedObject(__type);
 				CopyFields(p_value, __copy, p_map);

@@ -15,6 +15,8 @@ namespace jaldatec.motion
 		/// </summary>
 		public class Frame<T>: Frame
 		{
+			protected internal T _from, _to;
+
 			/// <summary>
 			/// Unity's overloaded == makes a destroyed component compare equal to null;
 			/// non-components never count as destroyed.

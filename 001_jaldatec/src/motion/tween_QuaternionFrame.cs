@@ -3,7 +3,6 @@ using UnityEngine;
 namespace jaldatec.motion
 {
 	using system;
-	using factory;
 
 	//------------------------------------
 	// PUBLIC
