@@ -1,7 +1,7 @@
 // Stand-in for the engine's Animation, written for this port: the legacy animation component.
 namespace UnityEngine
 {
-	public class Animation : Behaviour
+	public partial class Animation : Behaviour
 	{
 	}
 }

@@ -9,7 +9,7 @@ namespace UnityEngine
 	/// set by their values and tangents (the first key's outTangent, the second's inTangent);
 	/// outside the keys it keeps the nearest key's value.
 	/// </summary>
-	public class AnimationCurve
+	public partial class AnimationCurve
 	{
 		Keyframe[] m_keys;
 

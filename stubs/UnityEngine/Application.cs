@@ -7,7 +7,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public static class Application
+	public static partial class Application
 	{
 		static Application()
 		{

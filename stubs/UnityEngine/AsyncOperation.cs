@@ -2,7 +2,7 @@
 // carried out the asynchronous request (a level load).
 namespace UnityEngine
 {
-	public class AsyncOperation : YieldInstruction
+	public partial class AsyncOperation : YieldInstruction
 	{
 		internal bool m_isDone;
 

@@ -1,7 +1,7 @@
 // Stand-in for the engine's AudioSource, written for this port: a sound source.
 namespace UnityEngine
 {
-	public class AudioSource : Behaviour
+	public partial class AudioSource : Behaviour
 	{
 	}
 }

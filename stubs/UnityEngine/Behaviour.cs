@@ -2,7 +2,7 @@
 // disabled; scripts get OnEnable and OnDisable when that changes while their object is active.
 namespace UnityEngine
 {
-	public class Behaviour : Component
+	public partial class Behaviour : Component
 	{
 		bool m_enabled = true;
 

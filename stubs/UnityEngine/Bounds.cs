@@ -4,7 +4,7 @@ namespace UnityEngine
 	/// <summary>
 	/// An axis-aligned box kept as its center and extents (half its size).
 	/// </summary>
-	public struct Bounds
+	public partial struct Bounds
 	{
 		Vector3 m_center;
 		Vector3 m_extents;

@@ -1,7 +1,7 @@
 // Stand-in for the engine's Collider, written for this port: the base of the colliders.
 namespace UnityEngine
 {
-	public class Collider : Component
+	public partial class Collider : Component
 	{
 	}
 }

@@ -7,7 +7,7 @@ namespace UnityEngine
 	/// An RGBA colour with float components; == compares within a small tolerance, as the engine
 	/// does. Converts to and from Vector4 (r, g, b, a as x, y, z, w).
 	/// </summary>
-	public struct Color
+	public partial struct Color
 	{
 		public float r;
 		public float g;

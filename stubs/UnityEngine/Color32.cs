@@ -4,7 +4,7 @@ namespace UnityEngine
 	/// <summary>
 	/// An RGBA colour with byte components (0..255); converts to and from Color.
 	/// </summary>
-	public struct Color32
+	public partial struct Color32
 	{
 		public byte r;
 		public byte g;

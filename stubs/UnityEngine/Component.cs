@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine
 {
-	public class Component : Object
+	public partial class Component : Object
 	{
 		[NonSerialized]
 		internal GameObject m_gameObject;

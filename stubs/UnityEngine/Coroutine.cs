@@ -4,7 +4,7 @@ using System.Collections;
 
 namespace UnityEngine
 {
-	public sealed class Coroutine : YieldInstruction
+	public sealed partial class Coroutine : YieldInstruction
 	{
 		readonly MonoBehaviour m_owner;
 		readonly IEnumerator m_routine;
@@ -24,13 +24,13 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Resumes the routine if what it waits for is over; a plain yield waits for the next frame.
+		/// Resumes the routine if what it waits for is over, at the earliest in the next frame.
 		/// </summary>
 		internal void Resume()
 		{
 			if (m_done) return;
 			YieldInstruction __instruction = m_waitFor as YieldInstruction;
-			if (__instruction != null ? __instruction.KeepWaiting() : m_frame == Time.frameCount) return;
+			if (m_frame == Time.frameCount || __instruction != null && __instruction.KeepWaiting()) return;
 			Step();
 		}
 

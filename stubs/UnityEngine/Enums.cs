@@ -44,9 +44,14 @@ namespace UnityEngine
 		LandscapeRight
 	}
 
-	public static class SleepTimeout
+	public static partial class SleepTimeout
 	{
 		public const int NeverSleep = -1;
 		public const int SystemSetting = -2;
+	}
+
+	public enum AudioType
+	{
+		WAV = 20
 	}
 }

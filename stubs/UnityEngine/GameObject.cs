@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public sealed class GameObject : Object
+	public sealed partial class GameObject : Object
 	{
 		[NonSerialized]
 		internal readonly List<Component> m_components = new List<Component>();

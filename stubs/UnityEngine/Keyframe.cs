@@ -5,7 +5,7 @@ namespace UnityEngine
 	/// A value at a time, with the slopes of the curve arriving at (inTangent) and leaving
 	/// (outTangent) the key.
 	/// </summary>
-	public struct Keyframe
+	public partial struct Keyframe
 	{
 		float m_time;
 		float m_value;

@@ -7,7 +7,7 @@ namespace UnityEngine
 	/// names start with the engine's built-in ones; the host or a test names the others with
 	/// SetLayerName, as the project's tag manager would.
 	/// </summary>
-	public struct LayerMask
+	public partial struct LayerMask
 	{
 		static readonly string[] m_layerNames = NewLayerNames();
 

@@ -7,7 +7,7 @@ namespace UnityEngine
 	/// <summary>
 	/// Float math helpers as the engine offers them.
 	/// </summary>
-	public static class Mathf
+	public static partial class Mathf
 	{
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;

@@ -8,7 +8,7 @@ namespace UnityEngine
 	/// A 4x4 transformation matrix. Points are column vectors multiplied on the right; the index
 	/// [i] runs down the columns (i = row + column * 4), as the engine stores it.
 	/// </summary>
-	public struct Matrix4x4
+	public partial struct Matrix4x4
 	{
 		public float m00;
 		public float m10;

@@ -8,7 +8,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public class MonoBehaviour : Behaviour
+	public partial class MonoBehaviour : Behaviour
 	{
 		[NonSerialized]
 		internal bool m_awoken, m_started, m_enableSent;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Object
+	public partial class Object
 	{
 		[NonSerialized]
 		internal bool m_destroyed;

@@ -1,7 +1,7 @@
 // Stand-in for the engine's ParticleSystem, written for this port: a particle system.
 namespace UnityEngine
 {
-	public class ParticleSystem : Component
+	public partial class ParticleSystem : Component
 	{
 	}
 }

@@ -9,7 +9,7 @@ namespace UnityEngine
 	/// A rotation as a unit quaternion (x, y, z, w). A positive angle about an axis turns clockwise
 	/// when looking along the axis, so 90 degrees about up turns forward into right.
 	/// </summary>
-	public struct Quaternion
+	public partial struct Quaternion
 	{
 		const float EQUAL_DOT = 0.999999f;
 

@@ -8,7 +8,7 @@ namespace UnityEngine
 	/// Random numbers, points and rotations from one shared generator. Setting seed restarts the
 	/// sequence, so the same seed gives the same numbers.
 	/// </summary>
-	public static class Random
+	public static partial class Random
 	{
 		static int m_seed = Environment.TickCount;
 		static System.Random m_random = new System.Random(m_seed);

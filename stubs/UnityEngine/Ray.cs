@@ -4,7 +4,7 @@ namespace UnityEngine
 	/// <summary>
 	/// A ray from origin along direction; the direction is always kept at length 1.
 	/// </summary>
-	public struct Ray
+	public partial struct Ray
 	{
 		Vector3 m_origin;
 		Vector3 m_direction;

@@ -6,7 +6,7 @@ namespace UnityEngine
 	/// A rectangle from (x, y) with a width and height. Setting an edge (xMin, xMax, yMin, yMax)
 	/// moves that edge only: the opposite edge stays where it was.
 	/// </summary>
-	public struct Rect
+	public partial struct Rect
 	{
 		float m_x;
 		float m_y;

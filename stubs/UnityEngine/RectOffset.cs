@@ -6,7 +6,7 @@ namespace UnityEngine
 	/// Margins in pixels on each side of a rectangle. A class, so a style's border can be changed in
 	/// place.
 	/// </summary>
-	public class RectOffset
+	public partial class RectOffset
 	{
 		int m_left;
 		int m_right;

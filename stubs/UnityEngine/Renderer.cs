@@ -1,7 +1,7 @@
 // Stand-in for the engine's Renderer, written for this port: the base of the renderers.
 namespace UnityEngine
 {
-	public class Renderer : Component
+	public partial class Renderer : Component
 	{
 	}
 }

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public static class Resources
+	public static partial class Resources
 	{
 		static readonly Dictionary<string, Object> s_assets = new Dictionary<string, Object>();
 

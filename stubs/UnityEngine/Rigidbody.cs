@@ -1,7 +1,7 @@
 // Stand-in for the engine's Rigidbody, written for this port: a rigid body.
 namespace UnityEngine
 {
-	public class Rigidbody : Component
+	public partial class Rigidbody : Component
 	{
 	}
 }

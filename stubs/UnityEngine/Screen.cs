@@ -2,13 +2,13 @@
 // the host or a test calls SetResolution).
 namespace UnityEngine
 {
-	public struct Resolution
+	public partial struct Resolution
 	{
 		public int width;
 		public int height;
 	}
 
-	public static class Screen
+	public static partial class Screen
 	{
 		static Screen()
 		{

@@ -2,7 +2,7 @@
 // time that the host or a test gives, so a run is repeatable.
 namespace UnityEngine
 {
-	public static class Time
+	public static partial class Time
 	{
 		static Time()
 		{

@@ -2,7 +2,7 @@
 // a test puts it in Input.
 namespace UnityEngine
 {
-	public struct Touch
+	public partial struct Touch
 	{
 		public int fingerId;
 		public Vector2 position;

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public partial class Transform : Component, IEnumerable
 	{
 		Vector3 m_localPosition = Vector3.zero;
 		Quaternion m_localRotation = Quaternion.identity;

@@ -8,7 +8,7 @@ namespace UnityEngine
 	/// A point or direction in 2D; == compares within a small tolerance, as the engine does.
 	/// Converts to and from Vector3 (z dropped or 0).
 	/// </summary>
-	public struct Vector2
+	public partial struct Vector2
 	{
 		const float EQUAL_SQR_DISTANCE = 1E-10f;
 

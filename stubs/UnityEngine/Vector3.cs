@@ -8,7 +8,7 @@ namespace UnityEngine
 	/// <summary>
 	/// A point or direction in 3D; == compares within a small tolerance, as the engine does.
 	/// </summary>
-	public struct Vector3
+	public partial struct Vector3
 	{
 		const float EQUAL_SQR_DISTANCE = 1E-10f;
 

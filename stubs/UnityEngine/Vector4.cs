@@ -9,7 +9,7 @@ namespace UnityEngine
 	/// Four floats; == compares within a small tolerance, as the engine does. Converts to and from
 	/// Vector3 (w dropped or 0).
 	/// </summary>
-	public struct Vector4
+	public partial struct Vector4
 	{
 		const float EQUAL_SQR_DISTANCE = 1E-10f;
 

@@ -1,7 +1,7 @@
 // Stand-in for the engine's WaitForSeconds, written for this port: waits in game time (scaled).
 namespace UnityEngine
 {
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed partial class WaitForSeconds : YieldInstruction
 	{
 		readonly float m_seconds;
 		float m_until = -1f;

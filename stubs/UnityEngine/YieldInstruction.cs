@@ -2,7 +2,7 @@
 // wait on. KeepWaiting tells the frame loop whether the coroutine stays suspended.
 namespace UnityEngine
 {
-	public class YieldInstruction
+	public partial class YieldInstruction
 	{
 		internal virtual bool KeepWaiting()
 		{
