@@ -16,6 +16,12 @@ namespace UnityEngine
 		public float y;
 		public float z;
 
+		public float this[int p_index]
+		{
+			get { return p_index == 0 ? x : p_index == 1 ? y : z; }
+			set { if (p_index == 0) x = value; else if (p_index == 1) y = value; else z = value; }
+		}
+
 		public Vector3(float p_x, float p_y, float p_z)
 		{
 			x = p_x;

@@ -1,0 +1,11 @@
+// Stand-in for the engine's RaycastHit, written for this port: where a ray met a collider's bounds.
+namespace UnityEngine
+{
+	public partial struct RaycastHit
+	{
+		public Collider collider { get; internal set; }
+		public float distance { get; internal set; }
+		public Vector3 point { get; internal set; }
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
+	}
+}
