@@ -1,0 +1,39 @@
+// Stand-in for NGUI's UICheckbox, written for this port: a box that a click checks or unchecks.
+// Once started, each change sends the function named in functionName (OnActivate unless the scene
+// names another) with the new state to the event receiver, or to the checkbox's own object. A
+// state set before the checkbox starts is taken silently; until one is set, it is startsChecked.
+using UnityEngine;
+
+public class UICheckbox : MonoBehaviour
+{
+	public bool startsChecked = true;
+	public GameObject eventReceiver;
+	public string functionName = "OnActivate";
+	bool m_checked;
+	bool m_set;
+	bool m_started;
+
+	public bool isChecked
+	{
+		get { return m_set ? m_checked : startsChecked; }
+		set
+		{
+			bool __changed = value != isChecked;
+			m_checked = value;
+			m_set = true;
+			if (!__changed || !m_started) return;
+			GameObject __receiver = eventReceiver != null ? eventReceiver : gameObject;
+			__receiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+
+	void Start()
+	{
+		m_started = true;
+	}
+
+	void OnClick()
+	{
+		if (enabled) isChecked = !isChecked;
+	}
+}
