@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using jaldatec.mvc;
-using UnityArabic;
+using ArabicSupport;
 
 public class CopyrightNoticeFixer : MonoBehaviour {
 	

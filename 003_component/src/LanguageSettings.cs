@@ -39,7 +39,7 @@ public class LanguageSettings : MonoBehaviour
 
       if (language.ToLower() == "arabic")
       {
-        label.text = UnityArabicSupport.ArabicFixer.Fix(label.text);
+        label.text = ArabicSupport.ArabicFixer.Fix(label.text);
         label.pivot = UIWidget.Pivot.Right;
       }
 

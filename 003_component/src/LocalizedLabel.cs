@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using UnityArabic;
+using ArabicSupport;
 
 
 [RequireComponent(typeof(UILabel))]
