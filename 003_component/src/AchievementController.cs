@@ -297,7 +297,7 @@ public class AchievementController : BaseController
         return ret;
     }
     
-    public void Notify( GameEventType p_event, CharacterType p_character, params object[] p_args )
+    public void Notify( GameEventType p_event, CharacterType p_character = CharacterType.None, params object[] p_args )
     {
         // Saved progress is loaded lazily on the first event.
         if ( false == m_loaded )

@@ -3,4 +3,5 @@
 /// </summary>
 public class AlienCard : GameCard {
     public CharacterType Type;
+    public WorldID WorldGroup;
 }

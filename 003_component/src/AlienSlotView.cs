@@ -1,5 +1,4 @@
 using System;
-using jaldatec.mvc;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using jaldatec.core;
 using ArabicSupport;
 using jaldatec.component;
 
@@ -369,7 +368,7 @@ public class CharacterActor: ActorFSM<CharacterState>
 	{
 		get
 		{
-			if ( application.Game.GameMode == GameMode.Exploration )
+			if ( application.Game.GameMode == GameModes.Exploration )
 			{
 				return ExplorationSpeed;
 			}
@@ -1714,7 +1713,7 @@ public class CharacterActor: ActorFSM<CharacterState>
 	/// With a hit rate of 0 the capsule is tested once right away and cleared. Otherwise Update
 	/// tests it each time the rate interval passes.
 	/// </summary>
-	public void AttackUsingCollider(GameObject p_collider, float p_colliderHitRate, int p_finalFrame)
+	public void AttackUsingCollider(GameObject p_collider, float p_colliderHitRate = 0, int p_finalFrame = 0)
 	{
 		m_colliderHit = (CapsuleCollider)p_collider.collider;
 		m_colliderHitRate = p_colliderHitRate;

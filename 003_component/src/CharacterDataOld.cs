@@ -3,10 +3,7 @@ using System;
 using System.Reflection;
 
 
-using jaldatec.unity;
-using jaldatec.unity.exporter;
 using jaldatec.system;
-using jaldatec.data;
 
 [Serializable]
 public class CharacterDataOld : ScriptableObject

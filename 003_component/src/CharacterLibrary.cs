@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using jaldatec.unity;
 
 [System.Serializable()]
 public class CharacterLibrary : ScriptableObject

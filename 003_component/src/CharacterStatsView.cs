@@ -1,5 +1,4 @@
 using jaldatec.ui;
-using jaldatec.mvc;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using jaldatec.mvc;
 using UnityArabic;
 
 public class CopyrightNoticeFixer : MonoBehaviour {

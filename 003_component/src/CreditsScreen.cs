@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using jaldatec.mvc;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,4 @@
 using System;
-using jaldatec.core;
-using jaldatec.mvc;
 using UnityEngine;
 
 /// <summary>

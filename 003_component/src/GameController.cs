@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using jaldatec.core;
-using jaldatec.mvc;
-using omniverse;
 
 public class GameController : BaseController {
     public enum GameStates { Starting, Running, Paused, GameOver, LevelEnd }
@@ -109,7 +106,7 @@ public class GameController : BaseController {
 
         // XP is not granted all at once. Kills add to the pending pool m_xp, and each Campaign
         // frame moves part of it into the saved profile XP so the bar fills visibly.
-        if (m_xp > 0 && application.Game.GameMode == GameMode.Campaign) {
+        if (m_xp > 0 && application.Game.GameMode == GameModes.Campaign) {
             // The drain rate is fixed once, when a fill begins, at 35% of the pool per second. For
             // example, a pool of 200 drains at 70 per second, so it empties in about 2.9 seconds.
             // XP added while the bar is filling keeps the old rate until the pool reaches zero.
@@ -1175,7 +1172,7 @@ public class GameController : BaseController {
     void SimpleKeyboardHudActivator() {
         // Keyboard shortcuts work only outside Campaign mode. Keys 1–6 map to card indices 0–5,
         // and Q–R map to item slots 1–4.
-        if (application.Game.GameMode == GameMode.Campaign) return;
+        if (application.Game.GameMode == GameModes.Campaign) return;
 
         if (Input.GetKeyDown(KeyCode.Alpha1)) {
             OnCardClick("0");

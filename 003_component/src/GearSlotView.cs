@@ -1,7 +1,4 @@
 using UnityEngine;
-using jaldatec.mvc;
-using jaldatec.mvc.commands;
-using jaldatec.core.commands;
 
 using jaldatec.events;
 

@@ -64,7 +64,7 @@ public class HUDAttackCard : OmniverseEntity
 	private void CheckCooldownSound(float p_last, float p_new)
 	{
 		// No recovered sound in Comic mode.
-		if (application.Game.GameMode == GameMode.Comic) return;
+		if (application.Game.GameMode == GameModes.Comic) return;
 
 		if (p_new < p_last && Mathf.Approximately(p_new, 0))
 		{

@@ -85,7 +85,7 @@ public class HUDHpBar : OmniverseEntity {
 		public void Show(Character p_character)
 		{
 			// In Ananachronous mode the bar is never shown.
-			if (application.Game.GameMode == GameMode.Ananachronous)
+			if (application.Game.GameMode == GameModes.Ananachronous)
 				return;
 
 			// Cancels a Deactivate left pending by Hide, so a bar shown again within 0.5 s stays
@@ -197,7 +197,7 @@ public class HUDHpBar : OmniverseEntity {
                 return;
 
 			// Are we on story?
-			if (application.Game.GameMode == GameMode.Ananachronous)
+			if (application.Game.GameMode == GameModes.Ananachronous)
 			{
 				if (!Target.IsBoss)
 					Amount = Target.Health/Target.MaxHealth;

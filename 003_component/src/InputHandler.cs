@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using jaldatec.system;
-using jaldatec.core.message;
 
 public class InputHandler : TouchReceiver.IHandler, System.IComparable<TouchReceiver.IHandler>
 {

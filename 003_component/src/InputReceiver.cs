@@ -2,7 +2,6 @@ using UnityEngine;
 
 
 using jaldatec.system;
-using jaldatec.core.message;
 
 /// <summary>
 /// Finds the first component on the same GameObject that implements T and stores it as m_Handler.

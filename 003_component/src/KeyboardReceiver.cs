@@ -2,7 +2,6 @@ using UnityEngine;
 
 using System.Collections.Generic;
 
-using jaldatec.math;
 
 /// <summary>
 /// Tracks held state for the keys in KeySet and forwards key events to the handler.

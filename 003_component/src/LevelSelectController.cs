@@ -1,10 +1,6 @@
 #region
 
 using System.Collections.Generic;
-using AbilityData;
-using omni.core;
-using omni.framework;
-using omni.game;
 using UnityEngine;
 
 #endregion

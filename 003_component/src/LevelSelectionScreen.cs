@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using jaldatec.events;
-using jaldatec.mvc.commands;
-using jaldatec.mvc.utils;
 using UnityEngine;
 using System;
 

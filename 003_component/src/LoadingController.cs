@@ -1,5 +1,3 @@
-using omni.core;
-using omni.framework;
 
 using UnityEngine;
 

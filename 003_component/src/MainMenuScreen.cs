@@ -844,7 +844,7 @@ public class MainMenuScreen : OmniverseEntity
 
 			case Screens.RootMenu:
 				// The first argument is passed as false whatever the caller asks.
-				Root.Hide(false, instant: p_instant);	
+				Root.Hide(false, p_instant: p_instant);	
 				break;
 				
 			case Screens.Settings:
@@ -898,7 +898,7 @@ public class MainMenuScreen : OmniverseEntity
 		   && application.Controller != null
 		   && application.Controller.Game != null)
 		{
-			if (application.Game.GameMode != GameController.GameModes.SinglePlayer)
+			if (application.Game.GameMode != GameModes.SinglePlayer)
 			{
 				application.Controller.Game.PauseBattle(true);
 				return;

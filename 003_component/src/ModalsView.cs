@@ -284,7 +284,7 @@ public class ModalsView : OmniverseEntity
 	/// <summary>
 	/// The backdrop is toggled before the modal so it is already visible when the modal appears.
 	/// </summary>
-	public void ShowBuyGemsModal( bool p_show )
+	public void ShowBuyGemsModal( bool p_show = true )
 	{
 		ShowBackground(p_show);
 		BuyGemsModal modal = transform.FindChild("buy_gems").GetComponent<BuyGemsModal>();

@@ -1,7 +1,5 @@
 #region
 
-using omni.core;
-using omni.framework;
 using UnityEngine;
 
 #endregion

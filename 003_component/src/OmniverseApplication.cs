@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using jaldatec.localization;
 
 /// <summary>
 /// Root entity of the game. Awake registers it as the shared application instance and makes sure
@@ -197,7 +196,7 @@ public class OmniverseApplication : OmniverseEntity {
     /// the arguments in TargetLevel for the next scene to read. A clean load goes through the
     /// "load_level" scene rather than jumping straight to the target.
     /// </summary>
-    public void LoadLevel(string p_level, bool p_clean_load, params string[] p_arguments) {
+    public void LoadLevel(string p_level, bool p_clean_load = true, params string[] p_arguments) {
         if (Controller.Achievement != null)
             Controller.Achievement.SerializeAndSaveProfile();
 

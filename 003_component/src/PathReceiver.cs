@@ -2,8 +2,8 @@ using UnityEngine;
 
 
 using jaldatec.system;
-using jaldatec.core.message;
 
 public partial class PathReceiver : InputReceiver<PathReceiver.IHandler>
 {
+    public interface IHandler { }
 }

@@ -108,7 +108,7 @@ public class PlayerView : OmniverseEntity
         {
             // The hero losing focus goes back to following the other one and stops taking touches,
             // but only in World mode with input unlocked, mirroring what the new focus gets below.
-            if (m_focus != null && application.Game.GameMode == GameMode.World && !application.Game.IsInputLocked)
+            if (m_focus != null && application.Game.GameMode == GameModes.World && !application.Game.IsInputLocked)
             {
                 m_focus.GetComponent<FollowCharacterBehaviour>().enabled = true;
                 m_focus.GetComponent<TouchReceiver>().enabled = false;
@@ -118,7 +118,7 @@ public class PlayerView : OmniverseEntity
 
             if (m_focus != null)
             {
-                if (application.Game.GameMode == GameMode.World)
+                if (application.Game.GameMode == GameModes.World)
                 {
                     if (!application.Game.IsInputLocked)
                     {
@@ -219,7 +219,7 @@ public class PlayerView : OmniverseEntity
         // a null focus.
         DebugLog("Switching to " + Focus.name);
 
-        if (application.Game.GameMode == GameMode.World)
+        if (application.Game.GameMode == GameModes.World)
         {
             // Pending move targets are cleared so that neither hero keeps walking toward a point
             // picked under the previous control.

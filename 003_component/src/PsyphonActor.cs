@@ -1,5 +1,4 @@
 using UnityEngine;
-using jaldatec.core;
 using System.Collections;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using jaldatec.core;
 
 public class RhomboidActor : CharacterActor
 {

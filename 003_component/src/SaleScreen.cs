@@ -86,7 +86,7 @@ public class SaleScreen : OmniverseEntity
     {
       application.UI.Modal.ShowGenericBlocking("shop_researchPoints_needMore", GenericBlocking.Mode.YesOrNo, MoreGemsCallback);
     }
-    else if (p_error == OmniverseProfileController.PurchaseError.None)
+    else if (p_error == OmniverseProfileController.PurchaseError.Success)
     {
       application.UI.Modal.ShowNewItem(m_card.Sprite, m_card.Category);
 

@@ -1,8 +1,6 @@
 #region
 
 using System.Collections.Generic;
-using omni.framework;
-using omni.game;
 using UnityEngine;
 
 #endregion

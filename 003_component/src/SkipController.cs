@@ -1,8 +1,6 @@
 #region
 
 using UnityEngine;
-using omni.core;
-using omni.framework;
 
 #endregion
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using jaldatec.core;
 using System.Collections.Generic;
 
 public class SlamwormActor : CharacterActor
