@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// A slot of a hero's special attacks.
+/// </summary>
+[Serializable]
+public class AttackSlot : Slot
+{
+	public CharacterType Owner;
+	public AttackType Type;
+}
