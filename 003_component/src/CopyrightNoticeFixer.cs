@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using jaldatec.mvc;
 using ArabicSupport;
 
 public class CopyrightNoticeFixer : MonoBehaviour {
