@@ -19,6 +19,9 @@ namespace jaldatec.ui {
         SIZE_X                              = 1 << 4,
         SIZE_Y                              = 1 << 5,
         SIZE_XY                             = ReferenceFlag.SIZE_X | ReferenceFlag.SIZE_Y,
+        // A slider's slide stretches across the other axis: its width (left to right) or height (top to bottom) is a fraction.
+        PIVOT_LEFT                          = ReferenceFlag.SIZE_X,
+        PIVOT_TOP                           = ReferenceFlag.SIZE_Y,
 
         MARGIN_LEFT                         = 1 << 6,
         MARGIN_RIGHT                        = 1 << 7,

@@ -60,6 +60,7 @@ namespace jaldatec.ui
         public enum Mode
         {
             EDITOR,
+            NONE = EDITOR, // outside play: the callers that test NONE mean edit mode
             PLAY,
             INSPECTOR
         }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using jaldatec.motion;
-using jaldatec.motion.tween;
 
 namespace jaldatec.ui.component
 {
@@ -47,9 +46,9 @@ namespace jaldatec.ui.component
         /// </summary>
         public Sprite AddState(string p_alias)
         {
-            // Returns null when the base call does not produce a Sprite, for example when a
+            // Returns null when AddState<Sprite> does not produce a Sprite, for example when a
             // non-Sprite child already holds this alias.
-            Sprite l_state = base.AddState<Sprite>(p_alias) as Sprite;
+            Sprite l_state = this.AddState<Sprite>(p_alias) as Sprite;
             if (l_state == null) return l_state;
             l_state.alpha = (p_alias == "none") ? 1 : -0.1f;
             if (p_alias == "none") this._content.ToFront(l_state);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using jaldatec.motion;
-using jaldatec.motion.tween;
 
 namespace jaldatec.ui.component
 {
@@ -23,9 +22,6 @@ namespace jaldatec.ui.component
         protected override void OnStart()
         {
             base.OnStart();
-            // Clicks are heard on the checkbox itself, not only on its content, so the toggle
-            // flips once per click.
-            if(this.stage.mode != Stage.Mode.EDITOR) this.AddListener(UIEvent.Type.MOUSE_CLICK, OnMouseInteraction);
         }
 	    #endregion
 	}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using jaldatec.motion;
-using jaldatec.motion.tween;
 
 namespace jaldatec.ui.component
 {
@@ -107,6 +106,7 @@ namespace jaldatec.ui.component
                     }
                     free = Mathf.Max(free, child.rect.height);
                     next = _positiveX ? ((_uniform ? this.offset.x : child.rect.width)+this.padding.x) : -((_uniform ? this.offset.x : child.rect.width) + this.padding.x);
+                    x += next;
                     // When a wrap happens on a negative axis, x resets to minus the next child's
                     // width so that child ends at the origin; on the last child there is none, so
                     // it resets to 0.
@@ -121,6 +121,7 @@ namespace jaldatec.ui.component
                     }
                     free = Mathf.Max(free, child.rect.width);
                     next = _positiveY ? ((_uniform ? this.offset.y : child.rect.height)+this.padding.y) : -((_uniform ? this.offset.y : child.rect.height) + this.padding.y);
+                    y += next;
                     if (this.fitElements) if(Mathf.Abs(y + next) > this.renderRect.height) { y = _positiveY ? 0 : ((nextChild) ? -nextChild.rect.height : 0); x += _positiveX ? free : -free; free = 0; }
                 }
             }

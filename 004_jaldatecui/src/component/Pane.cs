@@ -1,6 +1,5 @@
 using UnityEngine;
 using jaldatec.motion;
-using jaldatec.motion.tween;
 
 namespace jaldatec.ui.component
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using jaldatec.core;
 
 namespace jaldatec.ui.component
 {
@@ -236,10 +235,6 @@ namespace jaldatec.ui.component
                     // JITTERY POSITION
                     m_slide.state = "down";
                     m_nextPosition = mouse_pos;
-                }
-                else
-                {
-                    m_isDragActive = false;
                 }
 
                 

@@ -170,7 +170,7 @@ namespace jaldatec.ui.component
 
             m_field.size = Vector2.one;
 
-            m_field.text = "null";
+            m_field.text = "";
 
             // Inserted at the last current index rather than appended.
             AddChildAt(numChildren - 1, m_field);
