@@ -72,6 +72,11 @@ namespace UnityEngine
 			Engine.ScheduleDestroy(p_object, p_time);
 		}
 
+		public static void DestroyObject(Object p_object, float p_time = 0f)
+		{
+			Destroy(p_object, p_time);
+		}
+
 		public static void DestroyImmediate(Object p_object, bool p_allowDestroyingAssets = false)
 		{
 			if (IsNull(p_object)) return;

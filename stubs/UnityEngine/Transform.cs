@@ -99,10 +99,15 @@ namespace UnityEngine
 			LookAt(p_target.position);
 		}
 
-		public void LookAt(Vector3 p_point)
+		public void LookAt(Vector3 p_point, Vector3 p_worldUp)
 		{
 			Vector3 __direction = p_point - position;
-			if (__direction.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(__direction, Vector3.up);
+			if (__direction.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(__direction, p_worldUp);
+		}
+
+		public void LookAt(Vector3 p_point)
+		{
+			LookAt(p_point, Vector3.up);
 		}
 
 		public void RotateAround(Vector3 p_point, Vector3 p_axis, float p_angle)
@@ -110,6 +115,14 @@ namespace UnityEngine
 			Quaternion __turn = Quaternion.AngleAxis(p_angle, p_axis);
 			position = p_point + __turn * (position - p_point);
 			rotation = __turn * rotation;
+		}
+
+		/// <summary>
+		/// Turns the transform in place about a world axis through its position.
+		/// </summary>
+		public void RotateAround(Vector3 p_axis, float p_angle)
+		{
+			RotateAround(position, p_axis, p_angle);
 		}
 		#endregion
 
