@@ -64,7 +64,7 @@ namespace UnityEngine
 			Input.BeginFrame();
 			foreach (MonoBehaviour __behaviour in s_behaviours.ToArray())
 			{
-				if (__behaviour.m_enableSent && !__behaviour.m_started && !__behaviour.m_destroyed)
+				if (__behaviour.m_enableSent && !__behaviour.m_started && !__behaviour.m_destroyed && !__behaviour.gameObject.isPrefab)
 				{
 					__behaviour.m_started = true;
 					Call(__behaviour, "Start", null, false);
@@ -83,7 +83,7 @@ namespace UnityEngine
 			SendToRunning("Update");
 			foreach (MonoBehaviour __behaviour in s_behaviours.ToArray())
 			{
-				if (__behaviour.m_destroyed || !__behaviour.gameObject.activeInHierarchy) continue;
+				if (__behaviour.m_destroyed || !__behaviour.gameObject.activeInHierarchy || __behaviour.gameObject.isPrefab) continue;
 				RunInvokes(__behaviour);
 				foreach (Coroutine __coroutine in __behaviour.m_coroutines.ToArray()) __coroutine.Resume();
 			}
@@ -218,7 +218,7 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour __behaviour in s_behaviours.ToArray())
 			{
-				if (__behaviour.m_started && __behaviour.m_enableSent && !__behaviour.m_destroyed) Call(__behaviour, p_name, null, false);
+				if (__behaviour.m_started && __behaviour.m_enableSent && !__behaviour.m_destroyed && !__behaviour.gameObject.isPrefab) Call(__behaviour, p_name, null, false);
 			}
 		}
 
@@ -226,7 +226,7 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour __behaviour in s_behaviours.ToArray())
 			{
-				if (__behaviour.m_awoken && !__behaviour.m_destroyed && __behaviour.gameObject.activeInHierarchy) Call(__behaviour, p_name, p_argument, true);
+				if (__behaviour.m_awoken && !__behaviour.m_destroyed && __behaviour.gameObject.activeInHierarchy && !__behaviour.gameObject.isPrefab) Call(__behaviour, p_name, p_argument, true);
 			}
 		}
 
