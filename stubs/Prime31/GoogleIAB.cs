@@ -1,17 +1,20 @@
 // Stand-in for the Prime31 Google in-app billing plug-in's GoogleIAB, written for this port. There
-// is no store here: billing answers unpaid. init reports billing as not supported, a product list
-// request fails and a purchase fails, each through GoogleIABManager's events, unless a test's own
-// call to SetUp has put products on sale. Then the store lists them, sells them (a purchase is
-// owned until consumed) and consumes them. A set-up lasts until the engine is reset.
+// is no store here: billing answers unpaid. A product list request fails and a purchase fails, each
+// through GoogleIABManager's events, unless a test's own call to SetUp has put products on sale.
+// Then the store lists them, sells them (a purchase is owned until consumed) and consumes them;
+// after CancelPurchases(true) the user cancels each purchase instead. A set-up lasts until the
+// engine is reset.
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class GoogleIAB
 {
 	const string UNAVAILABLE = "Billing service unavailable";
+	const string CANCELLED = "User cancelled the purchase";
 
 	static ScriptableObject s_session;
 	static List<GoogleSkuInfo> s_products;
+	static bool s_cancels;
 	static readonly List<GooglePurchase> s_owned = new List<GooglePurchase>();
 	static int s_orders;
 
@@ -21,11 +24,6 @@ public static class GoogleIAB
 	static List<GoogleSkuInfo> products
 	{
 		get { return s_session != null ? s_products : null; }
-	}
-
-	public static void init(string p_publicKey)
-	{
-		GoogleIABManager.BillingSupported(products != null, UNAVAILABLE);
 	}
 
 	/// <summary>
@@ -52,6 +50,11 @@ public static class GoogleIAB
 		if (!products.Exists(__sku => __sku.productId == p_sku) || s_owned.Exists(__owned => __owned.productId == p_sku))
 		{
 			GoogleIABManager.Purchase(null, "Item unavailable or already owned: " + p_sku);
+			return;
+		}
+		if (s_cancels)
+		{
+			GoogleIABManager.Purchase(null, CANCELLED);
 			return;
 		}
 		s_orders++;
@@ -81,6 +84,16 @@ public static class GoogleIAB
 		s_session = ScriptableObject.CreateInstance<ScriptableObject>();
 		s_products = new List<GoogleSkuInfo>(p_products);
 		s_owned.Clear();
+		s_cancels = false;
+	}
+
+	/// <summary>
+	/// From now on the user cancels (true) or goes through with (false) each purchase of a set-up
+	/// store.
+	/// </summary>
+	public static void CancelPurchases(bool p_cancel)
+	{
+		s_cancels = p_cancel;
 	}
 	#endregion
 }
