@@ -11,6 +11,10 @@ namespace UnityEngine
 		public int layer;
 		public bool enabled;
 		public WrapMode wrapMode;
+		/// <summary>
+		/// The bones the state plays on when it is mixed over part of the body; all when empty.
+		/// </summary>
+		System.Collections.Generic.List<Transform> m_mixingTransforms = new System.Collections.Generic.List<Transform>();
 
 		public float length { get { return clip.length; } }
 
@@ -27,6 +31,11 @@ namespace UnityEngine
 		{
 			get { return length > 0f ? speed / length : 0f; }
 			set { speed = value * length; }
+		}
+
+		public void AddMixingTransform(Transform p_mix, bool p_recursive = true)
+		{
+			m_mixingTransforms.Add(p_mix);
 		}
 	}
 }

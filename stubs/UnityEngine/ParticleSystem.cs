@@ -24,5 +24,12 @@ namespace UnityEngine
 		public void Clear()
 		{
 		}
+
+		/// <summary>
+		/// Sends out p_count particles at once; there is nothing to draw them.
+		/// </summary>
+		public void Emit(int p_count)
+		{
+		}
 	}
 }
