@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks an object that the room camera keeps in frame (FramePlayersBehaviour).
+/// </summary>
+public class FramePlayerTarget : MonoBehaviour
+{
+}
