@@ -24,9 +24,10 @@ public class OmniverseEntity : Entity
 	#region Methods
 	/// <summary>
 	/// Returns p_current when it is set, else the first active T in the scene. When there is none,
-	/// p_create adds one to this object; otherwise the answer is null, logged unless p_log is false.
+	/// p_create adds one to this object; otherwise the answer is null, logged if p_log is set (the
+	/// scenes without a game ask for one every frame).
 	/// </summary>
-	protected T Assert<T>(T p_current = null, bool p_log = true, bool p_create = false) where T : Component
+	protected T Assert<T>(T p_current = null, bool p_log = false, bool p_create = false) where T : Component
 	{
 		if (p_current != null) return p_current;
 		T found = FindObjectOfType(typeof(T)) as T;
