@@ -1,0 +1,129 @@
+// The start, written for this port: it plays the engine's part. It builds each scene's application
+// object as the scene file would (the game's own classes, their serialized values set by name),
+// loads the boot scene and runs frames until the title scene has loaded.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+public static class Program
+{
+	/// <summary>
+	/// The title menu: the scene in which MainMenuScreen opens its title screen.
+	/// </summary>
+	public const string TitleScene = "start_menu";
+	public const string TutorialScene = "ship_1.1";
+
+	static OmniverseProfile s_profile;
+	static CharacterData s_progression;
+	static LocalizationBen10 s_localization;
+
+	/// <summary>
+	/// Boots the game with the prefs in the folder given as first argument (or a temporary one)
+	/// and ends with 0 once the title scene has loaded.
+	/// </summary>
+	public static int Main(string[] p_args)
+	{
+		string prefs = p_args.Length > 0 ? p_args[0] : Path.Combine(Path.GetTempPath(), "omniverse-host");
+		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS_DIR", prefs);
+		Debug.Log("PlayerPrefs in " + prefs);
+		Boot();
+		int after = -1;
+		for (int frame = 0; frame < 600 && after != 0; frame++)
+		{
+			Engine.Frame(1f / 30f);
+			if (after < 0 && Application.loadedLevelName != "loading") after = 5;
+			if (after > 0) after--;
+		}
+		Engine.Quit();
+		return Application.loadedLevelName == TitleScene ? 0 : 1;
+	}
+
+	/// <summary>
+	/// Lists the scenes in build order, makes the assets the scenes share, puts the scene loader in
+	/// place and asks for the boot scene, which the next frame loads.
+	/// </summary>
+	public static void Boot()
+	{
+		Engine.levels.AddRange(new[] { "loading", "main", "start_menu", "load_level", "level_selection", "comic_intro" });
+		for (LevelID level = LevelID.Forest2_1; level <= LevelID.Ship6_3; level++) Engine.levels.Add(OmniverseApplication.ToSceneName(level));
+		Engine.levels.Add("comic_end");
+
+		// The profile asset holds a fresh profile; the progression table its default curves.
+		s_profile = ScriptableObject.CreateInstance<OmniverseProfile>();
+		s_profile.Money = new OmniverseProfileController.Money();
+		s_profile.Reset();
+		s_progression = ScriptableObject.CreateInstance<CharacterData>();
+
+		GameObject localization = Engine.CreatePrefab("localization");
+		s_localization = localization.AddComponent<LocalizationBen10>();
+		s_localization.Language = new List<LocalizationTable> { NewTable("English"), NewTable("Arabic") };
+
+		Engine.sceneLoader = BuildScene;
+		Application.LoadLevel("loading");
+	}
+
+	/// <summary>
+	/// Puts the scene's application object in place: built inactive, its fields set, then
+	/// activated, so that every script wakes with its serialized values as on a scene load.
+	/// </summary>
+	public static void BuildScene(string p_scene)
+	{
+		Debug.Log("Load scene [" + p_scene + "]");
+		GameObject root = new GameObject("application");
+		root.SetActive(false);
+		OmniverseApplication application = root.AddComponent<OmniverseApplication>();
+		Set(application, "m_localizationAsset", s_localization);
+		root.AddComponent<Ben10Controller>();
+		root.AddComponent<TransitionController>();
+
+		OmniverseProfileController profile = root.AddComponent<OmniverseProfileController>();
+		Set(profile, "m_data", s_profile);
+		profile.ProgressionTable = s_progression;
+		profile.Ben10AttackSlotsPriceAndLevel = Prices(0, 1000, 2500);
+		profile.RookAttackSlotsPriceAndLevel = Prices(0, 1000, 2500);
+		profile.ConsumableSlotsPriceAndLevel = Prices(0, 500, 1500, 3000);
+		profile.AlienSlotsPriceAndLevel = Prices(0, 800, 2000, 4000, 8000);
+
+		GameObject fade = new GameObject("transition");
+		fade.transform.parent = root.transform;
+		fade.AddComponent<UISprite>();
+		fade.AddComponent<TransitionControllerNGUI>();
+
+		if (p_scene == "loading")
+		{
+			LoadingController loading = root.AddComponent<LoadingController>();
+			loading.TitleScene = TitleScene;
+			loading.TutorialScene = TutorialScene;
+			root.AddComponent<LoadController>();
+		}
+		root.SetActive(true);
+	}
+
+	static LocalizationTable NewTable(string p_language)
+	{
+		return new LocalizationTable { Name = p_language, StringData = new List<LocalizationTable.StringEntry>(), AssetData = new List<LocalizationTable.AssetEntry>() };
+	}
+
+	/// <summary>
+	/// One entry per slot, in credits; slot i unlocks at level i + 1.
+	/// </summary>
+	static OmniverseProfileController.PriceAndLevel[] Prices(params int[] p_credits)
+	{
+		var prices = new OmniverseProfileController.PriceAndLevel[p_credits.Length];
+		for (int i = 0; i < prices.Length; i++)
+		{
+			prices[i] = new OmniverseProfileController.PriceAndLevel { Price = new OmniverseProfileController.Money { Credits = p_credits[i] }, UnlockLevel = i + 1 };
+		}
+		return prices;
+	}
+
+	/// <summary>
+	/// Sets a serialized field by name, whatever its access level.
+	/// </summary>
+	static void Set(object p_target, string p_field, object p_value)
+	{
+		p_target.GetType().GetField(p_field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(p_target, p_value);
+	}
+}
