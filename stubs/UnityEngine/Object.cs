@@ -87,7 +87,7 @@ namespace UnityEngine
 		{
 			GameObject __go = p_target as GameObject;
 			if (p_target is Component) __go = ((Component)p_target).gameObject;
-			if (__go != null) __go.transform.root.gameObject.m_dontDestroyOnLoad = true;
+			if (__go != null) __go.m_dontDestroyOnLoad = true;
 		}
 
 		public static Object Instantiate(Object p_original)
