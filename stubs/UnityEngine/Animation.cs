@@ -1,6 +1,6 @@
 // Stand-in for the engine's legacy Animation, written for this port: named states over clips whose
-// time the frame loop advances at their speed. A clip that does not loop stops at its end (it stays
-// at its end with ClampForever); nothing is posed.
+// time the frame loop advances at their speed; a clip's events are sent as its time passes them. A
+// clip that does not loop stops at its end (it stays at its end with ClampForever); nothing is posed.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -119,6 +119,14 @@ namespace UnityEngine
 		}
 
 		/// <summary>
+		/// True when the time lies in the step from p_from to p_to (its end counts at a clip's end).
+		/// </summary>
+		static bool Passes(float p_time, float p_from, float p_to, bool p_withEnd)
+		{
+			return p_time >= p_from && (p_time < p_to || p_withEnd && p_time <= p_to);
+		}
+
+		/// <summary>
 		/// Advances the playing states by the frame's time.
 		/// </summary>
 		internal void Step(float p_deltaTime)
@@ -131,9 +139,15 @@ namespace UnityEngine
 			foreach (AnimationState __state in m_states.ToArray())
 			{
 				if (!__state.enabled) continue;
+				float __from = __state.time;
 				__state.time += p_deltaTime * __state.speed;
+				bool __loops = __state.wrapMode == WrapMode.Loop || __state.wrapMode == WrapMode.PingPong;
+				foreach (AnimationEvent __event in __state.clip.m_events)
+				{
+					if (Passes(__event.time, __from, __state.time, !__loops && __state.time >= __state.length) || __loops && Passes(__event.time + __state.length, __from, __state.time, false)) Engine.SendAnimationEvent(gameObject, __event);
+				}
 				if (__state.time < __state.length && __state.time >= 0f) continue;
-				if (__state.wrapMode == WrapMode.Loop || __state.wrapMode == WrapMode.PingPong) __state.time = __state.length > 0f ? Mathf.Repeat(__state.time, __state.length) : 0f;
+				if (__loops) __state.time = __state.length > 0f ? Mathf.Repeat(__state.time, __state.length) : 0f;
 				else if (__state.wrapMode == WrapMode.ClampForever) __state.time = Mathf.Clamp(__state.time, 0f, __state.length);
 				else Stop(__state);
 			}

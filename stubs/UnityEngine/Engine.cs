@@ -201,6 +201,22 @@ namespace UnityEngine
 			return true;
 		}
 
+		/// <summary>
+		/// Calls the event's method on the object's scripts with the parameter that fits its type.
+		/// </summary>
+		internal static void SendAnimationEvent(GameObject p_target, AnimationEvent p_event)
+		{
+			foreach (Component __component in p_target.m_components.ToArray())
+			{
+				MethodInfo __method = __component is MonoBehaviour ? FindMethod(__component.GetType(), p_event.functionName, true) : null;
+				if (__method == null) continue;
+				ParameterInfo[] __parameters = __method.GetParameters();
+				Type __type = __parameters.Length == 1 ? __parameters[0].ParameterType : null;
+				object __argument = __type == typeof(float) ? p_event.floatParameter : __type == typeof(int) ? p_event.intParameter : __type == typeof(string) ? p_event.stringParameter : __type == typeof(AnimationEvent) ? p_event : (object)p_event.objectReferenceParameter;
+				Call(__component, p_event.functionName, __argument, true);
+			}
+		}
+
 		internal static bool SendMessage(GameObject p_target, string p_name, object p_argument)
 		{
 			bool __received = false;
