@@ -440,7 +440,6 @@ namespace UnityEngine
 					Call(p_object, "OnDestroy", null, false);
 					s_scriptables.Remove((ScriptableObject)p_object);
 				}
-				p_object.OnDestroyed();
 				p_object.m_destroyed = true;
 			}
 		}
@@ -455,7 +454,6 @@ namespace UnityEngine
 				__behaviour.CancelInvoke();
 				s_behaviours.Remove(__behaviour);
 			}
-			p_component.OnDestroyed();
 		}
 
 		static void MarkDestroyed(GameObject p_go)

@@ -127,12 +127,5 @@ namespace UnityEngine
 			__copy.m_destroyed = false;
 			return __copy;
 		}
-
-		/// <summary>
-		/// Called when the object is destroyed, before it starts to compare equal to null.
-		/// </summary>
-		internal virtual void OnDestroyed()
-		{
-		}
 	}
 }

@@ -47,7 +47,7 @@ namespace UnityEngine
 				float __distance;
 				if (Intersect(p_ray, __collider.bounds, out __distance) && __distance <= p_distance)
 				{
-					__hits.Add(new RaycastHit { collider = __collider, distance = __distance, point = p_ray.GetPoint(__distance) });
+					__hits.Add(new RaycastHit { collider = __collider, distance = __distance });
 				}
 			}
 			__hits.Sort((p_a, p_b) => p_a.distance.CompareTo(p_b.distance));
