@@ -122,7 +122,7 @@ public static class Program
 	/// <summary>
 	/// Sets a serialized field by name, whatever its access level.
 	/// </summary>
-	static void Set(object p_target, string p_field, object p_value)
+	public static void Set(object p_target, string p_field, object p_value)
 	{
 		p_target.GetType().GetField(p_field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(p_target, p_value);
 	}

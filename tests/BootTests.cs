@@ -18,8 +18,7 @@ public class BootTests : EngineTest
 		PlayerPrefs.SetString("OmniverseProfile", JsonMapper.ToJson(saved));
 		PlayerPrefs.Save();
 
-		Program.Boot();
-		Frames(5);
+		Boot();
 
 		Assert.Equal(Program.TitleScene, Application.loadedLevelName);
 		OmniverseProfile profile = OmniverseEntity.m_application.Controller.Profile.Data;

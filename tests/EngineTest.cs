@@ -27,6 +27,15 @@ public abstract class EngineTest : IDisposable
 		for (int i = 0; i < p_count; i++) Engine.Frame(p_deltaTime);
 	}
 
+	/// <summary>
+	/// Boots the game as the host does and runs frames until the title scene has loaded.
+	/// </summary>
+	protected static void Boot()
+	{
+		Program.Boot();
+		Frames(5);
+	}
+
 	public void Dispose()
 	{
 		Engine.Reset();
