@@ -98,6 +98,37 @@ public static class Program
 			loading.TutorialScene = TutorialScene;
 			root.AddComponent<LoadController>();
 		}
+		else if (p_scene == "main")
+		{
+			// The entry scene: its controller and the movie it waits for (the login screen is content).
+			MainController main = root.AddComponent<MainController>();
+			main.TitleScene = TitleScene;
+			main.TutorialScene = TutorialScene;
+			GameObject movie = new GameObject("movie");
+			movie.transform.parent = root.transform;
+			main.Movie = movie.AddComponent<MovieController>();
+		}
+		else if (p_scene == "load_level")
+		{
+			root.AddComponent<LoadLevelController>().Args = new List<string>();
+		}
+		else if (p_scene == "level_selection")
+		{
+			LevelSelectController select = root.AddComponent<LevelSelectController>();
+			select.CheckPointList = new List<Transform>();
+			select.Planets = new List<GameObject>();
+		}
+		else if (p_scene.Contains("."))
+		{
+			root.AddComponent<GameController>();
+		}
+		else if (p_scene.StartsWith("comic_"))
+		{
+			// The comic's controller, its pages with no art to swap.
+			GameObject comic = new GameObject("comic");
+			comic.transform.parent = root.transform;
+			comic.AddComponent<ComicController>().MaterialsToChange = new Material[0];
+		}
 		root.SetActive(true);
 	}
 
