@@ -18,6 +18,7 @@ public static class Program
 	static OmniverseProfile s_profile;
 	static CharacterData s_progression;
 	static LocalizationBen10 s_localization;
+	static CharacterLibrary s_characters;
 
 	/// <summary>
 	/// Boots the game with the prefs in the folder given as first argument (or a temporary one)
@@ -59,6 +60,11 @@ public static class Program
 		GameObject localization = Engine.CreatePrefab("localization");
 		s_localization = localization.AddComponent<LocalizationBen10>();
 		s_localization.Language = new List<LocalizationTable> { NewTable("English"), NewTable("Arabic") };
+
+		// The library of the level's characters, one slot per character type: a slot the scene does
+		// not fill is loaded from Resources by the type's name.
+		s_characters = ScriptableObject.CreateInstance<CharacterLibrary>();
+		s_characters.Characters = new List<CharacterActor>(new CharacterActor[(int)CharacterType.Tuchanka]);
 
 		Engine.sceneLoader = BuildScene;
 		Application.LoadLevel("loading");
@@ -120,7 +126,17 @@ public static class Program
 		}
 		else if (p_scene.Contains("."))
 		{
+			// A level: its game controller, the characters' library and the score table.
 			root.AddComponent<GameController>();
+			application.Resource = s_characters;
+			profile.TutorialMonsterHP = 10;
+			profile.TutorialMonsterStr = 1;
+			profile.Score = root.AddComponent<ScoreController>();
+			profile.Score.StarScores = new List<ScoreController.LevelScore>();
+			for (LevelID level = LevelID.Forest2_1; level <= LevelID.Ship6_3; level++)
+			{
+				profile.Score.StarScores.Add(new ScoreController.LevelScore { Level = level, TwoStarsScore = 100, ThreeStarsScore = 200 });
+			}
 		}
 		else if (p_scene.StartsWith("comic_"))
 		{
