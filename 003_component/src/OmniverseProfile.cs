@@ -318,6 +318,7 @@ public class OmniverseProfile : ScriptableObject
         this.name = "profile@" + CopyTime;
         
         Money = p.Money;
+        GemsPurchased = p.GemsPurchased;
         Xp = p.Xp;
         PlayTime = p.PlayTime;
         PlayedTutorial = p.PlayedTutorial;
@@ -383,6 +384,7 @@ public class OmniverseProfile : ScriptableObject
         KilledKhyber = p.KilledKhyber;
         KilledPsychobos = p.KilledPsychobos;
         TotalEnemiesKilled = p.TotalEnemiesKilled;
+        BigHeadMode = p.BigHeadMode;
 
         DebugLog("[UPDATE FINISHED] " + this);
     }
