@@ -1,0 +1,313 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using Money = OmniverseProfileController.Money;
+using PurchaseError = OmniverseProfileController.PurchaseError;
+using Currency = OmniverseProfileController.Currency;
+
+/// <summary>
+/// The shop and what is bought or kept with money: cards, the sale, the deck and its slots,
+/// research, gems from the store and currency picked up.
+/// </summary>
+public class ShopTests : EngineTest
+{
+	AlienCard m_xlr8, m_fourArms, m_heatblast;
+	AttackCard m_a2, m_a2Pack5, m_a2Pack10;
+	ConsumableCard m_hp50;
+	ProtoToolCard m_pistol;
+	TrinketCard m_magnet;
+	MainMenuScreen m_menu;
+	ModalsView m_modals;
+	SaleScreen m_sale;
+
+	static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
+
+	static ShopTests()
+	{
+		foreach (Type anchor in new[] { typeof(GameObject), typeof(UISprite), typeof(ShopScreen) })
+		{
+			foreach (Type type in anchor.Assembly.GetTypes()) s_types[type.Name] = type;
+		}
+	}
+
+	OmniverseApplication App { get { return OmniverseEntity.m_application; } }
+	OmniverseProfile Profile { get { return App.Controller.Profile.Data; } }
+
+	#region Scene
+	/// <summary>
+	/// Adds to p_root the objects one per line: a path of names from p_root ("." for p_root itself),
+	/// then the components of the last one.
+	/// </summary>
+	static GameObject Tree(GameObject p_root, string p_spec)
+	{
+		foreach (string line in p_spec.Split('\n'))
+		{
+			string[] words = line.Split(new[] { ' ', '\t', '\r' }, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) continue;
+			Transform node = p_root.transform;
+			if (words[0] != ".")
+			{
+				foreach (string name in words[0].Split('/'))
+				{
+					Transform child = node.FindChild(name);
+					if (child == null)
+					{
+						child = new GameObject(name).transform;
+						child.parent = node;
+					}
+					node = child;
+				}
+			}
+			for (int i = 1; i < words.Length; i++) node.gameObject.AddComponent(s_types[words[i]]);
+		}
+		return p_root;
+	}
+
+	static T Get<T>(GameObject p_root, string p_path) where T : Component
+	{
+		return p_root.transform.FindChild(p_path).GetComponent<T>();
+	}
+
+	static T NewCard<T>(GameCardType p_category, string p_sprite, int p_credits, int p_gems) where T : GameCard
+	{
+		T card = ScriptableObject.CreateInstance<T>();
+		card.name = p_sprite;
+		card.Category = p_category;
+		card.Sprite = p_sprite;
+		card.Price = new Money { Credits = p_credits, Gems = p_gems };
+		return card;
+	}
+
+	/// <summary>
+	/// Boots to the title scene of a returning player and puts in it what the menu scenes hold: the
+	/// game view with the card catalogue, and the UI (main menu with its screen prefabs, modals).
+	/// </summary>
+	void BootToMenu()
+	{
+		PlayerPrefs.SetInt("ShownParentsNotice", 1);
+		OmniversePurchaseController.Prices.Clear();
+		Boot();
+
+		m_xlr8 = NewCard<AlienCard>(GameCardType.AlienForm, "xlr8", 500, 0);
+		m_xlr8.Type = CharacterType.XLR8;
+		m_fourArms = NewCard<AlienCard>(GameCardType.AlienForm, "four_arms", 0, 40);
+		m_fourArms.Type = CharacterType.FourArms;
+		m_fourArms.SalePrice = new Money { Gems = 10 };
+		m_fourArms.Blocked = true;
+		m_fourArms.CorruptedDataFamily = CorruptedDataType.Silver;
+		m_heatblast = NewCard<AlienCard>(GameCardType.AlienForm, "heatblast", 800, 0);
+		m_heatblast.Type = CharacterType.Heatblast;
+		m_heatblast.SalePrice = new Money { Gems = 5 };
+		m_heatblast.CorruptedDataFamily = CorruptedDataType.Gold;
+		m_heatblast.ResearchTime = 60;
+		AttackCard a1 = NewCard<AttackCard>(GameCardType.Attack, "ben_a1", 100, 0);
+		a1.Player = CharacterType.Ben10;
+		a1.Type = AttackType.SpecialA1;
+		a1.Quantity = 1;
+		m_a2 = NewCard<AttackCard>(GameCardType.Attack, "ben_a2", 200, 0);
+		m_a2.Player = CharacterType.Ben10;
+		m_a2.Type = AttackType.SpecialA2;
+		m_a2.Quantity = 1;
+		m_a2Pack10 = Instantiate(m_a2, 1500, 10);
+		m_a2Pack5 = Instantiate(m_a2, 800, 5);
+		m_hp50 = NewCard<ConsumableCard>(GameCardType.Consumable, "hp50", 50, 0);
+		m_hp50.Type = ConsumableCardType.Health;
+		m_hp50.ID = ConsumableID.Hp50;
+		m_hp50.Quantity = 1;
+		m_hp50.CorruptedDataFamily = CorruptedDataType.Gold;
+		m_hp50.ResearchTime = 30;
+		ProtoToolCard whip = NewCard<ProtoToolCard>(GameCardType.ProtoTool, "whip", 0, 0);
+		whip.Type = ProtoToolType.Whip;
+		whip.CorruptedDataFamily = CorruptedDataType.Gold;
+		m_pistol = NewCard<ProtoToolCard>(GameCardType.ProtoTool, "pistol", 300, 0);
+		m_pistol.Type = ProtoToolType.Pistol;
+		m_pistol.SalePrice = new Money { Gems = 4 };
+		m_pistol.CorruptedDataFamily = CorruptedDataType.Bronze;
+		m_magnet = NewCard<TrinketCard>(GameCardType.Trinket, "magnet", 0, 5);
+		m_magnet.GenericTrinket = GenericTrinketID.MagnetMedal;
+		m_magnet.CorruptedDataFamily = CorruptedDataType.Bronze;
+
+		GameObject game = new GameObject("game");
+		game.SetActive(false);
+		GameView view = game.AddComponent<GameView>();
+		view.Card = game.AddComponent<GameCardView>();
+		view.Card.AlienCardList = new List<GameCard> { m_xlr8, m_fourArms, m_heatblast };
+		view.Card.AttackCardList = new List<GameCard> { a1, m_a2Pack10, m_a2, m_a2Pack5 };
+		view.Card.ConsumableCardList = new List<GameCard> { m_hp50 };
+		view.Card.PrototoolCardList = new List<GameCard> { whip, m_pistol };
+		view.Card.TrinketCardList = new List<GameCard> { m_magnet };
+		game.SetActive(true);
+
+		GameObject ui = new GameObject("ui");
+		ui.SetActive(false);
+		UIView uiView = ui.AddComponent<UIView>();
+		GameObject menu = Tree(new GameObject("main_menu"), @"
+			. MainMenuScreen UIEventListener
+			left_anchor UIAnchor
+			left_anchor/buttons UIPanel TweenPosition
+			left_anchor/buttons/settings MenuButton
+			right_anchor UIAnchor
+			right_anchor/play TweenPosition
+			right_anchor/buttons UIPanel TweenPosition
+			right_anchor/buttons/deck_setup MenuButton
+			right_anchor/buttons/azmuth MenuButton
+			right_anchor/buttons/level_selection MenuButton
+			right_anchor/buttons/achievements MenuButton
+			right_anchor/buttons/achievements/alert UISprite TweenColor
+			top_right_anchor UIAnchor
+			top_right_anchor/pause_button UIImageButton TweenPosition
+			top_right_anchor/pause_button/alert
+			top_right_anchor/fullscreen_button UIButton TweenPosition
+			top_right_anchor/audio_button UIButton TweenPosition
+			top_left_anchor UIAnchor
+			top_left_anchor/back
+			screen UIPanel
+			screen/center_anchor UIAnchor
+			screen/center_anchor/scale/background_circuit MeshRenderer
+			screen/header UIAnchor
+			screen/header/content/money/credits UILabel
+			screen/header/content/money/gems UILabel
+			screen/header/content/screen_name/Label UILabel UILocalize
+			_TransitionSprite UIAnchor UIStretch
+			saving_gizmo");
+		menu.transform.parent = ui.transform;
+		menu.transform.FindChild("screen/center_anchor/scale/background_circuit").renderer.sharedMaterial = new Material();
+		m_menu = menu.GetComponent<MainMenuScreen>();
+		Program.Set(m_menu, "m_title", Tree(Engine.CreatePrefab("title"), @"
+			. TitleScreen
+			logo TweenAlpha
+			logo/logo UITexture
+			buttons TweenAlpha
+			buttons/center_menu
+			buttons/center_menu_new_profile
+			buttons/bottom_left_anchor UIAnchor
+			buttons/bottom_right_anchor UIAnchor
+			buttons/top_right_anchor/play_games").GetComponent<TitleScreen>());
+		Program.Set(m_menu, "m_azmuthScreen", ShopPrefab());
+
+		GameObject modals = Tree(new GameObject("modals"), @"
+			. ModalsView
+			bg UIButton
+			bg/frame
+			generic_blocking GenericBlocking UIAnchor
+			generic_blocking/content UIPanel TweenScale TweenAlpha
+			generic_blocking/content/message UILabel UILocalize
+			generic_blocking/content/ok/Label UILabel UILocalize
+			generic_blocking/content/yes/Label UILabel UILocalize
+			generic_blocking/content/no/Label UILabel UILocalize
+			new_item NewItemModal UIAnchor
+			new_item/content UIPanel TweenScale
+			new_item/content/card_item UIPanel TweenAlpha
+			new_item/content/card_item/img UISprite
+			new_item/content/card_item/texture UITexture
+			new_item/content/card_item/count UILabel
+			new_item/content/new_alien_particle
+			new_item/content/new_weapon_particle
+			new_item/content/gem_particle");
+		modals.transform.parent = ui.transform;
+		foreach (string path in new[] { "generic_blocking", "new_item" }) modals.transform.FindChild(path).gameObject.SetActive(false);
+		m_modals = modals.GetComponent<ModalsView>();
+		ui.SetActive(true);
+		Frames(2);
+	}
+
+	static AttackCard Instantiate(AttackCard p_card, int p_credits, int p_quantity)
+	{
+		AttackCard pack = (AttackCard)UnityEngine.Object.Instantiate(p_card);
+		pack.Price = new Money { Credits = p_credits };
+		pack.Quantity = p_quantity;
+		return pack;
+	}
+
+	/// <summary>
+	/// The shop screen prefab with its card tile prefab.
+	/// </summary>
+	static ShopScreen ShopPrefab()
+	{
+		GameObject shop = Tree(Engine.CreatePrefab("azmuth_screen"), @"
+			. ShopScreen UIAnchor
+			content TweenPosition
+			content/drag_panel TweenAlpha UIDragPanelContents
+			bottom_anchor/center TweenPosition
+			_buyConfirmation
+			_buyConfirmation_single");
+		foreach (string tab in new[] { "aliens", "proto_tool", "attacks", "consumables", "trinkets" })
+		{
+			Tree(shop, "bottom_anchor/center/content/" + tab + " MenuButton\nbottom_anchor/center/content/" + tab + "/selected\nbottom_anchor/center/content/" + tab + "/alert");
+		}
+		shop.transform.FindChild("_buyConfirmation").gameObject.SetActive(false);
+		shop.transform.FindChild("_buyConfirmation_single").gameObject.SetActive(false);
+		ShopItem item = Tree(Engine.CreatePrefab("shop_item"), @"
+			. ShopItem TweenScale
+			content UISprite
+			item_name UILabel
+			price UILabel
+			currency UISprite
+			amount_owned UILabel
+			buy_btn UIButton").GetComponent<ShopItem>();
+		Program.Set(shop.GetComponent<ShopScreen>(), "m_shopItem", item);
+		return shop.GetComponent<ShopScreen>();
+	}
+
+	string Header(string p_money)
+	{
+		return Get<UILabel>(m_menu.gameObject, "screen/header/content/money/" + p_money).text;
+	}
+
+	ShopItem Tile(GameCard p_card)
+	{
+		return Array.Find(m_menu.AzmuthLab.GetComponentsInChildren<ShopItem>(), x => x.m_card == p_card);
+	}
+
+	void OpenShop(string p_tab)
+	{
+		m_menu.OnAzmuthClick();
+		Frames(20);
+		m_menu.AzmuthLab.SendMessage(p_tab);
+		Frames(60);
+	}
+	#endregion
+
+	#region Jobs
+	[Fact]
+	public void BuyingACardChargesItsPriceAndAddsIt()
+	{
+		BootToMenu();
+		Profile.Money.Credits = 1000;
+
+		OpenShop("OnAttacksClick");
+		ShopItem tile = Tile(m_a2);
+		Assert.Equal("200", Get<UILabel>(tile.gameObject, "price").text);
+		Assert.Equal(2, m_menu.AzmuthLab.GetComponentsInChildren<ShopItem>().Length);
+
+		tile.SendMessage("BuyClick");
+		Assert.True(m_menu.AzmuthLab.transform.FindChild("_buyConfirmation").gameObject.activeSelf);
+		m_menu.AzmuthLab.SendMessage("OnBuyPack1Click");
+		Frames(2);
+
+		Assert.Equal(200, Profile.Money.Credits);
+		Assert.Equal(5, Profile.GetBen10AttackCardAmount(AttackType.SpecialA2));
+		Assert.Equal("000200", Header("credits"));
+		Assert.False(m_menu.AzmuthLab.transform.FindChild("_buyConfirmation").gameObject.activeSelf);
+
+		m_menu.AzmuthLab.SendMessage("OnAliensClick");
+		Frames(60);
+		Tile(m_xlr8).SendMessage("BuyClick");
+		m_menu.AzmuthLab.SendMessage("OnBuyUnitClick");
+		Frames(2);
+		Assert.Equal(200, Profile.Money.Credits);
+		Assert.DoesNotContain(CharacterType.XLR8, Profile.AlienForms);
+
+		Profile.Money.Credits = 600;
+		m_menu.AzmuthLab.SendMessage("OnBuyUnitClick");
+		Frames(2);
+		Assert.Equal(100, Profile.Money.Credits);
+		Assert.Contains(CharacterType.XLR8, Profile.AlienForms);
+		Assert.True(m_modals.NewItem.gameObject.activeSelf);
+		Assert.Equal("xlr8", m_modals.NewItem.transform.FindChild("content/card_item/img").GetComponent<UISprite>().spriteName);
+		Assert.False(Get<UIButton>(Tile(m_xlr8).gameObject, "buy_btn").gameObject.activeSelf);
+		Assert.Empty(Engine.exceptions);
+	}
+	#endregion
+}
