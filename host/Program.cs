@@ -14,6 +14,10 @@ public static class Program
 	/// </summary>
 	public const string TitleScene = "start_menu";
 	public const string TutorialScene = "ship_1.1";
+	/// <summary>
+	/// The store's product ids of the gem packs, smallest first.
+	/// </summary>
+	public static readonly string[] GemProducts = { "gems_pack_1", "gems_pack_2", "gems_pack_3" };
 
 	static OmniverseProfile s_profile;
 	static CharacterData s_progression;
@@ -91,6 +95,10 @@ public static class Program
 		profile.RookAttackSlotsPriceAndLevel = Prices(0, 1000, 2500);
 		profile.ConsumableSlotsPriceAndLevel = Prices(0, 500, 1500, 3000);
 		profile.AlienSlotsPriceAndLevel = Prices(0, 800, 2000, 4000, 8000);
+		profile.GoldResearchPrice = new OmniverseProfileController.Money { Credits = 1500 };
+		profile.SilverResearchPrice = new OmniverseProfileController.Money { Credits = 1000 };
+		profile.BronzeReseachPrice = new OmniverseProfileController.Money { Credits = 500 };
+		profile.ResearchMinutePrice = new OmniverseProfileController.Money { Gems = 1 };
 
 		GameObject fade = new GameObject("transition");
 		fade.transform.parent = root.transform;
@@ -144,6 +152,12 @@ public static class Program
 			GameObject comic = new GameObject("comic");
 			comic.transform.parent = root.transform;
 			comic.AddComponent<ComicController>().MaterialsToChange = new Material[0];
+		}
+		if (p_scene == TitleScene || p_scene == "level_selection" || p_scene.Contains("."))
+		{
+			// The scenes with the menus sell gems through the store.
+			root.AddComponent<OmniverseGoogleIAB>();
+			root.AddComponent<OmniversePurchaseController>().Ids_Android = GemProducts;
 		}
 		root.SetActive(true);
 	}
