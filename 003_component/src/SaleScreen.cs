@@ -80,7 +80,7 @@ public class SaleScreen : OmniverseEntity
 
   public void BuyClick()
   {
-    OmniverseProfileController.PurchaseError p_error = application.Controller.Profile.PurchaseCard(m_card, OmniverseProfileController.Currency.Gem);
+    OmniverseProfileController.PurchaseError p_error = application.Controller.Profile.PurchaseCard(m_card, OmniverseProfileController.Currency.Gem, true);
 
     if (p_error == OmniverseProfileController.PurchaseError.NotEnoughGems)
     {
