@@ -17,6 +17,8 @@ public abstract class EngineTest : IDisposable
 		m_prefs = Path.Combine(Path.GetTempPath(), "omniverse-tests-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS_DIR", m_prefs);
 		Engine.Reset();
+		// The game keeps the store's prices in a static table, which outlives a test.
+		OmniversePurchaseController.Prices.Clear();
 	}
 
 	/// <summary>

@@ -86,7 +86,6 @@ public class ShopTests : EngineTest
 	void BootToMenu()
 	{
 		PlayerPrefs.SetInt("ShownParentsNotice", 1);
-		OmniversePurchaseController.Prices.Clear();
 		Boot();
 
 		m_xlr8 = NewCard<AlienCard>(GameCardType.AlienForm, "xlr8", 500, 0);
@@ -204,9 +203,21 @@ public class ShopTests : EngineTest
 			new_item/content/card_item/count UILabel
 			new_item/content/new_alien_particle
 			new_item/content/new_weapon_particle
-			new_item/content/gem_particle");
+			new_item/content/gem_particle
+			buy_gems BuyGemsModal UIAnchor");
+		for (int i = 0; i < Program.GemProducts.Length; i++)
+		{
+			string slot = "buy_gems/items/slot_" + i;
+			Tree(modals, slot + " BuyGemsSlot\n" + slot + "/amount UILabel\n" + slot + "/price UILabel\n" + slot + "/bonus UILabel\n" + slot + "/total UILabel\n" + slot + "/button UIButton");
+		}
+		Program.Set(modals.transform.FindChild("buy_gems").GetComponent<BuyGemsModal>(), "m_gemSlots", new[]
+		{
+			new BuyGemsModal.GemSlotData { ID = Program.GemProducts[0], Amount = 100, Bonus = 0, Price = 0.99f },
+			new BuyGemsModal.GemSlotData { ID = Program.GemProducts[1], Amount = 550, Bonus = 50, Price = 4.99f },
+			new BuyGemsModal.GemSlotData { ID = Program.GemProducts[2], Amount = 1200, Bonus = 200, Price = 9.99f },
+		});
 		modals.transform.parent = ui.transform;
-		foreach (string path in new[] { "generic_blocking", "new_item" }) modals.transform.FindChild(path).gameObject.SetActive(false);
+		foreach (string path in new[] { "generic_blocking", "new_item", "buy_gems" }) modals.transform.FindChild(path).gameObject.SetActive(false);
 		m_modals = modals.GetComponent<ModalsView>();
 		ui.SetActive(true);
 		Frames(2);
@@ -307,6 +318,73 @@ public class ShopTests : EngineTest
 		Assert.True(m_modals.NewItem.gameObject.activeSelf);
 		Assert.Equal("xlr8", m_modals.NewItem.transform.FindChild("content/card_item/img").GetComponent<UISprite>().spriteName);
 		Assert.False(Get<UIButton>(Tile(m_xlr8).gameObject, "buy_btn").gameObject.activeSelf);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void GemsBoughtFromTheStoreAreAddedWithTheirBonus()
+	{
+		BootToMenu();
+		GameObject blocking = m_modals._GenericBlocking.gameObject;
+
+		m_menu.BuyGemsClick();
+		Assert.True(blocking.activeSelf);
+		Assert.Equal("gems_shop_not_available", Get<UILabel>(blocking, "content/message").text);
+		Assert.True(blocking.transform.FindChild("content/ok").gameObject.activeSelf);
+		blocking.SendMessage("OkClick");
+		Frames(40);
+
+		GoogleIAB.SetUp(new GoogleSkuInfo(Program.GemProducts[0], "0,99 €"), new GoogleSkuInfo(Program.GemProducts[1], "4,99 €"), new GoogleSkuInfo(Program.GemProducts[2], "9,99 €"));
+		Frames(31);
+		m_menu.BuyGemsClick();
+		Assert.Equal("shopItem_googlePlay_realMoney", Get<UILabel>(blocking, "content/message").text);
+		blocking.SendMessage("YesClick");
+		GameObject gems = m_modals.transform.FindChild("buy_gems").gameObject;
+		Assert.True(gems.activeSelf);
+		Assert.Equal("4,99 €", Get<UILabel>(gems, "items/slot_1/price").text);
+		Assert.Equal("600", Get<UILabel>(gems, "items/slot_1/total").text);
+
+		gems.transform.FindChild("items/slot_1").SendMessage("BuyClick");
+		Frames(2);
+		Assert.Equal(11 + 600, Profile.Money.Gems);
+		Assert.Equal(600, Profile.GemsPurchased);
+		Assert.False(gems.activeSelf);
+		Assert.True(m_modals.NewItem.gameObject.activeSelf);
+		Assert.Equal("000611", Header("gems"));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void TheSaleAfter200KillsOffersAnUnownedCardAtItsSalePrice()
+	{
+		BootToMenu();
+		Profile.TotalEnemiesKilled = 230;
+		Profile.AlienForms.Add(CharacterType.Heatblast);
+		Profile.ProtoTools.Add(ProtoToolType.Pistol);
+		Profile.Money.Gems = 30;
+		GameObject sale = Tree(new GameObject("sale"), @"
+			. SaleScreen
+			content UIPanel TweenScale TweenAlpha
+			content/item_name UILabel
+			content/price_before UILabel
+			content/price_after UILabel
+			content/off_percent UILabel
+			content/card_item/texture UITexture");
+		sale.GetComponent<SaleScreen>().CardsInSale = new List<GameCard> { m_heatblast, m_fourArms, m_pistol };
+		sale.transform.parent = m_menu.transform.parent;
+		Frames(2);
+
+		Assert.Equal(30, Profile.TotalEnemiesKilled);
+		Assert.Equal("40", Get<UILabel>(sale, "content/price_before").text);
+		Assert.Equal("10", Get<UILabel>(sale, "content/price_after").text);
+		Assert.Equal("75%", Get<UILabel>(sale, "content/off_percent").text);
+
+		sale.SendMessage("BuyClick");
+		Frames(10);
+		Assert.Equal(20, Profile.Money.Gems);
+		Assert.Contains(CharacterType.FourArms, Profile.AlienForms);
+		Assert.Equal("000020", Header("gems"));
+		Assert.False(sale.activeSelf);
 		Assert.Empty(Engine.exceptions);
 	}
 	#endregion
