@@ -23,6 +23,7 @@ public static class Program
 	static CharacterData s_progression;
 	static LocalizationBen10 s_localization;
 	static CharacterLibrary s_characters;
+	static Localization s_texts;
 
 	/// <summary>
 	/// Boots the game with the prefs in the folder given as first argument (or a temporary one)
@@ -64,6 +65,7 @@ public static class Program
 		GameObject localization = Engine.CreatePrefab("localization");
 		s_localization = localization.AddComponent<LocalizationBen10>();
 		s_localization.Language = new List<LocalizationTable> { NewTable("English"), NewTable("Arabic") };
+		s_texts = localization.AddComponent<Localization>();
 
 		// The library of the level's characters, one slot per character type: a slot the scene does
 		// not fill is loaded from Resources by the type's name.
@@ -111,6 +113,8 @@ public static class Program
 			loading.TitleScene = TitleScene;
 			loading.TutorialScene = TutorialScene;
 			root.AddComponent<LoadController>();
+			// NGUI's Localization beside the tables reads the same texts, one text asset per table.
+			s_texts.languages = s_localization.Language.ConvertAll(Texts).ToArray();
 		}
 		else if (p_scene == "main")
 		{
@@ -165,6 +169,20 @@ public static class Program
 	static LocalizationTable NewTable(string p_language)
 	{
 		return new LocalizationTable { Name = p_language, StringData = new List<LocalizationTable.StringEntry>(), AssetData = new List<LocalizationTable.AssetEntry>() };
+	}
+
+	/// <summary>
+	/// The localization asset's table of a language; the game's texts were scene assets and are not
+	/// written, so a test puts in it the texts that its check reads before the boot scene loads.
+	/// </summary>
+	public static LocalizationTable Table(string p_language)
+	{
+		return s_localization.Language.Find(p_table => p_table.Name == p_language);
+	}
+
+	static TextAsset Texts(LocalizationTable p_table)
+	{
+		return TextAsset.FromString(p_table.Name, string.Join("\n", p_table.StringData.ConvertAll(p_entry => p_entry.Key + " = " + p_entry.Value)));
 	}
 
 	/// <summary>

@@ -56,6 +56,7 @@ public class LanguageSettings : MonoBehaviour
   public void OnLanguageSelected(string p_language)
   {
     Localization.instance.currentLanguage = p_language;
+    LocalizationBen10.ChangeLanguage(p_language);
   }
   
 }

@@ -1,0 +1,183 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Language and localized text, music and sound, fades, device and quality, debug commands,
+/// skipping, and the jaldatec.ui views in the game.
+/// </summary>
+public class GameSettingsTests : EngineTest
+{
+	const string ARABIC_NAME = "\u0639\u0631\u0628\u064A";
+
+	/// <summary>
+	/// Boots to the title scene with the given texts ("Language", "key", "value") in the
+	/// localization asset's tables.
+	/// </summary>
+	static void BootWith(params string[][] p_texts)
+	{
+		Program.Boot();
+		foreach (string[] __text in p_texts)
+		{
+			Program.Table(__text[0]).StringData.Add(new LocalizationTable.StringEntry { Key = __text[1], Value = __text[2] });
+		}
+		Frames(5);
+	}
+
+	static string[] Text(string p_language, string p_key, string p_value)
+	{
+		return new[] { p_language, p_key, p_value };
+	}
+
+	static UIFont Font(string p_name)
+	{
+		return Engine.CreatePrefab(p_name).AddComponent<UIFont>();
+	}
+
+	/// <summary>
+	/// A label as a scene holds it: built inactive, its scripts' serialized values set, then woken.
+	/// </summary>
+	static UILabel Label(string p_name, UIFont p_font, Transform p_parent)
+	{
+		GameObject __go = new GameObject(p_name);
+		__go.SetActive(false);
+		__go.transform.parent = p_parent;
+		UILabel __label = __go.AddComponent<UILabel>();
+		__label.font = p_font;
+		return __label;
+	}
+
+	static T Wake<T>(T p_component) where T : Component
+	{
+		p_component.gameObject.SetActive(true);
+		return p_component;
+	}
+
+	static LocalizedLabel Localized(UILabel p_label, string p_key)
+	{
+		LocalizedLabel __localized = p_label.gameObject.AddComponent<LocalizedLabel>();
+		Program.Set(__localized, "_key", p_key);
+		return __localized;
+	}
+
+	static UILocalize Localize(UILabel p_label, string p_key)
+	{
+		UILocalize __localize = p_label.gameObject.AddComponent<UILocalize>();
+		Program.Set(__localize, "m_key", p_key);
+		return __localize;
+	}
+
+	#region Localized text and language
+	[Fact]
+	public void LabelsShowTheTextOfTheCurrentLanguage()
+	{
+		List<string[]> texts = new List<string[]> { Text("English", "text_play", "Play"), Text("English", "text_ok", "Ok") };
+		for (int i = 1; i <= 16; i++) texts.Add(Text("English", "loadHint_" + i.ToString("00"), "hint " + i));
+		BootWith(texts.ToArray());
+
+		UILabel play = Label("play", Font("EXO_reference"), null);
+		Localized(play, "text_play");
+		UILabel ok = Label("ok", Font("plain"), null);
+		Localize(ok, "text_ok");
+		UILabel missing = Label("missing", Font("plain"), null);
+		Localized(missing, "text_none");
+		Wake(play);
+		Wake(ok);
+		Wake(missing);
+
+		// The load screen with its hint and background, as the loading screen holds them.
+		GameObject screen = new GameObject("load_screen");
+		screen.SetActive(false);
+		GameObject anchor = new GameObject("bottom_anchor");
+		anchor.transform.parent = screen.transform;
+		anchor.AddComponent<UIAnchor>();
+		Label("hint", null, anchor.transform).gameObject.SetActive(true);
+		GameObject dots = new GameObject("background_dots");
+		dots.transform.parent = screen.transform;
+		dots.AddComponent<MeshRenderer>().sharedMaterial = new Material();
+		screen.AddComponent<LoadScreen>();
+		screen.SetActive(true);
+		Frames(2);
+
+		Assert.Equal("PLAY", play.text);
+		Assert.Equal("Ok", ok.text);
+		Assert.Equal("text_none", missing.text);
+		string hint = anchor.transform.FindChild("hint").GetComponent<UILabel>().text;
+		Assert.Matches("^HINT ([1-9]|1[0-6])$", hint);
+		Assert.Equal(Vector3.one, play.transform.localScale);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void ChoosingArabicInTheSettingsShowsTheArabicTextsMirrored()
+	{
+		BootWith(Text("English", "languageName", "English"), Text("Arabic", "languageName", ARABIC_NAME),
+			Text("English", "text_play", "Play"), Text("Arabic", "text_play", "\u0627\u0644\u0639\u0628"),
+			Text("English", "text_ok", "Ok"), Text("Arabic", "text_ok", "\u0646\u0639\u0645"));
+
+		// The font controller, a localized title on screen and the language list of the settings.
+		UIFont exo = Font("EXO_reference");
+		UIFont arabicFont = Font("arabic");
+		UIFont latinFont = Font("exo_latin");
+		GameObject fonts = new GameObject("fonts");
+		fonts.SetActive(false);
+		fonts.AddComponent<LanguageController>().ReplacementData = new List<LanguageController.FontEntry> {
+			new LanguageController.FontEntry { ReferenceFont = exo, DefaultFont = latinFont, SpecialFonts = new[] {
+				new LanguageController.LanguageEntry { Font = arabicFont, Languges = new[] { "Arabic" } } } } };
+		fonts.SetActive(true);
+		UILabel title = Label("title", exo, null);
+		title.pivot = UIWidget.Pivot.Left;
+		title.lineWidth = 200;
+		Localized(title, "text_play");
+		UILabel ok = Label("ok", exo, null);
+		Localize(ok, "text_ok");
+		Wake(title);
+		Wake(ok);
+
+		GameObject language = new GameObject("language");
+		GameObject panel = new GameObject("Panel");
+		panel.transform.parent = language.transform;
+		panel.SetActive(false);
+		GameObject template = new GameObject("item");
+		template.SetActive(false);
+		template.transform.parent = panel.transform;
+		LanguageSelectionItem item = template.AddComponent<LanguageSelectionItem>();
+		GameObject box = new GameObject("checkbox");
+		box.transform.parent = template.transform;
+		UICheckbox checkbox = box.AddComponent<UICheckbox>();
+		checkbox.eventReceiver = template;
+		checkbox.functionName = "OnLanguageSelected";
+		Label("label", exo, template.transform).gameObject.SetActive(true);
+		GameObject grid = new GameObject("grid");
+		grid.transform.parent = panel.transform;
+		LanguageSettings settings = language.AddComponent<LanguageSettings>();
+		settings.TemplateItem = item;
+		settings.TargetGrid = grid.AddComponent<UIGrid>();
+		settings.SupportedLanguages = new[] { "English", "Arabic" };
+		Frames(1);
+
+		settings.Show();
+		Frames(2);
+		Transform english = grid.transform.FindChild("_A_English");
+		Transform arabic = grid.transform.FindChild("_B_Arabic");
+		Assert.Equal("ENGLISH", english.GetComponentInChildren<UILabel>().text);
+		Assert.Equal(ArabicSupport.ArabicFixer.Fix(ARABIC_NAME), arabic.GetComponentInChildren<UILabel>().text);
+		Assert.Same(arabicFont, arabic.GetComponentInChildren<UILabel>().font);
+		Assert.True(english.GetComponentInChildren<UICheckbox>().isChecked);
+		Assert.False(arabic.GetComponentInChildren<UICheckbox>().isChecked);
+		Assert.Equal("PLAY", title.text);
+
+		arabic.GetComponentInChildren<UICheckbox>().SendMessage("OnClick");
+		Frames(1);
+
+		Assert.Equal("Arabic", Localization.instance.currentLanguage);
+		Assert.Equal("Arabic", PlayerPrefs.GetString("Language"));
+		Assert.Equal("\u0627\u0644\u0639\u0628", title.text);
+		Assert.Equal(-1f, title.transform.localScale.x);
+		Assert.Equal(200f, title.transform.localPosition.x);
+		Assert.Equal("\u0646\u0639\u0645", ok.text);
+		Assert.Same(arabicFont, exo.replacement);
+		Assert.Empty(Engine.exceptions);
+	}
+	#endregion
+}
