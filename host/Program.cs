@@ -52,7 +52,8 @@ public static class Program
 	/// </summary>
 	public static void Boot()
 	{
-		Engine.levels.AddRange(new[] { "loading", "main", "start_menu", "load_level", "level_selection", "comic_intro" });
+		// The preloader comes first: once its splashes are shown it loads the scene after it.
+		Engine.levels.AddRange(new[] { "preloader", "loading", "main", "start_menu", "load_level", "level_selection", "comic_intro" });
 		for (LevelID level = LevelID.Forest2_1; level <= LevelID.Ship6_3; level++) Engine.levels.Add(OmniverseApplication.ToSceneName(level));
 		Engine.levels.Add("comic_end");
 

@@ -10,17 +10,14 @@ using Xunit;
 public class BootTests : EngineTest
 {
 	bool m_skipMainScene = true;
+	PreloaderController m_preloader;
+	LoginScreen m_login;
+	UILabel[] m_loginLabels;
 
 	[Fact]
 	public void BootLoadsTheSavedProfileAndGoesToTheTitleScene()
 	{
-		OmniverseProfile saved = ScriptableObject.CreateInstance<OmniverseProfile>();
-		saved.Money = new OmniverseProfileController.Money();
-		saved.Reset();
-		saved.Money.Credits = 1234;
-		saved.PlayedTutorial = true;
-		PlayerPrefs.SetString("OmniverseProfile", JsonMapper.ToJson(saved));
-		PlayerPrefs.Save();
+		SaveProfile(1234, true);
 
 		Boot();
 
@@ -187,6 +184,139 @@ public class BootTests : EngineTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	[Fact]
+	public void PreloaderShowsItsSplashesInTurnThenLoadsTheGameAndGoesOnceTheTitleHasLoaded()
+	{
+		Program.Boot();
+		Engine.sceneLoader = BuildScene;
+		Application.platform = RuntimePlatform.Android;
+		Application.LoadLevel("preloader");
+		Frames(2);
+		GameObject first = m_preloader.splashes[0].Splash, second = m_preloader.splashes[1].Splash;
+		Assert.True(first.activeSelf);
+		Assert.False(second.activeSelf);
+
+		Frames(65);
+		Assert.False(first.activeSelf);
+		Assert.True(second.activeSelf);
+		Assert.False(m_preloader.LoadingGizmo.activeSelf);
+
+		while (Application.loadedLevelName == "preloader" && Time.time < 10f) Frames(1);
+		Assert.Equal("loading", Application.loadedLevelName);
+		Assert.True(m_preloader.LoadingGizmo.activeSelf);
+		Frames(1);
+		Assert.Equal(Program.TitleScene, Application.loadedLevelName);
+		Assert.True(m_preloader != null);
+		Frames(1);
+		Assert.True(m_preloader == null);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Theory]
+	[InlineData(false, Program.TutorialScene)]
+	[InlineData(true, Program.TitleScene)]
+	public void MainSceneShowsTheLoginAfterTheMovieAndTheGuestGoesOnByTheTutorial(bool p_playedTutorial, string p_scene)
+	{
+		SaveProfile(0, p_playedTutorial);
+		m_skipMainScene = false;
+
+		BootWithScenes();
+
+		Assert.Equal(new[] { "text_Login", "text_PlayAsGuest", "text_LoginWarning" }, System.Array.ConvertAll(m_loginLabels, p_label => p_label.text));
+		Assert.Equal("main", TargetLevel.From);
+		Assert.Equal(p_scene, Application.loadedLevelName);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void LoginCallsTheWebPageAndTheGameGoesOn()
+	{
+		SaveProfile(0, true);
+		m_skipMainScene = false;
+		Program.Boot();
+		Engine.sceneLoader = BuildScene;
+		List<string> calls = new List<string>();
+		Application.externalCallHandler = (p_function, p_args) => calls.Add(p_function + "(" + string.Join(",", p_args) + ")");
+		Frames(3);
+		Assert.Equal("main", Application.loadedLevelName);
+
+		m_login.SendMessage("OnLoginClick");
+		Frames(3);
+
+		Assert.Equal(new[] { "AchievementModule.onOpenWindow(login)" }, calls);
+		Assert.Empty(m_loginLabels[2].text);
+		Assert.Equal(Program.TitleScene, Application.loadedLevelName);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void ProfileLoaderReportsNotLoggedInWhenThePageIsSilentAndWhenTheServiceHasNoAddress()
+	{
+		Boot();
+		List<bool> reports = new List<bool>();
+		ProfileLoader.Instance.OnProfileLoaded += reports.Add;
+
+		ProfileLoader.Instance.LoadProfile();
+		Frames(40);
+		Assert.Equal(new[] { false }, reports);
+
+		// Within five seconds of the last load a new one is not started.
+		ProfileLoader.Instance.LoadProfile();
+		Frames(40);
+		Assert.Equal(new[] { false }, reports);
+
+		Frames(120);
+		ProfileLoader.Instance.LoadProfile();
+		GameObject page = GameObject.Find("ProfileController");
+		page.SendMessage("LoginCheckResult", "LOGGED");
+		page.SendMessage("AuthorizationCheckResult", "AUTHORIZED");
+		page.SendMessage("TEGidResult", "TEGid=teg");
+		page.SendMessage("AuthIdResult", "authid=id");
+		page.SendMessage("AuthPassResult", "authpass=pass");
+		Frames(3);
+		Assert.Equal(new[] { false, false }, reports);
+		Assert.Equal("teg", ProfileController.TEGid);
+		Assert.False(ProfileController.IsLogged);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Theory]
+	[InlineData(WorldID.Forest, 0, "forest_2.1")]
+	[InlineData(WorldID.Undertown, 6, "undertown_3.7")]
+	[InlineData(WorldID.Fire, 2, "fire_4.3")]
+	[InlineData(WorldID.Diamond, 4, "diamond_5.5")]
+	[InlineData(WorldID.Ship, 2, "ship_6.3")]
+	[InlineData(WorldID.ShipTutorial, 5, "ship_1.1")]
+	[InlineData(WorldID.Ship, 3, "level_selection")]
+	public void LoadLevelOfAWorldAsksForItsScene(WorldID p_world, int p_level, string p_scene)
+	{
+		Boot();
+
+		OmniverseEntity.m_application.LoadLevel(p_world, p_level);
+
+		Assert.Equal(p_scene, TargetLevel.Target);
+	}
+
+	[Theory]
+	[InlineData("comic_end", LevelID.Ship6_3)]
+	[InlineData("ship_4.1", LevelID.Ship4_1)]
+	[InlineData("nowhere", LevelID.Forest2_1)]
+	public void SceneNamesMapToLevelsAndUnknownOnesToTheFirst(string p_scene, LevelID p_level)
+	{
+		Assert.Equal(p_level, OmniverseApplication.ToLevelID(p_scene));
+	}
+
+	static void SaveProfile(int p_credits, bool p_playedTutorial)
+	{
+		OmniverseProfile saved = ScriptableObject.CreateInstance<OmniverseProfile>();
+		saved.Money = new OmniverseProfileController.Money();
+		saved.Reset();
+		saved.Money.Credits = p_credits;
+		saved.PlayedTutorial = p_playedTutorial;
+		PlayerPrefs.SetString("OmniverseProfile", JsonMapper.ToJson(saved));
+		PlayerPrefs.Save();
+	}
+
 	/// <summary>
 	/// Puts a fresh engine in the state of a first start and boots it, each scene loading with the
 	/// content that these jobs reach.
@@ -199,23 +329,49 @@ public class BootTests : EngineTest
 	}
 
 	/// <summary>
-	/// The scene's application object, then its content: a level's game view (the two heroes have
-	/// no art).
+	/// The scene's application object, then its content: the login screen of the main scene, a
+	/// level's game view. The preloader scene holds only the preloader with its splashes.
 	/// </summary>
 	void BuildScene(string p_scene)
 	{
+		if (p_scene == "preloader")
+		{
+			m_preloader = new GameObject("preloader").AddComponent<PreloaderController>();
+			m_preloader.splashes = new[] { Splash("splash_1", 2f), Splash("splash_2", 1f) };
+			m_preloader.LoadingGizmo = Widget<UISprite>(m_preloader, "loading_gizmo").gameObject;
+			m_preloader.LoadingGizmo.SetActive(false);
+			return;
+		}
 		Program.BuildScene(p_scene);
 		if (p_scene == "loading")
 		{
 			Object.FindObjectOfType<LoadingController>().SkipMainScene = m_skipMainScene;
 		}
+		else if (p_scene == "main")
+		{
+			LoginScreen login = m_login = new GameObject("login").AddComponent<LoginScreen>();
+			login.gameObject.AddComponent<TweenAlpha>();
+			m_loginLabels = new[] { Widget<UILabel>(Widget<UIButton>(login, "login_btn"), "Label"), Widget<UILabel>(Widget<UIButton>(login, "guest_btn"), "Label"), Widget<UILabel>(login, "warning") };
+			Object.FindObjectOfType<MainController>().LoginUI = login;
+		}
 		else if (p_scene.Contains("."))
 		{
-			CharacterLibrary heroes = ScriptableObject.CreateInstance<CharacterLibrary>();
-			heroes.Characters = new List<CharacterActor> { null, null };
-			OmniverseEntity.m_application.Resource = heroes;
 			new GameObject("game").AddComponent<GameView>();
 		}
+	}
+
+	PreloaderController.SplashScreen Splash(string p_name, float p_seconds)
+	{
+		GameObject splash = Widget<UITexture>(m_preloader, p_name).gameObject;
+		splash.SetActive(false);
+		return new PreloaderController.SplashScreen { Splash = splash, Time = p_seconds };
+	}
+
+	static T Widget<T>(Component p_parent, string p_name) where T : Component
+	{
+		GameObject widget = new GameObject(p_name);
+		widget.transform.parent = p_parent.transform;
+		return widget.AddComponent<T>();
 	}
 
 	/// <summary>
