@@ -6,7 +6,7 @@ using Xunit;
 /// Language and localized text, music and sound, fades, device and quality, debug commands,
 /// skipping, and the jaldatec.ui views in the game.
 /// </summary>
-public class GameSettingsTests : EngineTest
+public class GameSettingsTests : LevelTest
 {
 	const string ARABIC_NAME = "\u0639\u0631\u0628\u064A";
 
@@ -177,6 +177,112 @@ public class GameSettingsTests : EngineTest
 		Assert.Equal(200f, title.transform.localPosition.x);
 		Assert.Equal("\u0646\u0639\u0645", ok.text);
 		Assert.Same(arabicFont, exo.replacement);
+		Assert.Empty(Engine.exceptions);
+	}
+	#endregion
+
+	#region Fades
+	[Fact]
+	public void ALevelFadesInWithTheSpriteAndTheTitleWithTheScreenQuad()
+	{
+		StartLevel();
+		UISprite sprite = GameObject.Find("transition").GetComponent<UISprite>();
+		Assert.True(TransitionControllerNGUI.IsFading);
+		Assert.InRange(sprite.alpha, 0.1f, 0.9f);
+		Assert.False(GameObject.Find("application").GetComponent<TransitionController>().enabled);
+		Frames(30);
+		Assert.True(TransitionControllerNGUI.IsFadeInFinished());
+		Assert.False(sprite.enabled);
+		TransitionControllerNGUI.FadeOut();
+		Frames(31);
+		Assert.True(TransitionControllerNGUI.IsFadeOutFinished());
+		Assert.True(sprite.enabled);
+		Assert.True(sprite.alpha >= 1f);
+
+		App.LoadLevel(Program.TitleScene, false);
+		Frames(2);
+		Assert.True(TransitionController.IsFading());
+		Frames(40);
+		Assert.True(TransitionController.IsFadeInFinished());
+		TransitionController.FadeOut();
+		Frames(10);
+		Assert.False(TransitionController.IsFadeOutFinished());
+		// A fade asked for while another runs is not taken.
+		TransitionController.FadeIn();
+		Frames(30);
+		Assert.True(TransitionController.IsFadeOutFinished());
+		Assert.False(TransitionController.IsFadeInFinished());
+		Assert.Empty(Engine.exceptions);
+	}
+	#endregion
+
+	#region Device and quality
+	/// <summary>
+	/// A reference atlas whose HD and SD atlases (with their materials) are in Resources.
+	/// </summary>
+	static UIAtlas ReferenceAtlas(out UIAtlas p_sd, out UIAtlas p_hd, bool p_withSd = true)
+	{
+		p_sd = p_withSd ? Atlas("ui_sd") : null;
+		p_hd = Atlas("ui_hd");
+		if (p_withSd) Resources.Add("ui_sd", p_sd.gameObject);
+		Resources.Add("ui_hd", p_hd.gameObject);
+		return Engine.CreatePrefab("ui_reference").AddComponent<UIAtlas>();
+	}
+
+	static UIAtlas Atlas(string p_name)
+	{
+		UIAtlas __atlas = Engine.CreatePrefab(p_name).AddComponent<UIAtlas>();
+		__atlas.spriteMaterial = new Material { mainTexture = new Texture2D(4, 4, TextureFormat.ARGB32, false) };
+		return __atlas;
+	}
+
+	/// <summary>
+	/// The quality settings' choice is made once per run of the game: each test is a new run.
+	/// </summary>
+	static DynamicQualitySettings Quality(DynamicQualitySettings.QualitySetting p_method, params UIAtlas[] p_atlases)
+	{
+		typeof(DynamicQualitySettings).GetField("firstTimeInit", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, true);
+		GameObject __go = new GameObject("quality");
+		__go.SetActive(false);
+		DynamicQualitySettings __quality = __go.AddComponent<DynamicQualitySettings>();
+		__quality.Method = p_method;
+		__quality.atlasesToSwitch = p_atlases;
+		__go.SetActive(true);
+		return __quality;
+	}
+
+	[Fact]
+	public void AHighDensityPhoneGetsTheHdAtlasAndAKindleKeepsItsRotationFixed()
+	{
+		Screen.SetResolution(1280, 800, true);
+		Screen.dpi = 320f;
+		SystemInfo.deviceModel = "Amazon KFTHWI";
+		Boot();
+		GameObject fixer = new GameObject("kindle");
+		fixer.AddComponent<KindleRotationFixer>();
+		UIAtlas sd, hd;
+		UIAtlas reference = ReferenceAtlas(out sd, out hd);
+		int level = QualitySettings.level;
+		Quality(DynamicQualitySettings.QualitySetting.AutoDetect, reference);
+		Input.deviceOrientation = DeviceOrientation.LandscapeRight;
+		Frames(2);
+
+		Assert.Same(hd, reference.replacement);
+		Assert.NotNull(hd.spriteMaterial.mainTexture);
+		Assert.Null(sd.spriteMaterial);
+		Assert.Equal(level + 1, QualitySettings.level);
+		Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
+		Application.LoadLevel(Program.TitleScene);
+		Input.deviceOrientation = DeviceOrientation.LandscapeLeft;
+		Frames(2);
+		Assert.True(fixer != null);
+		Assert.Equal(ScreenOrientation.LandscapeRight, Screen.orientation);
+
+		OmniverseEntity.m_application.SetFullScreen();
+		Assert.False(Screen.fullScreen);
+		OmniverseEntity.m_application.SetFullScreen();
+		Assert.True(Screen.fullScreen);
+		Assert.Equal(1280, Screen.width);
 		Assert.Empty(Engine.exceptions);
 	}
 	#endregion

@@ -115,6 +115,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			Screen.Reset();
+			SystemInfo.Reset();
 			Application.Reset();
 			PlayerPrefs.Reset();
 			Resources.Reset();

@@ -9,5 +9,12 @@ namespace UnityEngine
 		{
 			s_level++;
 		}
+
+		#region Stand-in control
+		/// <summary>
+		/// The quality level, raised by IncreaseLevel.
+		/// </summary>
+		public static int level { get { return s_level; } }
+		#endregion
 	}
 }
