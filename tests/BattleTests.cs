@@ -42,4 +42,81 @@ public class BattleTests : LevelTest
 		Assert.False(Hud.transform.FindChild("bottom_anchor/content/rook/portrait/glow").gameObject.activeSelf);
 		Assert.Empty(Engine.exceptions);
 	}
+
+	[Fact]
+	public void TapsMoveTheHeroInFocusTargetAnEnemyAndSwitchFocus()
+	{
+		StartLevel();
+
+		// A tap on the ground: Ben walks there, and the walk is counted.
+		Tap(ScreenOf(new Vector3(0f, 0f, 5f)));
+		Seconds(1.5f);
+		// He stops within half a unit of the spot.
+		Assert.True(Vector3.Distance(new Vector3(0f, 0f, 5f), Ben.transform.position) <= 0.5f);
+		Assert.True(Profile.DistanceWalked >= 4.5f);
+
+		// A tap on Rook gives him the focus: he takes the touches, Ben follows, the HUD shows it.
+		Tap(ScreenOf(Rook.transform.position + Vector3.up));
+		Assert.Same(Rook, Player.Focus);
+		Assert.True(Rook.GetComponent<TouchReceiver>().enabled);
+		Assert.False(Ben.GetComponent<TouchReceiver>().enabled);
+		Assert.True(Ben.GetComponent<FollowCharacterBehaviour>().enabled);
+		Assert.True(Hud.transform.FindChild("bottom_anchor/content/rook/portrait/glow").gameObject.activeSelf);
+
+		// Ben's portrait gives it back to him, as NGUI's button sends its message.
+		Hud.gameObject.SendMessage("BenPortraitClick");
+		Assert.Same(Ben, Player.Focus);
+		Assert.False(Hud.transform.FindChild("bottom_anchor/content/rook/portrait/glow").gameObject.activeSelf);
+
+		// In battle a tap on an enemy makes it Ben's target.
+		EnterBattle(new Vector3(0f, 0f, 8f));
+		CharacterActor enemy = SpawnEnemy(new Vector3(0f, 0f, 12f));
+		Tap(ScreenOf(enemy.transform.position + Vector3.up));
+		Assert.Same(enemy, Ben.TargetActor);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void AHeroRunsToItsTargetAndHitsOnTheClipsCueLessTheEnemysDefense()
+	{
+		StartLevel();
+		EnterBattle(new Vector3(0f, 0f, 4f));
+		CharacterActor enemy = SpawnEnemy(new Vector3(0f, 0f, 9f));
+		enemy.GetComponent<Agent>().Lock();
+		HUDHpBar bar = UI.EnemyBars[0];
+		Assert.Same(enemy, bar.Target);
+
+		Tap(ScreenOf(enemy.transform.position + Vector3.up));
+		Assert.Equal(CharacterState.Run, Ben.CurrentState);
+		for (int i = 0; i < 60 && Ben.CurrentState != CharacterState.Attack; i++) Frames(1);
+		Assert.True(Ben.HasReached);
+		Assert.Equal(EnemyData.Health, enemy.Health);
+
+		// One punch, half-way through its clip: (strength 10 x 1 + 2) less 20% defense.
+		Seconds(0.3f);
+		float hit = (10f * 1f + 2f) * 0.8f;
+		Assert.Equal(EnemyData.Health - hit, enemy.Health, 3);
+		Assert.Equal((EnemyData.Health - hit) / EnemyData.Health, bar.transform.FindChild("fill").GetComponent<UISprite>().fillAmount, 3);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	/// <summary>
+	/// The heroes walk into a bare room around p_center and the battle begins there, as a room's
+	/// trigger starts it.
+	/// </summary>
+	RoomEntity EnterBattle(Vector3 p_center)
+	{
+		GameObject go = new GameObject("room");
+		go.SetActive(false);
+		go.transform.position = p_center;
+		RoomEntity room = go.AddComponent<RoomEntity>();
+		room.Doors = new List<DoorEntity>();
+		room.ConnectOnStart = false;
+		go.SetActive(true);
+		Trigger.CurrentRoom = room;
+		View.ToBattle();
+		Seconds(2f);
+		Assert.Equal(GameModes.Battle, View.GameMode);
+		return room;
+	}
 }

@@ -466,8 +466,11 @@ public abstract class LevelTest : EngineTest
 			events.Events.Add(new AnimationScriptEventHandler { Clip = attack.AttackAnimation.name, Cue = attack.AttackAnimation.length / 2f, Event = hit });
 		}
 
-		GameObject touch = Node(go, "touch");
+		// The touch collider: under the character itself for an enemy (what the heroes aim at); under
+		// a holder on its own layer for a hero (what the other hero's tap is checked against).
+		GameObject touch = Node(go, p_layer == Ben10Layer.EnemyLayer ? "touch" : "touch/collider");
 		touch.layer = TouchLayer;
+		if (touch.transform.parent != go.transform) touch.transform.parent.gameObject.layer = TouchLayer;
 		touch.transform.localPosition = new Vector3(0f, 1f, 0f);
 		touch.AddComponent<SphereCollider>().radius = 1f;
 		touch.AddComponent<TouchCollider>().ActorLayer = 1 << p_layer;
