@@ -216,6 +216,74 @@ public class GameSettingsTests : LevelTest
 	}
 	#endregion
 
+	#region Debug
+	static void Key(KeyCode p_key)
+	{
+		Input.SetKey(p_key, true);
+		Frames(1);
+		Input.SetKey(p_key, false);
+		Frames(1);
+	}
+
+	[Fact]
+	public void TheCheatWordOpensTheLevelButtonsAndTheKeysAddMoneyAndAliens()
+	{
+		StartLevel();
+		App.DisplayFPS = true;
+		GameObject debug = new GameObject("debug");
+		debug.SetActive(false);
+		DebugCommands commands = debug.AddComponent<DebugCommands>();
+		ChangeLevelGUI levels = debug.AddComponent<ChangeLevelGUI>();
+		levels.LevelList = new List<string> { "level_selection", "forest_2.1" };
+		levels.enabled = false;
+		debug.AddComponent<FPSComponent>();
+		UILabel fps = Label("fps", null, null);
+		fps.gameObject.AddComponent<FPSComponentNGUI>();
+		UILabel version = Label("version", null, null);
+		version.gameObject.AddComponent<BuildVersionNGUI>().versionText = TextAsset.FromString("version", "1.0.4 (212)");
+		debug.SetActive(true);
+		Wake(fps);
+		Wake(version);
+		AlienCard xlr8 = ScriptableObject.CreateInstance<AlienCard>();
+		xlr8.Type = CharacterType.XLR8;
+		AlienCard fourArms = ScriptableObject.CreateInstance<AlienCard>();
+		fourArms.Type = CharacterType.FourArms;
+		Cards.AlienCardList.AddRange(new[] { xlr8, fourArms, xlr8 });
+		Cards.GameCardList = null;
+		int credits = Profile.Money.Credits, gems = Profile.Money.Gems;
+
+		Key(KeyCode.Alpha1);
+		Assert.Equal(credits, Profile.Money.Credits);
+		Input.Type("id");
+		Frames(1);
+		Input.Type("kfa");
+		Frames(1);
+		Assert.True(levels.enabled);
+		Key(KeyCode.Alpha1);
+		Key(KeyCode.Alpha2);
+		Key(KeyCode.Alpha3);
+		Frames(30);
+
+		Assert.Equal(credits + 1, Profile.Money.Credits);
+		Assert.Equal(gems + 1, Profile.Money.Gems);
+		Assert.Single(Profile.AlienForms.FindAll(p_alien => p_alien == CharacterType.XLR8));
+		Assert.Contains(CharacterType.FourArms, Profile.AlienForms);
+		Assert.Equal("1.0.4 (212)", version.text);
+		Assert.Matches(@"^FPS: (29\.9\d*|30(\.0\d*)?)\n\[" + Level + @"\]$", fps.text);
+		// The overlay: its frame rate over half-second windows, the whole seconds since it woke.
+		Assert.Equal(3, GUI.shownLabels.Count);
+		Assert.Matches("^(28|29|30) fps$", GUI.shownLabels[0]);
+		Assert.Equal(new[] { "1 seconds", "[" + Level + "]" }, GUI.shownLabels.GetRange(1, 2));
+		Assert.Empty(Engine.exceptions);
+
+		// The first level button, at the top left of the screen.
+		Input.SetMousePosition(new Vector3(2f, Screen.height - 2f, 0f));
+		Key(KeyCode.Mouse0);
+		Assert.Equal("load_level", Application.loadedLevelName);
+		Assert.Equal("level_selection", TargetLevel.Target);
+	}
+	#endregion
+
 	#region Device and quality
 	/// <summary>
 	/// A reference atlas whose HD and SD atlases (with their materials) are in Resources.

@@ -22,6 +22,13 @@ namespace UnityEngine
 			Reset();
 		}
 
+		#region Stand-in control
+		/// <summary>
+		/// The texts of the styled labels drawn in the last Repaint: what the player reads.
+		/// </summary>
+		public static readonly System.Collections.Generic.List<string> shownLabels = new System.Collections.Generic.List<string>();
+		#endregion
+
 		public static void SetNextControlName(string p_name)
 		{
 			s_nextControlName = p_name;
@@ -51,6 +58,7 @@ namespace UnityEngine
 		public static void Label(Rect p_position, string p_text, GUIStyle p_style)
 		{
 			TakeControlName();
+			if (Event.current != null && Event.current.type == EventType.Repaint) shownLabels.Add(p_text);
 		}
 
 		public static void DrawTexture(Rect p_position, Texture p_image)
@@ -136,6 +144,7 @@ namespace UnityEngine
 		/// </summary>
 		internal static void BeginEvent()
 		{
+			if (Event.current != null && Event.current.type == EventType.Repaint) shownLabels.Clear();
 			matrix = Matrix4x4.identity;
 			color = Color.white;
 			backgroundColor = Color.white;
@@ -148,6 +157,7 @@ namespace UnityEngine
 			BeginEvent();
 			skin = new GUISkin();
 			s_focusedControl = null;
+			shownLabels.Clear();
 		}
 	}
 }
