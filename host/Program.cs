@@ -102,6 +102,13 @@ public static class Program
 		profile.SilverResearchPrice = new OmniverseProfileController.Money { Credits = 1000 };
 		profile.BronzeReseachPrice = new OmniverseProfileController.Money { Credits = 500 };
 		profile.ResearchMinutePrice = new OmniverseProfileController.Money { Gems = 1 };
+		// The score table, which the level selection and the end of a level read.
+		profile.Score = root.AddComponent<ScoreController>();
+		profile.Score.StarScores = new List<ScoreController.LevelScore>();
+		for (LevelID level = LevelID.Forest2_1; level <= LevelID.Ship6_3; level++)
+		{
+			profile.Score.StarScores.Add(new ScoreController.LevelScore { Level = level, TwoStarsScore = 100, ThreeStarsScore = 200 });
+		}
 
 		GameObject fade = new GameObject("transition");
 		fade.transform.parent = root.transform;
@@ -144,12 +151,6 @@ public static class Program
 			application.Resource = s_characters;
 			profile.TutorialMonsterHP = 10;
 			profile.TutorialMonsterStr = 1;
-			profile.Score = root.AddComponent<ScoreController>();
-			profile.Score.StarScores = new List<ScoreController.LevelScore>();
-			for (LevelID level = LevelID.Forest2_1; level <= LevelID.Ship6_3; level++)
-			{
-				profile.Score.StarScores.Add(new ScoreController.LevelScore { Level = level, TwoStarsScore = 100, ThreeStarsScore = 200 });
-			}
 		}
 		else if (p_scene.StartsWith("comic_"))
 		{

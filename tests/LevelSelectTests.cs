@@ -1,0 +1,219 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The level selection scene: where the player lands by where he came from, the worlds, their locked
+/// levels and warnings, playing a level, PlayHaven rewards; and the end-of-level screen.
+/// </summary>
+public class LevelSelectTests : EngineTest
+{
+	static readonly string[] s_worlds = { "forest", "undertown", "fire", "diamond", "ship" };
+
+	/// <summary>
+	/// An object with children along "path/to/child:Type,Type" specs, each component added by
+	/// its type's name once the child is in place.
+	/// </summary>
+	internal static GameObject Tree(GameObject p_root, params string[] p_specs)
+	{
+		foreach (string spec in p_specs)
+		{
+			string[] parts = spec.Split(':');
+			Transform node = p_root.transform;
+			if (parts[0].Length > 0)
+			{
+				foreach (string name in parts[0].Split('/'))
+				{
+					Transform child = node.FindChild(name);
+					if (child == null)
+					{
+						child = new GameObject(name).transform;
+						child.parent = node;
+					}
+					node = child;
+				}
+			}
+			if (parts.Length < 2) continue;
+			foreach (string type in parts[1].Split(','))
+			{
+				Type t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetTypes().FirstOrDefault(x => x.Name == type && typeof(Component).IsAssignableFrom(x))).First(x => x != null);
+				if (node.GetComponent(t) == null) node.gameObject.AddComponent(t);
+			}
+		}
+		return p_root;
+	}
+
+	static string[] Prefixed(string p_prefix, params string[] p_specs)
+	{
+		return p_specs.Select(s => p_prefix + s).ToArray();
+	}
+
+	static string[] LevelItem(string p_path)
+	{
+		return Prefixed(p_path, ":LevelItem", "/base:UISprite", "/star_1:UISprite", "/star_2:UISprite", "/star_3:UISprite", "/lock",
+			"/base_selected:UISprite", "/number:UILabel", "/score:UILabel", "/button:UIImageButton");
+	}
+
+	/// <summary>
+	/// The level selection scene as its file holds it: the planets' checkpoints and cameras that
+	/// the application object's LevelSelectController points at, the root menu, the UI with the main
+	/// menu (its title, level selection and end game prefabs) and the modals. Run in the frame after
+	/// the scene's load, before its scripts start.
+	/// </summary>
+	internal static LevelSelectController BuildLevelSelection()
+	{
+		LevelSelectController select = UnityEngine.Object.FindObjectOfType<LevelSelectController>();
+		GameObject universe = Tree(new GameObject("universe"), "camera:Camera", "title_camera:Camera", "planet_camera:Camera");
+		foreach (string world in s_worlds)
+		{
+			Transform point = Tree(universe, "checkpoints/" + world).transform.FindChild("checkpoints/" + world);
+			point.position = Quaternion.Euler(0f, 40f * select.CheckPointList.Count, 0f) * new Vector3(0f, 0f, 100f);
+			select.CheckPointList.Add(point);
+			select.Planets.Add(Tree(universe, "planets/" + world).transform.FindChild("planets/" + world).gameObject);
+		}
+		select.CameraTransform = universe.transform.FindChild("camera");
+		select.UniverseCamera = select.CameraTransform.gameObject;
+		select.TitleCamera = universe.transform.FindChild("title_camera").gameObject;
+		select.PlanetCamera = universe.transform.FindChild("planet_camera").camera;
+		select.PlanetNames = s_worlds.Select(w => new AudioClip()).ToArray();
+		select.RootMenu = Tree(new GameObject("root_menu"), ":NewRootMenu", "content:UIPanel,TweenAlpha",
+			"content/right_anchor:UIAnchor", "content/right_anchor/center_menu/ben10:TweenPosition", "content/right_anchor/center_menu/rook:TweenPosition",
+			"ship_stuff").GetComponent<NewRootMenu>();
+		select.RootMenu.ShipStuff = select.RootMenu.transform.FindChild("ship_stuff");
+
+		Catalogue();
+
+		GameObject ui = Tree(new GameObject("ui"), ":UIView", "camera:Camera,UICamera");
+		Tree(ui, "main_menu:MainMenuScreen,UIEventListener", "main_menu/left_anchor:UIAnchor", "main_menu/left_anchor/buttons:UIPanel,TweenPosition",
+			"main_menu/left_anchor/buttons/settings:MenuButton", "main_menu/right_anchor:UIAnchor", "main_menu/right_anchor/play:TweenPosition",
+			"main_menu/right_anchor/buttons:UIPanel,TweenPosition", "main_menu/right_anchor/buttons/deck_setup:MenuButton",
+			"main_menu/right_anchor/buttons/azmuth:MenuButton", "main_menu/right_anchor/buttons/level_selection:MenuButton",
+			"main_menu/right_anchor/buttons/achievements:MenuButton", "main_menu/right_anchor/buttons/achievements/alert:UISprite,TweenColor",
+			"main_menu/top_right_anchor:UIAnchor", "main_menu/top_right_anchor/pause_button:UIImageButton,TweenPosition",
+			"main_menu/top_right_anchor/pause_button/alert", "main_menu/top_right_anchor/fullscreen_button:UIButton,TweenPosition",
+			"main_menu/top_right_anchor/audio_button:UIButton,TweenPosition", "main_menu/top_left_anchor:UIAnchor", "main_menu/top_left_anchor/back",
+			"main_menu/saving_gizmo", "main_menu/_TransitionSprite:UIAnchor,UIStretch", "main_menu/screen:UIPanel",
+			"main_menu/screen/center_anchor:UIAnchor", "main_menu/screen/center_anchor/scale/background_circuit:MeshRenderer",
+			"main_menu/screen/header:UIAnchor", "main_menu/screen/header/content/money/credits:UILabel", "main_menu/screen/header/content/money/gems:UILabel",
+			"main_menu/screen/header/content/screen_name/Label:UILabel,UILocalize");
+		Tree(ui, "modals:ModalsView", "modals/bg:UIButton");
+		MainMenuScreen menu = ui.GetComponentInChildren<MainMenuScreen>();
+		menu.transform.FindChild("screen/center_anchor/scale/background_circuit").renderer.sharedMaterial = new Material();
+
+		GameObject title = Tree(Engine.CreatePrefab("title"), ":TitleScreen", "logo:TweenAlpha", "logo/logo:UITexture", "buttons:TweenAlpha",
+			"buttons/center_menu", "buttons/center_menu_new_profile", "buttons/bottom_left_anchor:UIAnchor", "buttons/bottom_right_anchor:UIAnchor",
+			"buttons/top_right_anchor/play_games");
+		Program.Set(menu, "m_title", title.GetComponent<TitleScreen>());
+
+		GameObject screen = Tree(Engine.CreatePrefab("level_selection"), ":LevelSelectionScreen,UIEventListener", "left_arrow:UIAnchor", "right_arrow:UIAnchor",
+			"top_anchor/world_name:UILabel,TweenPosition", "top_anchor/back_shadow:TweenScale", "bottom_anchor:UIAnchor",
+			"bottom_anchor/level_info:UIPanel,TweenPosition", "bottom_anchor/level_info/base:UISprite", "bottom_anchor/level_info/level_name:UILabel",
+			"bottom_anchor/level_info/best_score:UILabel", "bottom_anchor/final_level:UIPanel,TweenPosition", "bottom_anchor/final_level/base:UISprite",
+			"bottom_anchor/final_level/level_name:UILabel", "bottom_anchor/final_level/best_score:UILabel",
+			"bottom_anchor/final_level/azmuth_warning:CharacterSpeech,UIAnchor", "bottom_anchor/final_level/azmuth_warning/content:UIPanel,TweenPosition,TweenAlpha",
+			"bottom_anchor/final_level/azmuth_warning/content/message:UILabel", "bottom_anchor/final_level/azmuth_warning/content/close_btn:UIButton");
+		for (int i = 1; i <= 7; i++) Tree(screen, LevelItem("bottom_anchor/level_info/levels/level_" + i));
+		for (int i = 1; i <= 3; i++) Tree(screen, LevelItem("bottom_anchor/final_level/levels/level_" + i));
+		for (int i = 0; i < s_worlds.Length; i++) Tree(screen, "bottom_anchor/little_balls/" + i + "_world:UISprite");
+		Program.Set(screen.GetComponent<LevelSelectionScreen>(), "m_worldColors", Enum.GetValues(typeof(WorldID)).Cast<WorldID>().Select(w =>
+			new LevelSelectionScreen.WorldColor { World = w, Key = w.ToString().ToLower(), ID = (int)w + 1, PlanetColor = Color.white }).ToArray());
+		Program.Set(menu, "m_levelSelection", screen.GetComponent<LevelSelectionScreen>());
+		return select;
+	}
+
+	/// <summary>
+	/// The scene's game view with its card catalogue: one card per alien and per proto tool.
+	/// </summary>
+	internal static GameCardView Catalogue()
+	{
+		GameView game = Tree(new GameObject("game"), ":GameView", "cards:GameCardView").GetComponent<GameView>();
+		game.Card = game.GetComponentInChildren<GameCardView>();
+		game.Card.AttackCardList = new List<GameCard>();
+		game.Card.ConsumableCardList = new List<GameCard>();
+		game.Card.TrinketCardList = new List<GameCard>();
+		game.Card.AlienCardList = new List<GameCard>();
+		foreach (CharacterType alien in new[] { CharacterType.XLR8, CharacterType.FourArms, CharacterType.Articguana, CharacterType.Diamondhead })
+		{
+			AlienCard card = ScriptableObject.CreateInstance<AlienCard>();
+			card.Category = GameCardType.AlienForm;
+			card.Type = alien;
+			card.Sprite = alien.ToString();
+			game.Card.AlienCardList.Add(card);
+		}
+		game.Card.PrototoolCardList = new List<GameCard>();
+		foreach (ProtoToolType tool in new[] { ProtoToolType.Whip, ProtoToolType.Pistol })
+		{
+			ProtoToolCard card = ScriptableObject.CreateInstance<ProtoToolCard>();
+			card.Category = GameCardType.ProtoTool;
+			card.Type = tool;
+			card.Sprite = tool.ToString();
+			game.Card.PrototoolCardList.Add(card);
+		}
+		return game.Card;
+	}
+
+	/// <summary>
+	/// Boots with a profile that has played the tutorial, then leaves the title scene for the level
+	/// selection as the title's menu does, and builds the scene.
+	/// </summary>
+	static LevelSelectController ToLevelSelection()
+	{
+		PlayerPrefs.SetInt("ShownParentsNotice", 1);
+		Boot();
+		OmniverseEntity.m_application.Controller.Profile.Data.PlayedTutorial = true;
+		OmniverseEntity.m_application.LoadLevel("level_selection");
+		for (int i = 0; i < 10 && Application.loadedLevelName != "level_selection"; i++) Frames(1);
+		return BuildLevelSelection();
+	}
+
+	/// <summary>
+	/// The level item of the normal panel, numbered from 1.
+	/// </summary>
+	static LevelItem Level(int p_number)
+	{
+		return OmniverseEntity.m_application.UI.MainMenu.LevelSelection.transform.FindChild("bottom_anchor/level_info/levels/level_" + p_number).GetComponent<LevelItem>();
+	}
+
+	static OmniverseProfile Profile
+	{
+		get { return OmniverseEntity.m_application.Controller.Profile.Data; }
+	}
+
+	[Fact]
+	public void LevelSelectionOpensOnTheTitleAndTurnsBetweenWorlds()
+	{
+		LevelSelectController select = ToLevelSelection();
+		Profile.AlienForms.Add(CharacterType.XLR8);
+		Profile.AddToLevelScore(LevelID.Undertown3_1, 2500);
+		Frames(2);
+		MainMenuScreen menu = OmniverseEntity.m_application.UI.MainMenu;
+		Assert.Equal(MainMenuScreen.Screens.Title, menu.CurrentScreen);
+
+		menu.Title.SendMessage("PlayClick");
+		Frames(30);
+		Assert.Equal(MainMenuScreen.Screens.RootMenu, menu.CurrentScreen);
+		select.RootMenu.PlayClick();
+		Frames(30);
+		Assert.Equal(MainMenuScreen.Screens.LevelSelection, menu.CurrentScreen);
+		Transform screen = menu.LevelSelection.transform;
+		Assert.Equal("PLANETNAME_FOREST", screen.FindChild("top_anchor/world_name").GetComponent<UILabel>().text);
+
+		screen.SendMessage("RightArrowClick");
+		Frames(30);
+		Assert.Equal(WorldID.Undertown, select.GetCurrentWorld());
+		Assert.Equal("PLANETNAME_UNDERTOWN", screen.FindChild("top_anchor/world_name").GetComponent<UILabel>().text);
+		LevelItem first = Level(1), second = Level(2), third = Level(3);
+		Assert.Equal("002500", first.transform.FindChild("score").GetComponent<UILabel>().text);
+		Assert.Equal(new[] { 1f, 1f, 0.4f }, new[] { "star_1", "star_2", "star_3" }.Select(n => first.transform.FindChild(n).GetComponent<UISprite>().color.a));
+		Assert.False(second.IsLocked);
+		Assert.True(third.IsLocked);
+		Assert.True(third.transform.FindChild("lock").gameObject.activeSelf);
+
+		screen.SendMessage("LeftArrowClick");
+		Frames(30);
+		Assert.Equal("PLANETNAME_FOREST", screen.FindChild("top_anchor/world_name").GetComponent<UILabel>().text);
+		Assert.Empty(Engine.exceptions);
+	}
+}
