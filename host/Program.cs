@@ -146,8 +146,10 @@ public static class Program
 		}
 		else if (p_scene.Contains("."))
 		{
-			// A level: its game controller, the characters' library and the score table.
+			// A level: its game controller, the characters' library, and the scenes in build order
+			// for the end screen's Next.
 			root.AddComponent<GameController>();
+			Set(root.AddComponent<ReadSceneNames>(), "m_scenes", Engine.levels.ToArray());
 			application.Resource = s_characters;
 			profile.TutorialMonsterHP = 10;
 			profile.TutorialMonsterStr = 1;

@@ -84,7 +84,16 @@ public class LevelSelectTests : EngineTest
 		select.RootMenu.ShipStuff = select.RootMenu.transform.FindChild("ship_stuff");
 
 		Catalogue();
+		BuildMenu();
+		return select;
+	}
 
+	/// <summary>
+	/// The UI of the menu and level scenes: the main menu with its title, level selection and end
+	/// game prefabs, and the modals.
+	/// </summary>
+	internal static MainMenuScreen BuildMenu()
+	{
 		GameObject ui = Tree(new GameObject("ui"), ":UIView", "camera:Camera,UICamera");
 		Tree(ui, "main_menu:MainMenuScreen,UIEventListener", "main_menu/left_anchor:UIAnchor", "main_menu/left_anchor/buttons:UIPanel,TweenPosition",
 			"main_menu/left_anchor/buttons/settings:MenuButton", "main_menu/right_anchor:UIAnchor", "main_menu/right_anchor/play:TweenPosition",
@@ -120,7 +129,29 @@ public class LevelSelectTests : EngineTest
 		Program.Set(screen.GetComponent<LevelSelectionScreen>(), "m_worldColors", Enum.GetValues(typeof(WorldID)).Cast<WorldID>().Select(w =>
 			new LevelSelectionScreen.WorldColor { World = w, Key = w.ToString().ToLower(), ID = (int)w + 1, PlanetColor = Color.white }).ToArray());
 		Program.Set(menu, "m_levelSelection", screen.GetComponent<LevelSelectionScreen>());
-		return select;
+
+		GameObject end = Tree(Engine.CreatePrefab("end_game"), ":EndGameScreen", "center_anchor:UIAnchor", "center_anchor/content/background_dots:MeshRenderer",
+			"bottom_right_anchor:UIAnchor", "game_over", "level_complete", "level_complete/_screen0:TweenAlpha", "level_complete/sale_pop_up:SaleScreen",
+			"level_complete/_screen1:TweenAlpha", "level_complete/_screen1/left_anchor:UIAnchor", "level_complete/_screen1/center_anchor/score:UILabel",
+			"level_complete/_screen1/right_anchor/grid", "level_complete/_screen1/right_anchor/grid_postGame");
+		Tree(end, Prefixed("level_complete/_screen0/missions", ":MissionsScreen", "/progress/collect_gems:UIButton", "/progress/collect_gems/Label:UILabel"));
+		for (int i = 0; i < 5; i++)
+		{
+			Tree(end, Prefixed("level_complete/_screen0/missions/mission_" + i, ":MissionView,TweenScale", "/base:UISprite", "/progress:UILabel", "/description:UILabel"));
+			Tree(end, "level_complete/_screen0/missions/progress/fill_" + i + ":UISprite");
+			Tree(end, Prefixed("level_complete/_screen1/center_anchor/stats/" + i, ":EndGameStat", "/title:UILabel", "/score:UILabel"));
+			end.transform.FindChild("level_complete/_screen1/center_anchor/stats/" + i).GetComponent<EndGameStat>().StatType = (EndGameStat.Stats)i;
+		}
+		for (int i = 1; i <= 3; i++) Tree(end, "level_complete/_screen1/center_anchor/star_particle_0" + i, "level_complete/_screen1/center_anchor/star_0" + i + ":UISprite,TweenColor");
+		foreach (string inactive in new[] { "game_over", "level_complete/_screen0", "level_complete/_screen1", "level_complete/sale_pop_up",
+			"level_complete/_screen1/center_anchor/star_particle_01", "level_complete/_screen1/center_anchor/star_particle_02", "level_complete/_screen1/center_anchor/star_particle_03" })
+		{
+			end.transform.FindChild(inactive).gameObject.SetActive(false);
+		}
+		end.transform.FindChild("center_anchor/content/background_dots").renderer.sharedMaterial = new Material();
+		Program.Set(menu, "m_endGame", end.GetComponent<EndGameScreen>());
+		Tree(ui, "modals/new_item:NewItemModal").transform.FindChild("modals/new_item").gameObject.SetActive(false);
+		return menu;
 	}
 
 	/// <summary>
@@ -155,16 +186,47 @@ public class LevelSelectTests : EngineTest
 	}
 
 	/// <summary>
-	/// Boots with a profile that has played the tutorial, then leaves the title scene for the level
-	/// selection as the title's menu does, and builds the scene.
+	/// Boots with a profile that has played the tutorial and the strings of the game's English
+	/// table, past the parents' notice.
 	/// </summary>
-	static LevelSelectController ToLevelSelection()
+	internal static void BootPlayed(params string[] p_strings)
 	{
 		PlayerPrefs.SetInt("ShownParentsNotice", 1);
+		GameObject strings = new GameObject("strings");
+		UnityEngine.Object.DontDestroyOnLoad(strings);
+		strings.AddComponent<Localization>().languages = new[] { TextAsset.FromString("English", string.Join("\n", p_strings)) };
 		Boot();
 		OmniverseEntity.m_application.Controller.Profile.Data.PlayedTutorial = true;
-		OmniverseEntity.m_application.LoadLevel("level_selection");
-		for (int i = 0; i < 10 && Application.loadedLevelName != "level_selection"; i++) Frames(1);
+	}
+
+	/// <summary>
+	/// Runs frames until the scene has loaded: its application object is in place, its content is
+	/// not yet.
+	/// </summary>
+	internal static void WaitFor(string p_scene)
+	{
+		for (int i = 0; i < 10 && Application.loadedLevelName != p_scene; i++) Frames(1);
+		Assert.Equal(p_scene, Application.loadedLevelName);
+	}
+
+	/// <summary>
+	/// From the title scene the game loads the level selection, as the title's menu does, or, given
+	/// p_from, as a level of that name does when it ends; then the scene is built.
+	/// </summary>
+	static LevelSelectController ToLevelSelection(string p_from = null, params string[] p_strings)
+	{
+		BootPlayed(p_strings);
+		if (p_from == null)
+		{
+			OmniverseEntity.m_application.LoadLevel("level_selection");
+		}
+		else
+		{
+			TargetLevel.Path.Add(p_from);
+			TargetLevel.Target = "level_selection";
+			Application.LoadLevel("level_selection");
+		}
+		WaitFor("level_selection");
 		return BuildLevelSelection();
 	}
 
@@ -214,6 +276,122 @@ public class LevelSelectTests : EngineTest
 		screen.SendMessage("LeftArrowClick");
 		Frames(30);
 		Assert.Equal("PLANETNAME_FOREST", screen.FindChild("top_anchor/world_name").GetComponent<UILabel>().text);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Theory]
+	[InlineData("start_menu", MainMenuScreen.Screens.Title, WorldID.Forest)]
+	[InlineData("fire_4.3", MainMenuScreen.Screens.RootMenu, WorldID.Ship)]
+	[InlineData("forest_2.7", MainMenuScreen.Screens.LevelSelection, WorldID.Undertown)]
+	[InlineData("diamond_5.7", MainMenuScreen.Screens.LevelSelection, WorldID.Ship)]
+	public void TheLevelSelectionOpensByWhereThePlayerCameFrom(string p_from, MainMenuScreen.Screens p_screen, WorldID p_world)
+	{
+		LevelSelectController select = ToLevelSelection(p_from);
+		Frames(2);
+		Assert.Equal(p_screen, OmniverseEntity.m_application.UI.MainMenu.CurrentScreen);
+		Assert.Equal(p_world, select.GetCurrentWorld());
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void ALevelOpensAfterAStarAndAWorldWithoutItsAliensWarns()
+	{
+		LevelSelectController select = ToLevelSelection("forest_2.7", "text_warning_undertown = Azmuth: you need {0} alien to land here",
+			"message_locked_level = Finish the level before");
+		Frames(30);
+		Transform screen = OmniverseEntity.m_application.UI.MainMenu.LevelSelection.transform;
+		CharacterSpeech warning = OmniverseEntity.m_application.UI.MainMenu.LevelSelection.AzmuthWarning;
+		Assert.True(warning.gameObject.activeSelf);
+		Assert.Equal("AZMUTH: YOU NEED 1 ALIEN TO LAND HERE", warning.transform.FindChild("content/message").GetComponent<UILabel>().text);
+		Assert.True(Enumerable.Range(1, 7).All(i => Level(i).IsLocked));
+
+		// With an alien the world opens: its first level, and the next once the first has a star.
+		Profile.AlienForms.Add(CharacterType.XLR8);
+		Profile.AddToLevelScore(LevelID.Undertown3_1, 10);
+		screen.SendMessage("LeftArrowClick");
+		Frames(30);
+		screen.SendMessage("RightArrowClick");
+		Frames(30);
+		Assert.False(warning.gameObject.activeSelf);
+		Assert.Equal(new[] { false, false, true }, new[] { Level(1).IsLocked, Level(2).IsLocked, Level(3).IsLocked });
+		Level(3).SendMessage("OnClick");
+		Assert.True(warning.gameObject.activeSelf);
+		Assert.Equal("FINISH THE LEVEL BEFORE", warning.transform.FindChild("content/message").GetComponent<UILabel>().text);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void ChoosingALevelPlaysItThroughTheLoadScene()
+	{
+		LevelSelectController select = ToLevelSelection("forest_2.7");
+		Profile.AlienForms.Add(CharacterType.XLR8);
+		Profile.AddToLevelScore(LevelID.Undertown3_1, 10);
+		Frames(30);
+
+		Level(2).SendMessage("OnClick");
+		Frames(2);
+		Assert.True(Profile.PlayedShopTutorial);
+		Assert.Equal("undertown_3.2", TargetLevel.Target);
+		Assert.Equal("level_selection", TargetLevel.From);
+		WaitFor("load_level");
+		Assert.Contains("\"PlayedShopTutorial\":true", PlayerPrefs.GetString("OmniverseProfile"));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void APlayHavenRewardAddsGemsWhileTheLevelSelectionIsUp()
+	{
+		GameObject playHaven = new GameObject("playhaven");
+		UnityEngine.Object.DontDestroyOnLoad(playHaven);
+		PlayHavenManager manager = playHaven.AddComponent<PlayHavenManager>();
+		ToLevelSelection();
+		Frames(2);
+		Assert.Contains("title_screen_reward", manager.requests);
+		int gems = Profile.Money.Gems;
+
+		manager.GiveReward(1, new PlayHaven.Reward { quantity = 3 });
+		Assert.Equal(gems + 3, Profile.Money.Gems);
+
+		// Once the scene is left its controller no longer hears rewards.
+		OmniverseEntity.m_application.LoadLevel("start_menu", false);
+		Frames(2);
+		manager.GiveReward(2, new PlayHaven.Reward { quantity = 3 });
+		Assert.Equal(gems + 3, Profile.Money.Gems);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	/// <summary>
+	/// Boots, plays a level of the first world and builds its UI.
+	/// </summary>
+	static GameController ToLevel(string p_scene, params string[] p_strings)
+	{
+		BootPlayed(p_strings);
+		OmniverseEntity.m_application.LoadLevel(p_scene);
+		for (int i = 0; i < 10 && Application.loadedLevelName != p_scene; i++) Frames(1);
+		WaitFor(p_scene);
+		BuildMenu();
+		Frames(2);
+		return OmniverseEntity.m_application.Controller.Game;
+	}
+
+	[Fact]
+	public void TheEndOfALevelCountsTheScoreUpWithItsStarsAndGoesOn()
+	{
+		GameController game = ToLevel("forest_2.3", "text_endGame_score = Score");
+		game.Score = 2500;
+		game.GameWin();
+		Frames(300);
+
+		Transform end = OmniverseEntity.m_application.UI.MainMenu.EndGame.transform;
+		Assert.Equal("SCORE 0002500", end.FindChild("level_complete/_screen1/center_anchor/score").GetComponent<UILabel>().text);
+		Assert.Equal(new[] { true, true, false }, new[] { 1, 2, 3 }.Select(i => end.FindChild("level_complete/_screen1/center_anchor/star_particle_0" + i).gameObject.activeSelf));
+		Assert.Equal(2500, Profile.GetLevelScore(LevelID.Forest2_3));
+		Assert.Equal(2, OmniverseEntity.m_application.Controller.Profile.Score.GetStars(LevelID.Forest2_3));
+
+		end.SendMessage("OnReplayClick");
+		Assert.Equal("forest_2.3", TargetLevel.Target);
+		end.SendMessage("OnNextLevelClick");
+		Assert.Equal("forest_2.4", TargetLevel.Target);
 		Assert.Empty(Engine.exceptions);
 	}
 }
