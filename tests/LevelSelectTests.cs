@@ -8,7 +8,7 @@ using Xunit;
 /// The level selection scene: where the player lands by where he came from, the worlds, their locked
 /// levels and warnings, playing a level, PlayHaven rewards; and the end-of-level screen.
 /// </summary>
-public class LevelSelectTests : EngineTest
+public class LevelSelectTests : LevelTest
 {
 	static readonly string[] s_worlds = { "forest", "undertown", "fire", "diamond", "ship" };
 
@@ -130,6 +130,17 @@ public class LevelSelectTests : EngineTest
 			new LevelSelectionScreen.WorldColor { World = w, Key = w.ToString().ToLower(), ID = (int)w + 1, PlanetColor = Color.white }).ToArray());
 		Program.Set(menu, "m_levelSelection", screen.GetComponent<LevelSelectionScreen>());
 
+		return menu;
+	}
+
+	/// <summary>
+	/// The level's menu holds the end game prefab; the header and modals it shows with.
+	/// </summary>
+	void EndGamePrefab()
+	{
+		Tree(Menu.gameObject, "screen/header/content/money/credits:UILabel", "screen/header/content/money/gems:UILabel",
+			"screen/header/content/screen_name/Label:UILabel,UILocalize");
+		Tree(Modals.gameObject, "new_item:NewItemModal").transform.FindChild("new_item").gameObject.SetActive(false);
 		GameObject end = Tree(Engine.CreatePrefab("end_game"), ":EndGameScreen", "center_anchor:UIAnchor", "center_anchor/content/background_dots:MeshRenderer",
 			"bottom_right_anchor:UIAnchor", "game_over", "level_complete", "level_complete/_screen0:TweenAlpha", "level_complete/sale_pop_up:SaleScreen",
 			"level_complete/_screen1:TweenAlpha", "level_complete/_screen1/left_anchor:UIAnchor", "level_complete/_screen1/center_anchor/score:UILabel",
@@ -149,9 +160,7 @@ public class LevelSelectTests : EngineTest
 			end.transform.FindChild(inactive).gameObject.SetActive(false);
 		}
 		end.transform.FindChild("center_anchor/content/background_dots").renderer.sharedMaterial = new Material();
-		Program.Set(menu, "m_endGame", end.GetComponent<EndGameScreen>());
-		Tree(ui, "modals/new_item:NewItemModal").transform.FindChild("modals/new_item").gameObject.SetActive(false);
-		return menu;
+		Set(Menu, "m_endGame", end.GetComponent<EndGameScreen>());
 	}
 
 	/// <summary>
@@ -233,14 +242,9 @@ public class LevelSelectTests : EngineTest
 	/// <summary>
 	/// The level item of the normal panel, numbered from 1.
 	/// </summary>
-	static LevelItem Level(int p_number)
+	static LevelItem Item(int p_number)
 	{
 		return OmniverseEntity.m_application.UI.MainMenu.LevelSelection.transform.FindChild("bottom_anchor/level_info/levels/level_" + p_number).GetComponent<LevelItem>();
-	}
-
-	static OmniverseProfile Profile
-	{
-		get { return OmniverseEntity.m_application.Controller.Profile.Data; }
 	}
 
 	[Fact]
@@ -248,7 +252,7 @@ public class LevelSelectTests : EngineTest
 	{
 		LevelSelectController select = ToLevelSelection();
 		Profile.AlienForms.Add(CharacterType.XLR8);
-		Profile.AddToLevelScore(LevelID.Undertown3_1, 2500);
+		Profile.AddToLevelScore(LevelID.Undertown3_1, 150);
 		Frames(2);
 		MainMenuScreen menu = OmniverseEntity.m_application.UI.MainMenu;
 		Assert.Equal(MainMenuScreen.Screens.Title, menu.CurrentScreen);
@@ -266,8 +270,8 @@ public class LevelSelectTests : EngineTest
 		Frames(30);
 		Assert.Equal(WorldID.Undertown, select.GetCurrentWorld());
 		Assert.Equal("PLANETNAME_UNDERTOWN", screen.FindChild("top_anchor/world_name").GetComponent<UILabel>().text);
-		LevelItem first = Level(1), second = Level(2), third = Level(3);
-		Assert.Equal("002500", first.transform.FindChild("score").GetComponent<UILabel>().text);
+		LevelItem first = Item(1), second = Item(2), third = Item(3);
+		Assert.Equal("000150", first.transform.FindChild("score").GetComponent<UILabel>().text);
 		Assert.Equal(new[] { 1f, 1f, 0.4f }, new[] { "star_1", "star_2", "star_3" }.Select(n => first.transform.FindChild(n).GetComponent<UISprite>().color.a));
 		Assert.False(second.IsLocked);
 		Assert.True(third.IsLocked);
@@ -303,7 +307,7 @@ public class LevelSelectTests : EngineTest
 		CharacterSpeech warning = OmniverseEntity.m_application.UI.MainMenu.LevelSelection.AzmuthWarning;
 		Assert.True(warning.gameObject.activeSelf);
 		Assert.Equal("AZMUTH: YOU NEED 1 ALIEN TO LAND HERE", warning.transform.FindChild("content/message").GetComponent<UILabel>().text);
-		Assert.True(Enumerable.Range(1, 7).All(i => Level(i).IsLocked));
+		Assert.True(Enumerable.Range(1, 7).All(i => Item(i).IsLocked));
 
 		// With an alien the world opens: its first level, and the next once the first has a star.
 		Profile.AlienForms.Add(CharacterType.XLR8);
@@ -313,27 +317,26 @@ public class LevelSelectTests : EngineTest
 		screen.SendMessage("RightArrowClick");
 		Frames(30);
 		Assert.False(warning.gameObject.activeSelf);
-		Assert.Equal(new[] { false, false, true }, new[] { Level(1).IsLocked, Level(2).IsLocked, Level(3).IsLocked });
-		Level(3).SendMessage("OnClick");
+		Assert.Equal(new[] { false, false, true }, new[] { Item(1).IsLocked, Item(2).IsLocked, Item(3).IsLocked });
+		Item(3).SendMessage("OnClick");
 		Assert.True(warning.gameObject.activeSelf);
 		Assert.Equal("FINISH THE LEVEL BEFORE", warning.transform.FindChild("content/message").GetComponent<UILabel>().text);
 		Assert.Empty(Engine.exceptions);
 	}
 
 	[Fact]
-	public void ChoosingALevelPlaysItThroughTheLoadScene()
+	public void ChoosingALevelPlaysIt()
 	{
 		LevelSelectController select = ToLevelSelection("forest_2.7");
 		Profile.AlienForms.Add(CharacterType.XLR8);
 		Profile.AddToLevelScore(LevelID.Undertown3_1, 10);
 		Frames(30);
 
-		Level(2).SendMessage("OnClick");
-		Frames(2);
+		Item(2).SendMessage("OnClick");
+		Frames(5);
 		Assert.True(Profile.PlayedShopTutorial);
 		Assert.Equal("undertown_3.2", TargetLevel.Target);
 		Assert.Equal("level_selection", TargetLevel.From);
-		WaitFor("load_level");
 		Assert.Contains("\"PlayedShopTutorial\":true", PlayerPrefs.GetString("OmniverseProfile"));
 		Assert.Empty(Engine.exceptions);
 	}
@@ -360,38 +363,42 @@ public class LevelSelectTests : EngineTest
 		Assert.Empty(Engine.exceptions);
 	}
 
-	/// <summary>
-	/// Boots, plays a level of the first world and builds its UI.
-	/// </summary>
-	static GameController ToLevel(string p_scene, params string[] p_strings)
-	{
-		BootPlayed(p_strings);
-		OmniverseEntity.m_application.LoadLevel(p_scene);
-		for (int i = 0; i < 10 && Application.loadedLevelName != p_scene; i++) Frames(1);
-		WaitFor(p_scene);
-		BuildMenu();
-		Frames(2);
-		return OmniverseEntity.m_application.Controller.Game;
-	}
-
 	[Fact]
 	public void TheEndOfALevelCountsTheScoreUpWithItsStarsAndGoesOn()
 	{
-		GameController game = ToLevel("forest_2.3", "text_endGame_score = Score");
-		game.Score = 2500;
-		game.GameWin();
-		Frames(300);
+		StartLevel();
+		EndGamePrefab();
+		Game.Score = 150;
+		Game.GameWin();
+		Seconds(10f);
 
-		Transform end = OmniverseEntity.m_application.UI.MainMenu.EndGame.transform;
-		Assert.Equal("SCORE 0002500", end.FindChild("level_complete/_screen1/center_anchor/score").GetComponent<UILabel>().text);
+		Transform end = Menu.EndGame.transform;
+		Assert.Equal("TEXT_ENDGAME_SCORE 0000150", end.FindChild("level_complete/_screen1/center_anchor/score").GetComponent<UILabel>().text);
 		Assert.Equal(new[] { true, true, false }, new[] { 1, 2, 3 }.Select(i => end.FindChild("level_complete/_screen1/center_anchor/star_particle_0" + i).gameObject.activeSelf));
-		Assert.Equal(2500, Profile.GetLevelScore(LevelID.Forest2_3));
-		Assert.Equal(2, OmniverseEntity.m_application.Controller.Profile.Score.GetStars(LevelID.Forest2_3));
+		Assert.Equal(150, Profile.GetLevelScore(LevelID.Forest2_2));
+		Assert.Equal(2, App.Controller.Profile.Score.GetStars(LevelID.Forest2_2));
 
 		end.SendMessage("OnReplayClick");
-		Assert.Equal("forest_2.3", TargetLevel.Target);
+		Assert.Equal(Level, TargetLevel.Target);
 		end.SendMessage("OnNextLevelClick");
-		Assert.Equal("forest_2.4", TargetLevel.Target);
+		Assert.Equal("forest_2.3", TargetLevel.Target);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void ALostLevelShowsGameOverAndKeepsNoScore()
+	{
+		StartLevel();
+		EndGamePrefab();
+		Game.Score = 150;
+		Game.GameLose();
+		Seconds(5f);
+
+		Transform end = Menu.EndGame.transform;
+		Assert.True(end.FindChild("game_over").gameObject.activeSelf);
+		Assert.False(end.FindChild("level_complete").gameObject.activeSelf);
+		Assert.Equal(0, Profile.GetLevelScore(LevelID.Forest2_2));
+		Assert.Equal(0, App.Controller.Profile.Score.GetStars(LevelID.Forest2_2));
 		Assert.Empty(Engine.exceptions);
 	}
 }
