@@ -121,8 +121,6 @@ public static class Program
 			loading.TitleScene = TitleScene;
 			loading.TutorialScene = TutorialScene;
 			root.AddComponent<LoadController>();
-			// NGUI's Localization beside the tables reads the same texts, one text asset per table.
-			s_texts.languages = s_localization.Language.ConvertAll(Texts).ToArray();
 		}
 		else if (p_scene == "main")
 		{
@@ -167,6 +165,9 @@ public static class Program
 			root.AddComponent<OmniverseGoogleIAB>();
 			root.AddComponent<OmniversePurchaseController>().Ids_Android = GemProducts;
 		}
+		// NGUI's Localization beside the tables reads the same texts, one text asset per table, as
+		// they are when the scene's localization object is made from the asset.
+		s_texts.languages = s_localization.Language.ConvertAll(Texts).ToArray();
 		root.SetActive(true);
 	}
 
@@ -177,7 +178,7 @@ public static class Program
 
 	/// <summary>
 	/// The localization asset's table of a language; the game's texts were scene assets and are not
-	/// written, so a test puts in it the texts that its check reads before the boot scene loads.
+	/// written, so a test puts in it the texts that its check reads before the scene it checks loads.
 	/// </summary>
 	public static LocalizationTable Table(string p_language)
 	{

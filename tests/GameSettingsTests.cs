@@ -284,6 +284,62 @@ public class GameSettingsTests : LevelTest
 	}
 	#endregion
 
+	#region Skip
+	[Fact]
+	public void SkipShowsItsLabelAndSkipsTheTutorialStep()
+	{
+		StartLevel(p_profile => Program.Table("English").StringData.Add(new LocalizationTable.StringEntry { Key = "text_Skip", Value = "Skip" }));
+		GameObject skip = new GameObject("skip");
+		skip.SetActive(false);
+		skip.transform.parent = Modals.transform;
+		skip.AddComponent<UIAnchor>();
+		skip.AddComponent<SkipButton>();
+		UILabel label = Add<UILabel>(skip, "Button/Label");
+		GameObject tutorial = new GameObject("tutorial");
+		TutorialModule module = tutorial.AddComponent<TutorialModule>();
+		TutorialStep talk = Add<TutorialStep>(tutorial, "talk");
+		AudioSource voice = talk.gameObject.AddComponent<AudioSource>();
+		voice.clip = new AudioClip();
+		voice.loop = true;
+		TutorialStep walk = Add<TutorialStep>(tutorial, "walk");
+		module.List = new List<TutorialStep> { talk, walk };
+		module.CompleteList = new List<TutorialStep>();
+		module.OnCompleteActionList = new List<GameAction>();
+		module.Run();
+		voice.Play();
+
+		App.UI.Modal.Skip.Show(tutorial, talk.gameObject);
+		Frames(1);
+		Assert.True(skip.activeSelf);
+		Assert.Equal("Skip", label.text);
+		skip.SendMessage("OnSkip");
+		Frames(1);
+
+		Assert.False(voice.isPlaying);
+		Assert.Same(walk, module.Current);
+		Assert.Equal(new[] { talk }, module.CompleteList);
+		Assert.False(skip.activeSelf);
+
+		// A movie's skip hides it and runs the action that follows it.
+		GameObject movie = new GameObject("movie");
+		GameObject next = new GameObject("next");
+		GameObject after = new GameObject("after");
+		after.SetActive(false);
+		SetActiveAction show = next.AddComponent<SetActiveAction>();
+		show.Target = after;
+		show.Active = true;
+		next.SetActive(false);
+		SkipController skipMovie = new GameObject("skip_movie").AddComponent<SkipController>();
+		skipMovie.Target = movie;
+		skipMovie.OnSkipAction = next;
+		skipMovie.SendMessage("Skip");
+		Assert.False(movie.activeSelf);
+		Assert.True(next.activeSelf);
+		Assert.True(after.activeSelf);
+		Assert.Empty(Engine.exceptions);
+	}
+	#endregion
+
 	#region Device and quality
 	/// <summary>
 	/// A reference atlas whose HD and SD atlases (with their materials) are in Resources.

@@ -19,6 +19,7 @@ public class SkipButton : OmniverseEntity
 	{
 		string txt = transform.FindChild("Button").transform.FindChild("Label").GetComponent<UILabel>().text;
 		txt = LocalizationBen10.Get<string>("text_Skip");
+		transform.FindChild("Button").transform.FindChild("Label").GetComponent<UILabel>().text = txt;
 		
 		transform.gameObject.SetActive(true);
 		
