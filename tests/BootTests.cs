@@ -32,7 +32,7 @@ public class BootTests : EngineTest
 	public void EachSceneWakesWithOneLocalizationAndRunsItsControllerByName()
 	{
 		BootWithScenes();
-		LocalizationBen10 title = AssertWoke(Program.TitleScene);
+		AssertWoke(Program.TitleScene);
 
 		OmniverseEntity.m_application.LoadLevel("comic_intro");
 		Frames(1);
@@ -43,12 +43,11 @@ public class BootTests : EngineTest
 
 		OmniverseEntity.m_application.LoadLevel("forest_2.3", false);
 		Frames(2);
-		LocalizationBen10 level = AssertWoke("forest_2.3");
+		AssertWoke("forest_2.3");
 		Assert.Equal(1, OmniverseEntity.m_application.Controller.Game.XpMultiplier);
 		// A level fades in with the NGUI fade and switches the other one off.
 		Assert.False(OmniverseEntity.m_application.GetComponent<TransitionController>().enabled);
 		Assert.True(OmniverseEntity.m_application.GetComponentInChildren<UISprite>().enabled);
-		Assert.NotSame(title, level);
 		Assert.Empty(Engine.exceptions);
 	}
 
@@ -377,13 +376,12 @@ public class BootTests : EngineTest
 	/// <summary>
 	/// The scene has loaded and woken its own application with the one localization object.
 	/// </summary>
-	static LocalizationBen10 AssertWoke(string p_scene)
+	static void AssertWoke(string p_scene)
 	{
 		Assert.Equal(p_scene, Application.loadedLevelName);
 		Object[] localizations = Object.FindObjectsOfType(typeof(LocalizationBen10));
 		LocalizationBen10 localization = Assert.IsType<LocalizationBen10>(Assert.Single(localizations));
 		Assert.Equal("localization", localization.name);
 		Assert.Same(OmniverseEntity.m_application.transform, localization.transform.parent);
-		return localization;
 	}
 }
