@@ -83,9 +83,18 @@ public class ShopTests : EngineTest
 	/// Boots to the title scene of a returning player and puts in it what the menu scenes hold: the
 	/// game view with the card catalogue, and the UI (main menu with its screen prefabs, modals).
 	/// </summary>
-	void BootToMenu()
+	void BootToMenu(Action<OmniverseProfile> p_saved = null)
 	{
 		PlayerPrefs.SetInt("ShownParentsNotice", 1);
+		if (p_saved != null)
+		{
+			OmniverseProfile saved = ScriptableObject.CreateInstance<OmniverseProfile>();
+			saved.Money = new Money();
+			saved.Reset();
+			saved.PlayedTutorial = true;
+			p_saved(saved);
+			PlayerPrefs.SetString("OmniverseProfile", LitJson.JsonMapper.ToJson(saved));
+		}
 		Boot();
 
 		m_xlr8 = NewCard<AlienCard>(GameCardType.AlienForm, "xlr8", 500, 0);
@@ -104,6 +113,10 @@ public class ShopTests : EngineTest
 		a1.Player = CharacterType.Ben10;
 		a1.Type = AttackType.SpecialA1;
 		a1.Quantity = 1;
+		AttackCard rookA1 = NewCard<AttackCard>(GameCardType.Attack, "rook_a1", 100, 0);
+		rookA1.Player = CharacterType.Rook;
+		rookA1.Type = AttackType.SpecialA1;
+		rookA1.Quantity = 1;
 		m_a2 = NewCard<AttackCard>(GameCardType.Attack, "ben_a2", 200, 0);
 		m_a2.Player = CharacterType.Ben10;
 		m_a2.Type = AttackType.SpecialA2;
@@ -132,7 +145,7 @@ public class ShopTests : EngineTest
 		GameView view = game.AddComponent<GameView>();
 		view.Card = game.AddComponent<GameCardView>();
 		view.Card.AlienCardList = new List<GameCard> { m_xlr8, m_fourArms, m_heatblast };
-		view.Card.AttackCardList = new List<GameCard> { a1, m_a2Pack10, m_a2, m_a2Pack5 };
+		view.Card.AttackCardList = new List<GameCard> { a1, rookA1, m_a2, m_a2Pack10, m_a2Pack5 };
 		view.Card.ConsumableCardList = new List<GameCard> { m_hp50 };
 		view.Card.PrototoolCardList = new List<GameCard> { whip, m_pistol };
 		view.Card.TrinketCardList = new List<GameCard> { m_magnet };
@@ -184,6 +197,7 @@ public class ShopTests : EngineTest
 			buttons/bottom_right_anchor UIAnchor
 			buttons/top_right_anchor/play_games").GetComponent<TitleScreen>());
 		Program.Set(m_menu, "m_azmuthScreen", ShopPrefab());
+		Program.Set(m_menu, "m_deckSetupScreen", DeckPrefab());
 
 		GameObject modals = Tree(new GameObject("modals"), @"
 			. ModalsView
@@ -204,7 +218,13 @@ public class ShopTests : EngineTest
 			new_item/content/new_alien_particle
 			new_item/content/new_weapon_particle
 			new_item/content/gem_particle
-			buy_gems BuyGemsModal UIAnchor");
+			buy_gems BuyGemsModal UIAnchor
+			unlock_slot_confirmation CharacterSpeech UIAnchor
+			unlock_slot_confirmation/content UIPanel TweenAlpha TweenPosition
+			unlock_slot_confirmation/content/message UILabel
+			unlock_slot_confirmation/content/close_btn UIButton
+			unlock_slot_confirmation/content/confirm_btn
+			unlock_slot_confirmation/content/price UILabel");
 		for (int i = 0; i < Program.GemProducts.Length; i++)
 		{
 			string slot = "buy_gems/items/slot_" + i;
@@ -217,7 +237,7 @@ public class ShopTests : EngineTest
 			new BuyGemsModal.GemSlotData { ID = Program.GemProducts[2], Amount = 1200, Bonus = 200, Price = 9.99f },
 		});
 		modals.transform.parent = ui.transform;
-		foreach (string path in new[] { "generic_blocking", "new_item", "buy_gems" }) modals.transform.FindChild(path).gameObject.SetActive(false);
+		foreach (string path in new[] { "generic_blocking", "new_item", "buy_gems", "unlock_slot_confirmation" }) modals.transform.FindChild(path).gameObject.SetActive(false);
 		m_modals = modals.GetComponent<ModalsView>();
 		ui.SetActive(true);
 		Frames(2);
@@ -261,6 +281,93 @@ public class ShopTests : EngineTest
 		return shop.GetComponent<ShopScreen>();
 	}
 
+	const string ItemTiles = @"
+			. ItemTemplate TweenScale
+			button UIButton
+			amount/base UISprite
+			amount/field UILabel
+			content UISprite TweenColor
+			equipped UILabel
+			unlock_level UILabel";
+	const string ConsumableTiles = @"
+			. ConsumableTemplate TweenScale
+			button UIButton
+			content UISprite TweenColor
+			base UISprite
+			amount UILabel
+			equipped UILabel
+			unlock_level UILabel";
+	const string GearTiles = @"
+			. GearSlotView TweenScale
+			icon UISprite
+			equipped UILabel
+			button UIButton";
+
+	/// <summary>
+	/// The deck setup screen prefab: its tabs with their deck tiles (three attack slots a hero, four
+	/// consumable slots, three gear slots, the five alien slots) and the tile and details prefabs.
+	/// </summary>
+	static DeckSetupScreen DeckPrefab()
+	{
+		GameObject deck = Tree(Engine.CreatePrefab("deck_setup"), @"
+			. DeckSetupScreen UIAnchor
+			content/loadout
+			content/consumables
+			content/stats
+			content/inventory
+			content/aliens AlienSlotsView TweenPosition
+			bottom_anchor/center/content/aliens/alert
+			bottom_anchor/center/content/stats/alert");
+		DeckSetupScreen screen = deck.GetComponent<DeckSetupScreen>();
+		screen.AlienSlots = deck.GetComponentInChildren<AlienSlotsView>();
+		for (int i = 1; i <= 5; i++)
+		{
+			Tree(deck, ("content/aliens/slots/slot_0" + i + " AlienSlotView TweenAlpha\n/base UISprite\n/alien/icon UISprite\n/locked/level UILabel\n/unlocked\n/button").Replace("\n/", "\ncontent/aliens/slots/slot_0" + i + "/"));
+		}
+		screen.BenAttackList = new List<ItemTemplate>();
+		screen.RookAttackList = new List<ItemTemplate>();
+		screen.ConsumableList = new List<ConsumableTemplate>();
+		screen.GearList = new List<GearSlotView>();
+		for (int i = 0; i < 4; i++)
+		{
+			if (i < 3)
+			{
+				screen.BenAttackList.Add(Tree(Child(deck, "content/loadout/ben_" + i), ItemTiles).GetComponent<ItemTemplate>());
+				screen.RookAttackList.Add(Tree(Child(deck, "content/loadout/rook_" + i), ItemTiles).GetComponent<ItemTemplate>());
+				GearSlotView gear = Tree(Child(deck, "content/stats/gear_" + i), GearTiles).GetComponent<GearSlotView>();
+				gear.p_character = new[] { CharacterType.Ben10, CharacterType.Rook, CharacterType.None }[i];
+				screen.GearList.Add(gear);
+			}
+			screen.ConsumableList.Add(Tree(Child(deck, "content/consumables/slot_" + i), ConsumableTiles).GetComponent<ConsumableTemplate>());
+		}
+		Program.Set(screen, "m_itemTemplate", Tree(Engine.CreatePrefab("item"), ItemTiles).GetComponent<ItemTemplate>());
+		Program.Set(screen, "m_consumableTemplate", Tree(Engine.CreatePrefab("consumable"), ConsumableTiles).GetComponent<ConsumableTemplate>());
+		Program.Set(screen, "m_gearTemplate", Tree(Engine.CreatePrefab("gear"), GearTiles).GetComponent<GearSlotView>());
+		Program.Set(screen, "m_deckItem", Tree(Engine.CreatePrefab("deck_item"), @"
+			. DeckItem
+			card_item/frame UISprite
+			card_item/img UISprite
+			gear_ben/frame UISprite
+			gear_ben/img UISprite
+			gear_rook/img UISprite
+			consumables/img UISprite
+			item_name UILabel
+			item_info UILabel
+			equip/label UILabel
+			equip/background UISprite
+			equip/background_unequip UISprite
+			amount_owned UILabel TweenColor
+			message UILabel
+			check
+			_base UISprite").GetComponent<DeckItem>());
+		return screen;
+	}
+
+	static GameObject Child(GameObject p_root, string p_path)
+	{
+		return Tree(p_root, p_path).transform.FindChild(p_path).gameObject;
+	}
+
 	string Header(string p_money)
 	{
 		return Get<UILabel>(m_menu.gameObject, "screen/header/content/money/" + p_money).text;
@@ -290,7 +397,7 @@ public class ShopTests : EngineTest
 		OpenShop("OnAttacksClick");
 		ShopItem tile = Tile(m_a2);
 		Assert.Equal("200", Get<UILabel>(tile.gameObject, "price").text);
-		Assert.Equal(2, m_menu.AzmuthLab.GetComponentsInChildren<ShopItem>().Length);
+		Assert.Equal(3, m_menu.AzmuthLab.GetComponentsInChildren<ShopItem>().Length);
 
 		tile.SendMessage("BuyClick");
 		Assert.True(m_menu.AzmuthLab.transform.FindChild("_buyConfirmation").gameObject.activeSelf);
@@ -385,6 +492,97 @@ public class ShopTests : EngineTest
 		Assert.Contains(CharacterType.FourArms, Profile.AlienForms);
 		Assert.Equal("000020", Header("gems"));
 		Assert.False(sale.activeSelf);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	/// <summary>
+	/// Clicks a tile, then the equip button of the details it opens.
+	/// </summary>
+	void Equip(Component p_tile)
+	{
+		p_tile.SendMessage("OnClick");
+		Frames(2);
+		m_menu.DeckSetup.GetComponentInChildren<DeckItem>().SendMessage("OnEquipClick");
+		Frames(20);
+	}
+
+	static T Tile<T>(DeckSetupScreen p_deck, Predicate<T> p_match) where T : Component
+	{
+		return Array.Find(p_deck.transform.FindChild("content/inventory").GetComponentsInChildren<T>(), p_match);
+	}
+
+	[Fact]
+	public void DeckSetupEquipsWhatIsChosenInTheProfilesSlots()
+	{
+		BootToMenu();
+		Profile.AlienForms.Add(CharacterType.XLR8);
+		Profile.AddToBen10AttackCards(AttackType.SpecialA2, 3);
+		Profile.ProtoTools.Add(ProtoToolType.Pistol);
+		Profile.GenericTrinkets.Add(GenericTrinketID.MagnetMedal);
+		m_menu.OnDeckSetupClick();
+		Frames(20);
+		DeckSetupScreen deck = m_menu.DeckSetup;
+
+		deck.SendMessage("OnAliensButtonClick");
+		Frames(2);
+		Assert.Equal(new[] { Slot.States.Empty, Slot.States.Locked, Slot.States.Locked, Slot.States.Locked, Slot.States.Locked }, deck.AlienSlots.SlotsList.ConvertAll(x => x.SlotState));
+		Assert.Equal("3", Get<UILabel>(deck.AlienSlots.SlotsList[2].gameObject, "locked/level").text);
+		deck.AlienSlots.SlotsList[1].SendMessage("OnClick");
+		Assert.Equal("text_LockedSlotWarning", Get<UILabel>(m_modals._GenericBlocking.gameObject, "content/message").text);
+		deck.AlienSlots.SlotsList[0].SendMessage("OnClick");
+		Frames(2);
+		Equip(deck.InventoryItems[0]);
+		Assert.Equal(Slot.States.Filled, Profile.AlienSlots[0].State);
+		Assert.Equal(CharacterType.XLR8, Profile.AlienSlots[0].Alien);
+		Assert.Equal("xlr8_hp_portrait", Get<UISprite>(deck.AlienSlots.SlotsList[0].gameObject, "alien/icon").spriteName);
+
+		deck.SendMessage("OnReturnButtonClick");
+		deck.BenAttackList[0].SendMessage("OnClick");
+		Frames(2);
+		Equip(deck.InventoryItems.Find(x => x.CurrentGameCard == m_a2));
+		Assert.Equal(AttackType.SpecialA2, Profile.Ben10AttackSlots[0].Type);
+		Assert.Equal("ben_a2", Get<UISprite>(deck.BenAttackList[0].gameObject, "content").spriteName);
+
+		deck.SendMessage("OnConsumablesButtonClick");
+		deck.ConsumableList[0].SendMessage("OnClick");
+		Frames(2);
+		Equip(Tile<ConsumableTemplate>(deck, x => x.Card == m_hp50));
+		Assert.Equal(Slot.States.Filled, Profile.ConsumableSlots[0].State);
+		Assert.Equal(ConsumableID.Hp50, Profile.ConsumableSlots[0].ID);
+
+		deck.SendMessage("OnStatsButtonClick");
+		Frames(2);
+		Equip(Tile<ItemTemplate>(deck, x => x.CurrentGameCard == m_pistol));
+		Assert.Equal(ProtoToolType.Pistol, Profile.CurrentProtoTool);
+		Equip(Tile<GearSlotView>(deck, x => x.Card == m_magnet));
+		Assert.Equal(GenericTrinketID.MagnetMedal, Profile.CurrentGenericTrinket);
+		Assert.Equal("magnet", Get<UISprite>(deck.GearList[2].gameObject, "icon").spriteName);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void AnAvailableSlotIsBoughtAndBecomesEmpty()
+	{
+		BootToMenu(p_saved => { p_saved.Xp = 10; p_saved.Money.Credits = 1000; });
+		m_menu.OnDeckSetupClick();
+		Frames(20);
+		DeckSetupScreen deck = m_menu.DeckSetup;
+		deck.SendMessage("OnAliensButtonClick");
+		Frames(2);
+		Assert.Equal(Slot.States.Available, deck.AlienSlots.SlotsList[1].SlotState);
+
+		deck.AlienSlots.SlotsList[1].SendMessage("OnClick");
+		CharacterSpeech confirmation = m_modals.UnlockSlotConfirmation;
+		Assert.True(confirmation.gameObject.activeSelf);
+		Assert.Equal("800", Get<UILabel>(confirmation.gameObject, "content/price").text);
+		confirmation.SendMessage("OnConfirmClick");
+		Frames(2);
+
+		Assert.Equal(Slot.States.Empty, Profile.AlienSlots[1].State);
+		Assert.Equal(200, Profile.Money.Credits);
+		Assert.Equal(Slot.States.Empty, deck.AlienSlots.SlotsList[1].SlotState);
+		Assert.False(confirmation.gameObject.activeSelf);
+		Assert.Equal("000200", Header("credits"));
 		Assert.Empty(Engine.exceptions);
 	}
 	#endregion
