@@ -140,6 +140,10 @@ public class ShopTests : EngineTest
 		m_magnet.GenericTrinket = GenericTrinketID.MagnetMedal;
 		m_magnet.CorruptedDataFamily = CorruptedDataType.Bronze;
 
+		// Each research family: Gold holds Heatblast, Silver Four Arms, Bronze the rest.
+		foreach (GameCard card in new GameCard[] { m_xlr8, a1, rookA1, m_a2, m_a2Pack5, m_a2Pack10, m_hp50, whip }) card.CorruptedDataFamily = CorruptedDataType.Bronze;
+		m_fourArms.ResearchTime = 90;
+
 		GameObject game = new GameObject("game");
 		game.SetActive(false);
 		GameView view = game.AddComponent<GameView>();
@@ -582,6 +586,108 @@ public class ShopTests : EngineTest
 		Assert.Equal(200, Profile.Money.Credits);
 		Assert.Equal(Slot.States.Empty, deck.AlienSlots.SlotsList[1].SlotState);
 		Assert.False(confirmation.gameObject.activeSelf);
+		Assert.Equal("000200", Header("credits"));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void ResearchGrantsTheQueuedCardWhenItsTimeHasPassedOrItIsPaidFor()
+	{
+		BootToMenu(p_saved =>
+		{
+			p_saved.Money.Credits = 3000;
+			p_saved.Money.Gems = 100;
+			p_saved.AddToCorruptedData(CorruptedDataType.Gold);
+			p_saved.AddToCorruptedData(CorruptedDataType.Silver);
+		});
+		OmniverseProfileController controller = App.Controller.Profile;
+
+		Assert.Equal(PurchaseError.Success, controller.AddToResearchQueue(CorruptedDataType.Gold, Currency.Credit));
+		Assert.Equal(new GameCard[] { m_heatblast }, Profile.ResearchQueue);
+		Assert.Equal(1500, Profile.Money.Credits);
+		Assert.Equal(0, Profile.GetCorruptedData(CorruptedDataType.Gold));
+		Frames(59, 1f);
+		Assert.DoesNotContain(CharacterType.Heatblast, Profile.AlienForms);
+		Frames(2, 1f);
+		Assert.Contains(CharacterType.Heatblast, Profile.AlienForms);
+		Assert.Empty(Profile.ResearchQueue);
+
+		Assert.Equal(PurchaseError.Success, controller.AddToResearchQueue(CorruptedDataType.Silver, Currency.Credit));
+		Assert.Equal(PurchaseError.Success, controller.PayToCompleteCurrentResearch(Currency.Gem));
+		Assert.Contains(CharacterType.FourArms, Profile.AlienForms);
+		Assert.Equal(100 - 90, Profile.Money.Gems);
+		Assert.Equal(500, Profile.Money.Credits);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	/// <summary>
+	/// The Azmuth lab screen, as a scene would hold it: the item grid, the side panel of the
+	/// selected card and the tabs, with its card tile prefab.
+	/// </summary>
+	AzmuthScreen BuildAzmuth()
+	{
+		GameObject lab = Tree(new GameObject("azmuth"), @"
+			left_anchor UIAnchor
+			left_anchor/panel TweenPosition
+			left_anchor/panel/buy_btn UIButton
+			left_anchor/panel/items TweenPosition
+			left_anchor/panel/items/drag_panel UIPanel UIDraggablePanel
+			left_anchor/panel/items/drag_area UIDragPanelContents BoxCollider
+			left_anchor/panel/amount_owned UILabel TweenColor
+			left_anchor/panel/card_item TweenScale
+			left_anchor/panel/card_item/img UISprite
+			left_anchor/panel/card_item/frame UISprite
+			left_anchor/panel/card_item/noise UISprite
+			left_anchor/panel/price UILabel
+			left_anchor/panel/credit_cube_icon UISprite
+			left_anchor/panel/item_name UILabel
+			left_anchor/panel/item_info UILabel
+			bottom_anchor/center TweenPosition");
+		foreach (string tab in new[] { "aliens", "proto_tool", "attacks", "consumables", "trinkets" })
+		{
+			Tree(lab, "bottom_anchor/center/" + tab + " MenuButton\nbottom_anchor/center/" + tab + "/selected");
+		}
+		lab.SetActive(false);
+		lab.transform.parent = m_menu.transform.FindChild("screen");
+		AzmuthScreen screen = lab.AddComponent<AzmuthScreen>();
+		Program.Set(screen, "m_cardTemplate", Tree(Engine.CreatePrefab("shop_card"), @"
+			. ShopItemTemplate TweenScale
+			content UISprite
+			amount UILabel
+			unlock_level UILabel
+			noise
+			check
+			selected
+			buy_btn UIButton").GetComponent<ShopItemTemplate>());
+		lab.SetActive(true);
+		return screen;
+	}
+
+	[Fact]
+	public void TheAzmuthLabListsItsCardsAndBuysTheSelectedOne()
+	{
+		BootToMenu(p_saved => p_saved.Money.Credits = 1000);
+		AzmuthScreen lab = BuildAzmuth();
+		Frames(1);
+		lab.Show();
+		Frames(35);
+		GameObject panel = lab.transform.FindChild("left_anchor/panel").gameObject;
+		ShopItemTemplate[] tiles = lab.GetComponentsInChildren<ShopItemTemplate>();
+		Assert.Equal(new GameCard[] { m_xlr8, m_fourArms, m_heatblast }, Array.ConvertAll(tiles, x => x.Card));
+		Assert.True(tiles[1].transform.FindChild("noise").gameObject.activeSelf);
+		Assert.Equal("xlr8", Get<UISprite>(panel, "card_item/img").spriteName);
+		Assert.Equal("500", Get<UILabel>(panel, "price").text);
+
+		tiles[2].SendMessage("OnClick");
+		Assert.Equal("800", Get<UILabel>(panel, "price").text);
+		Assert.True(tiles[2].transform.FindChild("buy_btn").gameObject.activeSelf);
+		lab.SendMessage("BuyClick");
+		Frames(5);
+		Assert.Equal(200, Profile.Money.Credits);
+		Assert.Contains(CharacterType.Heatblast, Profile.AlienForms);
+		Assert.True(tiles[2].transform.FindChild("check").gameObject.activeSelf);
+		Assert.False(Get<UIButton>(panel, "buy_btn").gameObject.activeSelf);
+		Assert.True(m_modals.NewItem.gameObject.activeSelf);
 		Assert.Equal("000200", Header("credits"));
 		Assert.Empty(Engine.exceptions);
 	}
