@@ -20,6 +20,7 @@ public static class Program
 	public static readonly string[] GemProducts = { "gems_pack_1", "gems_pack_2", "gems_pack_3" };
 
 	static OmniverseProfile s_profile;
+	static OmniverseProfile s_tutorialProfile;
 	static CharacterData s_progression;
 	static LocalizationBen10 s_localization;
 	static CharacterLibrary s_characters;
@@ -57,10 +58,13 @@ public static class Program
 		for (LevelID level = LevelID.Forest2_1; level <= LevelID.Ship6_3; level++) Engine.levels.Add(OmniverseApplication.ToSceneName(level));
 		Engine.levels.Add("comic_end");
 
-		// The profile asset holds a fresh profile; the progression table its default curves.
+		// The profile asset and the tutorial's (played on in ship_1.1) hold a fresh profile; the progression table its default curves.
 		s_profile = ScriptableObject.CreateInstance<OmniverseProfile>();
 		s_profile.Money = new OmniverseProfileController.Money();
 		s_profile.Reset();
+		s_tutorialProfile = ScriptableObject.CreateInstance<OmniverseProfile>();
+		s_tutorialProfile.Money = new OmniverseProfileController.Money();
+		s_tutorialProfile.Reset();
 		s_progression = ScriptableObject.CreateInstance<CharacterData>();
 
 		GameObject localization = Engine.CreatePrefab("localization");
@@ -93,6 +97,7 @@ public static class Program
 
 		OmniverseProfileController profile = root.AddComponent<OmniverseProfileController>();
 		Set(profile, "m_data", s_profile);
+		profile.TutorialData = s_tutorialProfile;
 		profile.ProgressionTable = s_progression;
 		profile.Ben10AttackSlotsPriceAndLevel = Prices(0, 1000, 2500);
 		profile.RookAttackSlotsPriceAndLevel = Prices(0, 1000, 2500);
