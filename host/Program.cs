@@ -170,6 +170,32 @@ public static class Program
 			root.AddComponent<OmniverseGoogleIAB>();
 			root.AddComponent<OmniversePurchaseController>().Ids_Android = GemProducts;
 		}
+		if (p_scene.Contains("."))
+		{
+			// A level's music: the world's theme on a source of its own and the room themes (blank
+			// clips), at the volumes the scene sets; the challenge rooms use the battle theme.
+			GameObject audio = new GameObject("audio");
+			audio.transform.parent = root.transform;
+			AudioController music = audio.AddComponent<AudioController>();
+			GameObject theme = new GameObject("level_theme");
+			theme.transform.parent = audio.transform;
+			music.LevelTheme = theme.AddComponent<AudioSource>();
+			music.LevelTheme.clip = new AudioClip { name = "level_theme" };
+			music.LevelTheme.loop = true;
+			music.ShipTutorialVolume = 0.5f;
+			music.ForestVolume = 0.6f;
+			music.UndertownVolume = 0.7f;
+			music.FireVolume = 0.8f;
+			music.DiamondVolume = 0.9f;
+			music.ShipVolume = 1f;
+			music.BattleTheme = new AudioClip { name = "battle_theme" };
+			music.PuzzleTheme = new AudioClip { name = "puzzle_theme" };
+			music.BossTheme = new AudioClip { name = "boss_theme" };
+			music.GameOverTheme = new AudioClip { name = "game_over_theme" };
+			music.EndLevelTheme = new AudioClip { name = "end_level_theme" };
+			music.BattleVolume = music.PuzzleVolume = music.BossVolume = 0.8f;
+			music.GameOverVolume = music.EndLevelVolume = 1f;
+		}
 		// NGUI's Localization beside the tables reads the same texts, one text asset per table, as
 		// they are when the scene's localization object is made from the asset.
 		s_texts.languages = s_localization.Language.ConvertAll(Texts).ToArray();

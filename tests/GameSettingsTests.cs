@@ -181,6 +181,102 @@ public class GameSettingsTests : LevelTest
 	}
 	#endregion
 
+	#region Music and sound
+	/// <summary>
+	/// A WAV file of p_seconds of 8 kHz mono 8-bit sound in the game's streaming assets (in the
+	/// test's own folder, removed with it).
+	/// </summary>
+	static void Wav(string p_name, float p_seconds)
+	{
+		Application.dataPath = System.IO.Path.Combine(System.Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS_DIR"), "data");
+		System.IO.Directory.CreateDirectory(Application.streamingAssetsPath);
+		byte[] wav = new byte[44 + (int)(8000 * p_seconds)];
+		System.BitConverter.GetBytes(8000).CopyTo(wav, 28);
+		System.IO.File.WriteAllBytes(System.IO.Path.Combine(Application.streamingAssetsPath, p_name), wav);
+	}
+
+	[Fact]
+	public void ALevelPlaysItsWorldThemeAndTheRoomThemesMutedWhenSoundIsOff()
+	{
+		StartLevel(p_profile => App.Controller.Profile.Sound = false);
+		AudioController music = App.Controller.Audio;
+		AudioSource rooms = music.audio;
+		Assert.Equal(0f, AudioListener.volume);
+		Assert.Equal(0.6f, music.LevelTheme.volume);
+		Assert.True(music.LevelTheme.isPlaying);
+
+		View.GameMode = GameModes.Battle;
+		Frames(1);
+		Assert.False(music.LevelTheme.isPlaying);
+		Assert.Same(music.BattleTheme, rooms.clip);
+		Assert.True(rooms.isPlaying);
+		View.GameMode = GameModes.Exploration;
+		Frames(1);
+		Assert.True(music.LevelTheme.isPlaying);
+		Assert.False(rooms.isPlaying);
+		Game.State = GameController.GameStates.GameOver;
+		Frames(1);
+		Assert.Same(music.GameOverTheme, rooms.clip);
+		Assert.False(rooms.loop);
+		AudioController.SwitchMute();
+		Assert.Equal(1f, AudioListener.volume);
+
+		// A voice line is silenced when voice-overs are off; a streamed sound plays once.
+		App.Controller.Profile.VoiceOvers = false;
+		GameObject voice = new GameObject("voice");
+		voice.SetActive(false);
+		AudioSource line = voice.AddComponent<AudioSource>();
+		PlaySoundAction say = voice.AddComponent<PlaySoundAction>();
+		voice.AddComponent<DisableSoundBySetting>().DisableIfVoiceOverDisabled = true;
+		Wav("intro.wav", 0.5f);
+		GameObject streamed = new GameObject("streamed");
+		streamed.SetActive(false);
+		streamed.AddComponent<PlayStreamedAudio>().AudioName = "intro.wav";
+		voice.SetActive(true);
+		streamed.SetActive(true);
+		Frames(2);
+		Assert.False(line.enabled);
+		Assert.False(say.enabled);
+		AudioClip intro = GameObject.Find("_proxy").audio.oneShots[0];
+		Assert.Equal("intro", intro.name);
+		Assert.Equal(0.5f, intro.length, 3);
+		Assert.False(streamed.activeSelf);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void RawSoundFillsTheMixOnceAndTheOutputRateIsAskedFor()
+	{
+		Boot();
+		GameObject raw = new GameObject("raw");
+		raw.SetActive(false);
+		raw.AddComponent<AudioSource>();
+		RawAudio sound = raw.AddComponent<RawAudio>();
+		sound.Audio = new[] { 0.1f, 0.2f, 0.3f, 0.4f, 0.5f, 0.6f };
+		sound.Channels = 2;
+		GameObject rate = new GameObject("rate");
+		rate.SetActive(false);
+		rate.AddComponent<SetOutputSampleRate>().SampleRateToSet = 22050;
+		raw.SetActive(true);
+		rate.SetActive(true);
+		Frames(1);
+
+		// Each output frame takes the next source frame's first sample on both channels.
+		float[] mix = new float[8];
+		Engine.FilterAudio(mix, 2);
+		Assert.Equal(new[] { 0.1f, 0.1f, 0.3f, 0.3f, 0.5f, 0.5f, 0f, 0f }, mix);
+		Assert.True(raw.activeSelf);
+		Frames(1);
+		Assert.False(raw.activeSelf);
+		raw.SetActive(true);
+		Frames(1);
+		Engine.FilterAudio(mix, 2);
+		Assert.Equal(0.1f, mix[0]);
+		Assert.Equal(22050, AudioSettings.outputSampleRate);
+		Assert.Empty(Engine.exceptions);
+	}
+	#endregion
+
 	#region Fades
 	[Fact]
 	public void ALevelFadesInWithTheSpriteAndTheTitleWithTheScreenQuad()
@@ -336,6 +432,57 @@ public class GameSettingsTests : LevelTest
 		Assert.False(movie.activeSelf);
 		Assert.True(next.activeSelf);
 		Assert.True(after.activeSelf);
+		Assert.Empty(Engine.exceptions);
+	}
+	#endregion
+
+	#region jaldatec.ui in the game
+	static T Named<T>(jaldatec.ui.ContainerObject p_parent, string p_name) where T : jaldatec.ui.DisplayObject
+	{
+		T __object = jaldatec.ui.UI.Instantiate<T>();
+		__object.name = p_name;
+		p_parent.AddChild(__object);
+		return __object;
+	}
+
+	static AutoLayout Layout(jaldatec.ui.ContainerObject p_container, float p_aspect)
+	{
+		AutoLayout __layout = p_container.gameObject.AddComponent<AutoLayout>();
+		__layout.Aspect = p_aspect;
+		__layout.ChangeX = __layout.ChangeW = true;
+		__layout.PosX = 40f;
+		__layout.Width = 300f;
+		return __layout;
+	}
+
+	[Fact]
+	public void AWideScreenMovesThePanelsMadeForItAndTheStatsShowTheirValues()
+	{
+		Screen.SetResolution(1280, 720, true);
+		Boot();
+		jaldatec.ui.Stage stage = jaldatec.ui.UI.Instantiate<jaldatec.ui.Stage>();
+		jaldatec.ui.ContainerObject stats = Named<jaldatec.ui.ContainerObject>(stage, "stats");
+		stats.position = new Vector2(10f, 20f);
+		stats.size = new Vector2(200f, 150f);
+		foreach (string field in new[] { "strenght", "defense", "speed", "hp", "mp" }) Named<jaldatec.ui.TextField>(stats, field);
+		Layout(stats, 1.5f);
+		CharacterStatsView view = stats.gameObject.AddComponent<CharacterStatsView>();
+		jaldatec.ui.ContainerObject wider = Named<jaldatec.ui.ContainerObject>(stage, "wider");
+		wider.position = new Vector2(10f, 20f);
+		wider.size = new Vector2(200f, 150f);
+		Layout(wider, 2f);
+		Frames(4);
+		view.SetStats(12, 8, 5, 100, 40);
+		Frames(1);
+
+		Assert.Equal(new Vector2(40f, 20f), stats.position);
+		Assert.Equal(new Vector2(300f, 150f), stats.size);
+		Assert.Equal(new Vector2(10f, 20f), wider.position);
+		Assert.Equal(new Vector2(200f, 150f), wider.size);
+		string[] shown = new string[5];
+		string[] names = { "strenght", "defense", "speed", "hp", "mp" };
+		for (int i = 0; i < 5; i++) shown[i] = stats[names[i]].Cast<jaldatec.ui.TextField>().text;
+		Assert.Equal(new[] { "12", "8", "5", "100", "40" }, shown);
 		Assert.Empty(Engine.exceptions);
 	}
 	#endregion

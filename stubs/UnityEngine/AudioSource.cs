@@ -35,6 +35,15 @@ namespace UnityEngine
 
 		public void PlayOneShot(AudioClip p_clip, float p_volumeScale = 1f)
 		{
+			oneShots.Add(p_clip);
 		}
+
+		#region Stand-in control
+		/// <summary>
+		/// The clips played once through this source, in order.
+		/// </summary>
+		[System.NonSerialized]
+		public readonly System.Collections.Generic.List<AudioClip> oneShots = new System.Collections.Generic.List<AudioClip>();
+		#endregion
 	}
 }

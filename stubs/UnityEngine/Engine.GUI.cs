@@ -65,6 +65,8 @@ namespace UnityEngine
 			GUI.Reset();
 			GL.Reset();
 			Input.TakeScrollWheel();
+			AudioListener.volume = 1f;
+			AudioSettings.outputSampleRate = 44100;
 		}
 	}
 }
