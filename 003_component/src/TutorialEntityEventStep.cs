@@ -30,6 +30,10 @@ using UnityEngine;
         /// </summary>
         public override void OnComplete()
         {
+            if (!Target)
+            {
+                return;
+            }
             for (int i = 0; i < EventList.Count; i++)
             {
                 Target.RemoveListener(EventList[i], OnEvent);
