@@ -6,7 +6,7 @@ using Xunit;
 /// <summary>
 /// Input: the receivers turn the mouse, touches and keys into their handler's calls.
 /// </summary>
-public class InputTests : EngineTest
+public class InputTests : LevelTest
 {
 	/// <summary>
 	/// A handler for every receiver: it notes the calls it gets.
@@ -56,6 +56,57 @@ public class InputTests : EngineTest
 	static object Field(object p_target, string p_field)
 	{
 		return p_target.GetType().GetField(p_field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(p_target);
+	}
+
+	/// <summary>
+	/// A gem lying in the level, as loot leaves it: its touch collider on the touch layer under it.
+	/// </summary>
+	static GameItem Gem(Vector3 p_position)
+	{
+		GameObject go = new GameObject("gem");
+		go.SetActive(false);
+		go.layer = Ben10Layer.TouchItemLayer;
+		go.transform.position = p_position;
+		go.AddComponent<Rigidbody>().useGravity = false;
+		go.AddComponent<TouchReceiver>();
+		GameItem gem = go.AddComponent<GameItem>();
+		gem.Type = GameItem.ItemType.Gem;
+		GameObject touch = Node(go, "touch");
+		touch.layer = TouchLayer;
+		touch.AddComponent<SphereCollider>().radius = 0.5f;
+		touch.AddComponent<TouchCollider>();
+		go.SetActive(true);
+		return gem;
+	}
+
+	[Fact]
+	public void ATapOnAGemCollectsItAndATapOnTheHudLeavesTheHeroWhereHeIs()
+	{
+		StartLevel();
+		int gems = Profile.Money.Gems;
+		GameItem gem = Gem(new Vector3(3f, 0.5f, 3f));
+		Frames(1);
+		Tap(ScreenOf(gem.transform.position));
+		Assert.Equal(gems + 1, Profile.Money.Gems);
+		Assert.True(gem == null);
+
+		// A HUD button over the ground: the tap is the HUD's and the hero stays.
+		Seconds(1f);
+		Vector3 start = Ben.transform.position;
+		Vector2 screen = ScreenOf(new Vector3(-4f, 0f, 4f));
+		BoxCollider button = Add<BoxCollider>(Hud.gameObject, "button");
+		button.transform.position = UI.UICamera.ScreenToWorldPoint(new Vector3(screen.x, screen.y, 5f));
+		Tap(screen);
+		Seconds(1f);
+		Assert.Equal(start, Ben.transform.position);
+
+		// Off the HUD, the same tap sends him there.
+		Object.Destroy(button.gameObject);
+		Frames(1);
+		Tap(screen);
+		Seconds(2f);
+		Assert.True(Vector3.Distance(new Vector3(-4f, 0f, 4f), Ben.transform.position) < 0.5f, "Ben at " + Ben.transform.position);
+		Assert.Empty(Engine.exceptions);
 	}
 
 	[Fact]

@@ -31,5 +31,6 @@ using UnityEngine;
                 return;
             }
             Animation.Play(Clip.name);
+            Complete();
         }
     }
