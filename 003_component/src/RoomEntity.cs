@@ -216,6 +216,7 @@ public class RoomEntity : OmniverseEntity
 			if ( null == enterModeAction )
 			{
 				enterModeAction = gameMode.gameObject.AddComponent<ScriptAction>();
+				enterModeAction.ActionList = new List<ScriptActionMethod>();
 			}
 			
 			enterModeAction.ActionList.Clear();
@@ -350,10 +351,10 @@ public class RoomEntity : OmniverseEntity
 				} );
 
 		// Create the complete actions
-		for(int i = 0; i < p_waves.Count - 1; ++i )
+		for(int i = 0; i < p_waves.Count; ++i )
 		{
 			p_waves[i].CompleteActionList = new List<GameAction>();
-			p_waves[i].CompleteActionList.Add( p_waves[i + 1] );
+			if ( i < p_waves.Count - 1 ) p_waves[i].CompleteActionList.Add( p_waves[i + 1] );
 			p_waves[i].StartActionList = new List<GameAction>();
 			foreach( SpawnAction spawn in p_waves[i].GetComponentsInChildren<SpawnAction>() )
 			{
