@@ -39,13 +39,118 @@ public class RoomTests : LevelTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	[Fact]
+	public void AWaveHatchesItsEnemiesFromEggsWithBarsAndItsEndStartsTheNextWave()
+	{
+		StartLevel();
+		WaveAction first = null, second = null;
+		RoomEntity room = BuildRoom(GameModes.Battle, p_mode =>
+		{
+			first = Wave(p_mode, "wave_1", true, 2);
+			second = Wave(p_mode, "wave_2", false, 1);
+		});
+		Frames(2);
+		EnterRoom();
+		Frames(2);
+		Assert.Same(first, Trigger.CurrentWave);
+		Assert.Equal(2, first.GetComponentsInChildren<SpawnEffect>().Length);
+		Assert.Empty(first.Enemies);
+		Assert.Empty(UI.EnemyBars);
+
+		Seconds(1.2f);
+		Assert.Empty(first.GetComponentsInChildren<SpawnEffect>());
+		Assert.Equal(2, first.Enemies.Count);
+		Assert.Equal(2, UI.EnemyBars.Count);
+		Assert.Empty(second.Enemies);
+
+		first.Enemies[0].Health = 0f;
+		Seconds(1.5f);
+		Assert.Same(first, Trigger.CurrentWave);
+		first.Enemies[1].Health = 0f;
+		Seconds(0.7f);
+		Assert.Same(second, Trigger.CurrentWave);
+		Assert.Equal(1, second.GetComponentsInChildren<SpawnEffect>().Length);
+		Seconds(1.2f);
+		Assert.Single(second.Enemies);
+		Assert.Equal(GameModes.Battle, View.GameMode);
+
+		second.Enemies[0].Health = 0f;
+		Seconds(1f);
+		Assert.Equal(GameModes.Exploration, View.GameMode);
+		Assert.Empty(UI.EnemyBars);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void DoorsCloseLockAndOpenWithTheirClipsAndBlockOnlyWhenShut()
+	{
+		StartLevel();
+		RoomEntity room = BuildRoom(GameModes.Battle, p_mode => Wave(p_mode, "wave_1", true, 1), DoorEntity.States.Closed);
+		DoorEntity door = room.Doors[0];
+		Animation model = door.GetComponentInChildren<Animation>();
+		Frames(2);
+		Assert.True(model.IsPlaying("door_close"));
+		Assert.True(door.BlockingCollider.enabled);
+
+		// Not ready: a door only locks once its room has engaged.
+		door.Lock();
+		Assert.False(model.IsPlaying("door_lock"));
+		room.LockDoors();
+		Assert.True(model.IsPlaying("door_lock"));
+		Assert.True(door.BlockingCollider.enabled);
+		Seconds(1f);
+		Assert.False(model.isPlaying);
+
+		// The room's end opens its doors.
+		room.transform.FindChild("end").GetComponent<ScriptAction>().Run();
+		Assert.True(model.IsPlaying("door_open"));
+		Assert.False(door.BlockingCollider.enabled);
+		Seconds(1f);
+		Assert.False(model.isPlaying);
+		Assert.False(door.BlockingCollider.enabled);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void AfterTheBossWaveTheChestShowsAndTheHerosActionOpensItDropsItsLootAndEndsTheRoom()
+	{
+		StartLevel();
+		Chest chest = null;
+		WaveAction wave = null;
+		RoomEntity room = BuildRoom(GameModes.Boss, p_mode =>
+		{
+			wave = Wave(p_mode, "wave_1", true, 1);
+			Add<RewardAction>(p_mode.gameObject, "reward");
+			chest = BuildChest(p_mode.gameObject);
+		});
+		Frames(2);
+		Assert.False(chest.gameObject.activeSelf);
+		EnterRoom();
+		Seconds(1.2f);
+		wave.Enemies[0].Health = 0f;
+		Seconds(1f);
+		Assert.True(chest.gameObject.activeInHierarchy);
+		Assert.Equal(GameModes.Boss, View.GameMode);
+		Transform heavy = chest.transform.FindChild("Dummy_Chest");
+		Assert.False(heavy.gameObject.activeSelf);
+
+		Player.Focus.Target = chest.transform;
+		Seconds(2f);
+		Assert.True(heavy.gameObject.activeSelf);
+		Assert.Equal(3, View.Item.GetComponentsInChildren<GameItem>().Length);
+		Assert.Equal(GameModes.Exploration, View.GameMode);
+		foreach (DoorEntity door in room.Doors) Assert.False(door.BlockingCollider.enabled);
+		Assert.Null(chest.GetComponent<Chest>());
+		Assert.Empty(Engine.exceptions);
+	}
+
 	#region Room
 	/// <summary>
 	/// A room at RoomAt, ten units square, with a door on each side, under the level's scene
 	/// trigger; p_fill puts each mode's content under its GameModeTrigger. It is built inactive and
 	/// woken, as a scene load does; its doors play their clips on their first child's Animation.
 	/// </summary>
-	RoomEntity BuildRoom(GameModes p_mode, Action<GameModeTrigger> p_fill)
+	RoomEntity BuildRoom(GameModes p_mode, Action<GameModeTrigger> p_fill, DoorEntity.States p_doors = DoorEntity.States.Open)
 	{
 		GameObject level = new GameObject("rooms");
 		level.SetActive(false);
@@ -57,6 +162,7 @@ public class RoomTests : LevelTest
 		box.isTrigger = true;
 		RoomEntity room = go.AddComponent<RoomEntity>();
 		room.Doors = new List<DoorEntity> { Door(go, "door_south", -5f), Door(go, "door_north", 5f) };
+		foreach (DoorEntity door in room.Doors) door.StartingState = p_doors;
 
 		GameModeTrigger mode = Add<GameModeTrigger>(go, p_mode.ToString().ToLower());
 		mode.GameMode = p_mode;
@@ -106,6 +212,59 @@ public class RoomTests : LevelTest
 			Effects.SpawnEgg = egg.AddComponent<GameEntity>();
 		}
 		return wave;
+	}
+
+	/// <summary>
+	/// A chest on the action layer: its model (Dummy_Chest), the light model it shows until opened,
+	/// its open clip that delivers at its end, and beside it the loot of three credits.
+	/// </summary>
+	Chest BuildChest(GameObject p_parent)
+	{
+		Chest chest = Add<Chest>(p_parent, "reward_chest");
+		GameObject go = chest.gameObject;
+		go.layer = Ben10Layer.ActionLayer;
+		go.transform.position = RoomAt + new Vector3(0f, 0f, 2f);
+		go.AddComponent<Animation>();
+		go.AddComponent<BoxCollider>().size = Vector3.one;
+		chest.OpenAnimation = Clip("chest_open", 0.5f);
+		chest.OpenAnimation.AddEvent(new AnimationEvent { functionName = "Deliver", time = 0.5f });
+		chest.CompleteActionList = new List<GameAction>();
+		Node(go, "Dummy_Chest");
+		Node(go, "chest");
+		GameObject light = Engine.CreatePrefab("light_chest");
+		light.AddComponent<MeshRenderer>().sharedMaterial = new Material();
+		chest.LightChestPrefab = light.transform;
+
+		GameLoot loot = Add<GameLoot>(p_parent, "loot");
+		LootData drop = ScriptableObject.CreateInstance<LootData>();
+		drop.Chance = 1f;
+		drop.DropList = new List<LootData.Drop> { new LootData.Drop { Asset = Item(GameItem.ItemType.CorruptedData).gameObject, Count = 3 } };
+		loot.LootList = new List<LootData> { drop };
+		return chest;
+	}
+
+	/// <summary>
+	/// A pick-up prefab: a body that falls, on the touch item layer, with its touch collider.
+	/// </summary>
+	static T Item<T>(GameItem.ItemType p_type) where T : GameItem
+	{
+		GameObject go = Engine.CreatePrefab(p_type.ToString());
+		go.layer = Ben10Layer.TouchItemLayer;
+		go.AddComponent<Rigidbody>();
+		go.AddComponent<SphereCollider>().radius = 0.2f;
+		go.AddComponent<TouchReceiver>();
+		T item = go.AddComponent<T>();
+		item.Type = p_type;
+		GameObject touch = Node(go, "touch");
+		touch.layer = TouchLayer;
+		touch.AddComponent<SphereCollider>().radius = 0.5f;
+		touch.AddComponent<TouchCollider>();
+		return item;
+	}
+
+	static GameItem Item(GameItem.ItemType p_type)
+	{
+		return Item<GameItem>(p_type);
 	}
 
 	/// <summary>
