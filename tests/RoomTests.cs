@@ -60,7 +60,7 @@ public class RoomTests : LevelTest
 		Seconds(1.2f);
 		Assert.Empty(first.GetComponentsInChildren<SpawnEffect>());
 		Assert.Equal(2, first.Enemies.Count);
-		Assert.Equal(2, UI.EnemyBars.Count);
+		Assert.Equal(2, UI.EnemyBars.FindAll(p_bar => p_bar != null).Count);
 		Assert.Empty(second.Enemies);
 
 		first.Enemies[0].Health = 0f;
@@ -141,6 +141,43 @@ public class RoomTests : LevelTest
 		Assert.Equal(GameModes.Exploration, View.GameMode);
 		foreach (DoorEntity door in room.Doors) Assert.False(door.BlockingCollider.enabled);
 		Assert.Null(chest.GetComponent<Chest>());
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void TheCrystalPuzzleShowsItsSequenceAndHitInOrderSucceedsWithXpAndScore()
+	{
+		StartLevel();
+		CrystalPuzzle puzzle = null;
+		RoomEntity room = BuildRoom(GameModes.Puzzle, p_mode => puzzle = BuildCrystalPuzzle(p_mode, 30f));
+		Frames(2);
+		Assert.False(puzzle.gameObject.activeInHierarchy);
+		EnterRoom();
+		Seconds(0.6f);
+		Assert.True(puzzle.gameObject.activeInHierarchy);
+		Assert.True(puzzle.animation.IsPlaying("setup"));
+		Assert.False(Ben.GetComponent<TouchReceiver>().enabled);
+		Assert.True(Hud.TimeDisplay.gameObject.activeSelf);
+		Assert.All(puzzle.PuzzleList, p_crystal => Assert.False(p_crystal.IsEnabled()));
+
+		// The setup clip ends, then the crystals blink in their order and wake.
+		Seconds(2.2f);
+		Assert.Single(puzzle.PuzzleList[0].audio.oneShots);
+		Assert.Empty(puzzle.PuzzleList[2].audio.oneShots);
+		Seconds(5.5f);
+		Assert.Single(puzzle.PuzzleList[2].audio.oneShots);
+		Assert.All(puzzle.PuzzleList, p_crystal => Assert.True(p_crystal.IsEnabled()));
+		Assert.True(Ben.GetComponent<TouchReceiver>().enabled);
+
+		int score = Game.Score;
+		float xp = Game.m_xp;
+		foreach (CrystalPuzzleElement crystal in puzzle.PuzzleList) Act(crystal);
+		Assert.Equal(score + 40 * App.Controller.Profile.Score.PuzzleScoreMultiplier, Game.Score);
+		Assert.Equal(xp + 40f, Game.m_xp);
+		Seconds(1f);
+		Assert.True(puzzle.animation.IsPlaying("success"));
+		Seconds(10f);
+		Assert.False(puzzle.gameObject.activeSelf);
 		Assert.Empty(Engine.exceptions);
 	}
 
@@ -265,6 +302,62 @@ public class RoomTests : LevelTest
 	static GameItem Item(GameItem.ItemType p_type)
 	{
 		return Item<GameItem>(p_type);
+	}
+
+	/// <summary>
+	/// A crystal puzzle of three crystals in a row, begun half a second after it shows by a timed
+	/// trigger; its setup clip ends on OnSetupComplete. The mode gives it p_timer seconds.
+	/// </summary>
+	CrystalPuzzle BuildCrystalPuzzle(GameModeTrigger p_mode, float p_timer)
+	{
+		p_mode.Timer = p_timer;
+		CrystalPuzzle puzzle = Add<CrystalPuzzle>(p_mode.gameObject, "crystals/puzzle");
+		puzzle.Xp = 40;
+		puzzle.BeginActionList = new List<GameAction>();
+		puzzle.SuccessActionList = new List<GameAction>();
+		Animation clips = puzzle.gameObject.AddComponent<Animation>();
+		AnimationClip setup = Clip("setup", 1f);
+		setup.AddEvent(new AnimationEvent { functionName = "OnSetupComplete", time = 1f });
+		clips.AddClip(setup, "setup");
+		clips.AddClip(Clip("success", 1f), "success");
+		clips.AddClip(Clip("failure", 1f), "failure");
+		puzzle.PuzzleList = new List<CrystalPuzzleElement>();
+		for (int i = 0; i < 3; i++)
+		{
+			CrystalPuzzleElement crystal = Add<CrystalPuzzleElement>(puzzle.gameObject, "crystal_" + i);
+			crystal.gameObject.layer = Ben10Layer.ActionLayer;
+			crystal.transform.position = RoomAt + new Vector3(i * 2f - 2f, 0f, 3f);
+			crystal.BlinkAnimation = Clip("crystal_blink", 0.5f);
+			crystal.Sound = new AudioClip { name = "crystal_note" };
+			crystal.gameObject.AddComponent<Animation>().AddClip(crystal.BlinkAnimation, "crystal_blink");
+			crystal.Cap = Node(crystal.gameObject, "cap");
+			crystal.Cap.AddComponent<Animation>().AddClip(crystal.BlinkAnimation, "crystal_blink");
+			Add<BoxCollider>(crystal.gameObject, "body").size = Vector3.one;
+			puzzle.PuzzleList.Add(crystal);
+		}
+		TimeTrigger begin = Add<TimeTrigger>(puzzle.gameObject, "begin");
+		begin.Duration = 0.5f;
+		ScriptAction call = begin.gameObject.AddComponent<ScriptAction>();
+		call.ActionList = new List<ScriptActionMethod> { Method(puzzle.gameObject, "CrystalPuzzle", "Begin") };
+		begin.ActionList = new List<GameAction> { call };
+		return puzzle;
+	}
+
+	static ScriptActionMethod Method(GameObject p_target, string p_script, string p_method)
+	{
+		return new ScriptActionMethod { Target = p_target, Script = p_script, Method = p_method, ParameterOrder = new List<string>() };
+	}
+
+	/// <summary>
+	/// The hero in focus is given p_entity as target, as a tap on it does, and frames run until he
+	/// has walked to it and done his action.
+	/// </summary>
+	void Act(ActionEntity p_entity)
+	{
+		PlayerActor hero = Player.Focus;
+		hero.Target = p_entity.transform;
+		for (int i = 0; i < 150 && hero.Target != null; i++) Frames(1);
+		Assert.Null(hero.Target);
 	}
 
 	/// <summary>
