@@ -693,3 +693,49 @@ public class ShopTests : EngineTest
 	}
 	#endregion
 }
+
+/// <summary>
+/// Currency picked up in a level.
+/// </summary>
+public class CurrencyTests : LevelTest
+{
+	/// <summary>
+	/// Drops an orb of p_power at Ben, as a chest or an enemy does.
+	/// </summary>
+	void DropOrb(OrbItem.OrbType p_orb, GameItem.ItemType p_type, float p_power)
+	{
+		GameObject go = new GameObject("orb");
+		go.SetActive(false);
+		go.transform.position = Ben.collider.bounds.center;
+		// Physics has no solver here: the floor that would hold the orb where it fell is not there,
+		// so the orb floats where it dropped.
+		go.AddComponent<Rigidbody>().useGravity = false;
+		go.AddComponent<SphereCollider>();
+		OrbItem orb = go.AddComponent<OrbItem>();
+		orb.Orb = p_orb;
+		orb.Type = p_type;
+		orb.Power = p_power;
+		go.SetActive(true);
+	}
+
+	[Fact]
+	public void CreditsAndGemsPickedUpGoToTheProfileAndTheScore()
+	{
+		StartLevel(p_profile => p_profile.Money.Credits = 100);
+		App.Controller.Profile.Score.ScorePerCredit = 10;
+		int score = Game.Score;
+
+		DropOrb(OrbItem.OrbType.Credit, GameItem.ItemType.HpOrb, 5f);
+		Seconds(1f);
+		Assert.Equal(105, Profile.Money.Credits);
+		Assert.Equal(5, Profile.CreditsCollected);
+		Assert.Equal(score + 50, Game.Score);
+
+		DropOrb(OrbItem.OrbType.Gem, GameItem.ItemType.Gem, 2f);
+		Seconds(1f);
+		Assert.Equal(11 + 2, Profile.Money.Gems);
+		Assert.Equal(105, Profile.Money.Credits);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(OrbItem)));
+		Assert.Empty(Engine.exceptions);
+	}
+}
