@@ -692,6 +692,146 @@ public class ShopTests : EngineTest
 		Assert.Empty(Engine.exceptions);
 	}
 	#endregion
+
+	#region Rules
+	[Fact]
+	public void PurchaseRulesRefuseWithoutChargingOrAdding()
+	{
+		BootToMenu(p_saved => { p_saved.Money.Credits = 1000; p_saved.Money.Gems = 50; p_saved.AlienForms.Add(CharacterType.XLR8); });
+		OmniverseProfileController controller = App.Controller.Profile;
+
+		Assert.Equal(PurchaseError.AlreadyOwned, controller.PurchaseCard(m_xlr8, Currency.Credit));
+		Assert.Equal(PurchaseError.CannotBeBoughtWithGems, controller.PurchaseCard(m_fourArms, Currency.Gem));
+		m_pistol.Price.Gems = -1;
+		Assert.Equal(PurchaseError.CannotBeBoughtWithGems, controller.PurchaseCard(m_pistol, Currency.Gem));
+		m_heatblast.Price.Credits = 1001;
+		Assert.Equal(PurchaseError.NotEnoughCredits, controller.PurchaseCard(m_heatblast, Currency.Credit));
+		Assert.Equal(1000, Profile.Money.Credits);
+		Assert.Equal(50, Profile.Money.Gems);
+		Assert.Equal(new[] { CharacterType.XLR8 }, Profile.AlienForms);
+
+		Profile.UnblockedCorruptedAliens.Add(CharacterType.FourArms);
+		Assert.Equal(PurchaseError.Success, controller.PurchaseCard(m_fourArms, Currency.Gem));
+		Assert.Equal(10, Profile.Money.Gems);
+		Assert.Equal(PurchaseError.Success, controller.PurchaseCard(m_magnet, Currency.Gem));
+		Assert.Equal(PurchaseError.AlreadyOwned, controller.PurchaseCard(m_magnet, Currency.Gem));
+		Assert.Equal(PurchaseError.NotEnoughGems, controller.PurchaseCard(m_fourArms, Currency.Gem, true));
+		Assert.Equal(PurchaseError.Success, controller.PurchaseCard(m_heatblast, Currency.Gem, true));
+		Assert.Equal(0, Profile.Money.Gems);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void TooFewGemsInTheShopOffersGemsAndAnOwnedCardHasNoBuyButton()
+	{
+		BootToMenu(p_saved => { p_saved.Money.Gems = 3; p_saved.GenericTrinkets.Add(GenericTrinketID.MagnetMedal); });
+		m_fourArms.Blocked = false;
+		OpenShop("OnAliensClick");
+		Assert.True(Get<UIButton>(Tile(m_fourArms).gameObject, "buy_btn").gameObject.activeSelf);
+		Tile(m_fourArms).SendMessage("BuyClick");
+		m_menu.AzmuthLab.SendMessage("OnBuyUnitClick");
+		GameObject blocking = m_modals._GenericBlocking.gameObject;
+		Assert.Equal("shop_researchPoints_needMore", Get<UILabel>(blocking, "content/message").text);
+		Assert.True(blocking.transform.FindChild("content/yes").gameObject.activeSelf);
+		blocking.SendMessage("YesClick");
+		Assert.Equal("gems_shop_not_available", Get<UILabel>(blocking, "content/message").text);
+		Assert.Equal(3, Profile.Money.Gems);
+		Assert.DoesNotContain(CharacterType.FourArms, Profile.AlienForms);
+
+		m_menu.AzmuthLab.SendMessage("OnTrinketsClick");
+		Frames(60);
+		Assert.False(Get<UIButton>(Tile(m_magnet).gameObject, "buy_btn").gameObject.activeSelf);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void AFailedOrCancelledGemPurchaseAddsNothingAndClosesTheModal()
+	{
+		BootToMenu();
+		GoogleIAB.SetUp(new GoogleSkuInfo(Program.GemProducts[0], "0,99 €"), new GoogleSkuInfo(Program.GemProducts[1], "4,99 €"));
+		Frames(31);
+		GameObject gems = m_modals.transform.FindChild("buy_gems").gameObject;
+
+		GoogleIAB.CancelPurchases(true);
+		m_modals.ShowBuyGemsModal(true);
+		gems.transform.FindChild("items/slot_0").SendMessage("BuyClick");
+		Frames(2);
+		Assert.False(gems.activeSelf);
+		Assert.Equal(11, Profile.Money.Gems);
+
+		GoogleIAB.CancelPurchases(false);
+		m_modals.ShowBuyGemsModal(true);
+		Assert.Equal(9.99f.ToString(), Get<UILabel>(gems, "items/slot_2/price").text);
+		gems.transform.FindChild("items/slot_2").SendMessage("BuyClick");
+		Frames(2);
+		Assert.False(gems.activeSelf);
+		Assert.Equal(11, Profile.Money.Gems);
+		Assert.Equal(0, Profile.GemsPurchased);
+		Assert.False(m_modals.NewItem.gameObject.activeSelf);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void ResearchAndSlotErrorsLeaveTheProfileAsItWas()
+	{
+		BootToMenu(p_saved =>
+		{
+			p_saved.Money.Credits = 1200;
+			p_saved.Money.Gems = 20;
+			p_saved.AddToCorruptedData(CorruptedDataType.Gold);
+			p_saved.AddToCorruptedData(CorruptedDataType.Bronze, 2);
+		});
+		OmniverseProfileController controller = App.Controller.Profile;
+
+		Assert.Equal(PurchaseError.SystemError, controller.AddToResearchQueue(CorruptedDataType.Silver, Currency.Credit));
+		Assert.Equal(PurchaseError.NotEnoughCredits, controller.AddToResearchQueue(CorruptedDataType.Gold, Currency.Credit));
+		Assert.Equal(1, Profile.GetCorruptedData(CorruptedDataType.Gold));
+		Profile.AlienForms.Add(CharacterType.Heatblast);
+		Profile.Money.Credits = 5000;
+		Assert.Equal(PurchaseError.SystemError, controller.AddToResearchQueue(CorruptedDataType.Gold, Currency.Credit));
+		Assert.Equal(1, Profile.GetCorruptedData(CorruptedDataType.Gold));
+		Assert.Equal(5000, Profile.Money.Credits);
+
+		Assert.Equal(PurchaseError.Success, controller.AddToResearchQueue(CorruptedDataType.Bronze, Currency.Credit));
+		Assert.Equal(PurchaseError.Success, controller.AddToResearchQueue(CorruptedDataType.Bronze, Currency.Credit));
+		Assert.NotEqual(Profile.ResearchQueue[0], Profile.ResearchQueue[1]);
+		Money all = controller.GetCompleteAllResearchsPrice();
+		Assert.Equal(Profile.ResearchQueue[0].ResearchTime + Profile.ResearchQueue[1].ResearchTime, all.Gems);
+		Profile.Money.Gems = all.Gems - 1;
+		Assert.Equal(PurchaseError.NotEnoughGems, controller.PayToCompleteAllResearchs(Currency.Gem));
+		Assert.Equal(2, Profile.ResearchQueue.Count);
+		Profile.Money.Gems = all.Gems;
+		Assert.Equal(PurchaseError.Success, controller.PayToCompleteAllResearchs(Currency.Gem));
+		Assert.Empty(Profile.ResearchQueue);
+		Assert.Equal(0, Profile.Money.Gems);
+
+		Assert.Equal(PurchaseError.SystemError, controller.PurchaseSlot(Profile.AlienSlots[1], Currency.Credit));
+		Assert.Equal(Slot.States.Locked, Profile.AlienSlots[1].State);
+		Profile.AlienSlots[1].State = Slot.States.Available;
+		Profile.Money.Credits = 799;
+		Assert.Equal(PurchaseError.NotEnoughCredits, controller.PurchaseSlot(Profile.AlienSlots[1], Currency.Credit));
+		Assert.Equal(Slot.States.Available, Profile.AlienSlots[1].State);
+		Assert.Equal(799, Profile.Money.Credits);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void TheSaleWaitsFor200KillsAndOffersOnlyUnownedCards()
+	{
+		BootToMenu();
+		SaleScreen sale = new GameObject("sale").AddComponent<SaleScreen>();
+		sale.CardsInSale = new List<GameCard> { m_heatblast };
+		Profile.TotalEnemiesKilled = 199;
+		sale.CheckIfShouldShow();
+		Assert.Equal(199, Profile.TotalEnemiesKilled);
+
+		Profile.TotalEnemiesKilled = 200;
+		Profile.AlienForms.Add(CharacterType.Heatblast);
+		sale.CheckIfShouldShow();
+		Assert.Equal(0, Profile.TotalEnemiesKilled);
+		Assert.Empty(Engine.exceptions);
+	}
+	#endregion
 }
 
 /// <summary>
