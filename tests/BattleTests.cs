@@ -100,6 +100,66 @@ public class BattleTests : LevelTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	[Fact]
+	public void ADeadEnemyDropsLootAndGivesXpAndScoreThatLevelTheHeroesUpAndBothHeroesDeadIsGameOver()
+	{
+		StartLevel();
+		GameObject orb = Engine.CreatePrefab("hp_orb");
+		orb.AddComponent<Rigidbody>();
+		orb.AddComponent<GameItem>().Type = GameItem.ItemType.HpOrb;
+		LootData loot = ScriptableObject.CreateInstance<LootData>();
+		loot.Chance = 1f;
+		loot.DropList = new List<LootData.Drop> { new LootData.Drop { Asset = orb, Count = 2 } };
+		Add<GameLoot>(EnemyPrefab.gameObject, "loot").LootList = new List<LootData> { loot };
+		EnemyPrefab.BonusScore = 5;
+
+		RoomEntity room = EnterBattle(new Vector3(0f, 0f, 4f));
+		CharacterActor enemy = SpawnEnemy(new Vector3(0f, 0f, 7f));
+		Game.XpMultiplier = 2;
+		Tap(ScreenOf(enemy.transform.position + Vector3.up));
+		Seconds(5f);
+
+		// Six punches of 9.6 kill it: its bar goes, two orbs fly out, 40 XP twice over are pending
+		// and the score takes them plus its bonus.
+		Assert.True(enemy == null);
+		Assert.Empty(UI.EnemyBars);
+		Assert.Equal(2, View.Item.GetComponentsInChildren<GameItem>().Length);
+		Assert.Equal(80f, Game.m_xp);
+		Assert.Equal(80 + 5, Game.Score);
+		Assert.Equal(0.0, Profile.Xp);
+
+		// Out of battle the XP drains into the profile at 35% a second; the heroes level up (the
+		// progression table's top level) with the stats of their curves there.
+		View.Disengage();
+		Seconds(3.5f);
+		Assert.Equal(80.0, Profile.Xp, 3);
+		Assert.Equal(25, Ben.Level);
+		Assert.Equal(25, Rook.Level);
+		Assert.Equal(BenData.MaxHealth, Ben.MaxHealth);
+		Assert.Equal("25", Hud.XPBar.transform.FindChild("content/level").GetComponent<UILabel>().text);
+
+		// At level 25 a kill gives no more XP: the score takes the bonus alone.
+		EnterBattle(new Vector3(0f, 0f, 10f));
+		enemy = SpawnEnemy(Ben.transform.position + new Vector3(0f, 0f, 2f));
+		enemy.TakeDamage(1000f);
+		Seconds(1f);
+		Assert.True(enemy == null);
+		Assert.Equal(0f, Game.m_xp);
+		Assert.Equal(80 + 5 + 5, Game.Score);
+
+		// Ben falls: Rook takes the focus. Rook falls too: the game is lost.
+		Ben.TakeDamage(10000f);
+		Frames(2);
+		Assert.True(Ben.IsDead);
+		Assert.Same(Rook, Player.Focus);
+		Assert.Equal(GameController.GameStates.Running, Game.State);
+		Rook.TakeDamage(10000f);
+		Frames(2);
+		Assert.Equal(GameController.GameStates.GameOver, Game.State);
+		Assert.False(Hud.gameObject.activeSelf);
+		Assert.Empty(Engine.exceptions);
+	}
+
 	/// <summary>
 	/// The heroes walk into a bare room around p_center and the battle begins there, as a room's
 	/// trigger starts it.
