@@ -163,6 +163,12 @@ public static class Program
 			GameObject comic = new GameObject("comic");
 			comic.transform.parent = root.transform;
 			comic.AddComponent<ComicController>().MaterialsToChange = new Material[0];
+			if (p_scene == "comic_end")
+			{
+				// The end comic wins the last level: its game controller and the characters' library.
+				root.AddComponent<GameController>();
+				application.Resource = s_characters;
+			}
 		}
 		if (p_scene == TitleScene || p_scene == "level_selection" || p_scene.Contains("."))
 		{

@@ -6,7 +6,7 @@ using Xunit;
 /// The menus: the title screen, moving between screens, settings, the profile reset, the dialogs,
 /// the CN menu and its web view, the credits, the pause in a level and the end of the game.
 /// </summary>
-public class MenuTests : EngineTest
+public class MenuTests : LevelTest
 {
 	MainMenuScreen m_menu;
 	ModalsView m_modals;
@@ -119,6 +119,7 @@ public class MenuTests : EngineTest
 		Program.Set(m_menu, "m_settings", SettingsPrefab());
 		Program.Set(m_menu, "m_pause", PausePrefab());
 		Program.Set(m_menu, "m_deckSetupScreen", DeckSetupPrefab());
+		Program.Set(m_menu, "m_endGame", EndGamePrefab());
 
 		GameObject modals = Node(ui, "modals");
 		Node(modals, "bg/base");
@@ -134,12 +135,7 @@ public class MenuTests : EngineTest
 		Node(reset.gameObject, "content/reset_profile/Label", typeof(UILabel));
 		Node(reset.gameObject, "content/reset_profile", typeof(UIImageButton));
 		GenericDialogs(modals);
-		CartoonScreen cartoon = Node(modals, "cartoon_menu").AddComponent<CartoonScreen>();
-		cartoon.gameObject.SetActive(false);
-		Node(cartoon.gameObject, "game_logo", typeof(UITexture));
-		Node(cartoon.gameObject, "top_left_anchor", typeof(UIAnchor));
-		Node(cartoon.gameObject, "leaderboards/icon", typeof(UISprite));
-		Node(cartoon.gameObject, "achievements/icon", typeof(UISprite));
+		Cartoon(modals);
 		Node(modals, "instructions_view", typeof(InstructionsScreen)).SetActive(false);
 		WebView web = Blocking<WebView>(modals, "webview");
 		Node(web.gameObject, "bg");
@@ -165,6 +161,17 @@ public class MenuTests : EngineTest
 		view.Card.AttackCardList = view.Card.PrototoolCardList = view.Card.ConsumableCardList = view.Card.TrinketCardList = new System.Collections.Generic.List<GameCard>();
 		game.SetActive(true);
 		ui.SetActive(true);
+	}
+
+	static void Cartoon(GameObject p_modals)
+	{
+		GameObject cartoon = Node(p_modals, "cartoon_menu");
+		cartoon.SetActive(false);
+		Node(cartoon, "game_logo", typeof(UITexture));
+		Node(cartoon, "top_left_anchor", typeof(UIAnchor));
+		Node(cartoon, "leaderboards/icon", typeof(UISprite));
+		Node(cartoon, "achievements/icon", typeof(UISprite));
+		cartoon.AddComponent<CartoonScreen>();
 	}
 
 	/// <summary>
@@ -277,12 +284,41 @@ public class MenuTests : EngineTest
 		Node(pause, "right_anchor/grid/1_inventory/alert");
 		Node(pause, "right_anchor/grid/3_shop/alert");
 		Node(pause, "exit_confirmation").SetActive(false);
+		Missions(pause, "missions");
 		return pause.AddComponent<PauseScreen>();
 	}
 
-	OmniverseProfile Profile
+	/// <summary>
+	/// The end of a level, up to its missions (the rest of the roll is the end-of-level screen's).
+	/// </summary>
+	static EndGameScreen EndGamePrefab()
 	{
-		get { return OmniverseEntity.m_application.Controller.Profile.Data; }
+		GameObject end = Prefab("end_game");
+		Node(end, "center_anchor", typeof(UIAnchor));
+		Add<MeshRenderer>(end, "center_anchor/content/background_dots").sharedMaterial = new Material();
+		Node(end, "bottom_right_anchor", typeof(UIAnchor));
+		Node(end, "level_complete/_screen1/left_anchor", typeof(UIAnchor));
+		Node(end, "level_complete/_screen0").SetActive(false);
+		Missions(end, "level_complete/_screen0/missions");
+		return end.AddComponent<EndGameScreen>();
+	}
+
+	/// <summary>
+	/// The five missions with their progress and the gems they give.
+	/// </summary>
+	static void Missions(GameObject p_root, string p_path)
+	{
+		GameObject missions = Node(p_root, p_path);
+		Node(missions, "progress/collect_gems/Label", typeof(UILabel));
+		for (int i = 0; i < 5; i++)
+		{
+			Node(missions, "progress/fill_" + i, typeof(UISprite));
+			GameObject mission = Node(missions, "mission_" + i, typeof(TweenScale), typeof(MissionView));
+			Node(mission, "base", typeof(UISprite));
+			Node(mission, "progress", typeof(UILabel));
+			Node(mission, "description", typeof(UILabel));
+		}
+		missions.AddComponent<MissionsScreen>();
 	}
 
 	static string Text(Component p_root, string p_path)
@@ -642,13 +678,123 @@ public class MenuTests : EngineTest
 		Assert.True(credits.IsVisible);
 		// The last category sits at -1370 (400 below the second, whose box is 190 high), so the roll
 		// hides once the content has risen past 3370 units, about 22.5 s in.
-		Frames(30 * 21);
+		Frames(42, 0.5f);
 		Assert.True(credits.IsVisible);
 		Frames(30);
 		Assert.False(credits.IsVisible);
 		Assert.False(credits.gameObject.activeSelf);
 		Assert.True(categories[0] == null);
 		Assert.Null(credits.transform.FindChild("background_dots").renderer.sharedMaterial.mainTexture);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void PauseFreezesTheLevelAndItsScreenResumesOpensTheLoadoutAndExits()
+	{
+		StartLevel();
+		GameObject menu = Menu.gameObject;
+		Node(menu, "top_right_anchor/pause_button/alert");
+		foreach (string __label in new[] { "money/credits", "money/gems", "screen_name/Label" }) Node(menu, "screen/header/content/" + __label, typeof(UILabel), typeof(UILocalize));
+		Program.Set(Menu, "m_pause", PausePrefab());
+		Program.Set(Menu, "m_deckSetupScreen", DeckSetupPrefab());
+		Cartoon(Modals.gameObject);
+		Menu.NewAlienToBuyAlert = true;
+
+		Menu.SendMessage("PauseClick");
+		Frames(4);
+		PauseScreen pause = Menu.Pause;
+		Assert.Equal(GameController.GameStates.Paused, Game.State);
+		Assert.False(Ben.enabled);
+		Assert.False(Orbit.Main.enabled);
+		Assert.Equal(MainMenuScreen.Screens.Pause, Menu.CurrentScreen);
+		Assert.True(pause.gameObject.activeInHierarchy);
+		Assert.True(Shown(pause, "right_anchor/grid/3_shop/alert"));
+		Assert.False(Shown(pause, "right_anchor/grid/1_inventory/alert"));
+		Assert.True(Shown(pause, "missions"));
+
+		pause.OnInventoryClick();
+		Frames(16);
+		Assert.False(pause.gameObject.activeSelf);
+		Assert.True(Shown(Menu.DeckSetup, "content/loadout"));
+		Menu.OnBackClick();
+		Frames(16);
+		Assert.True(pause.gameObject.activeInHierarchy);
+		pause.OnSettingsClick();
+		Assert.True(Modals.CartoonMenu.gameObject.activeSelf);
+		Modals.CartoonMenu.SendMessage("CloseClick");
+
+		pause.OnResumeClick();
+		Frames(1);
+		Assert.Equal(GameController.GameStates.Running, Game.State);
+		Assert.True(Ben.enabled);
+		Assert.True(Orbit.Main.enabled);
+		Assert.False(pause.gameObject.activeSelf);
+
+		Menu.SendMessage("PauseClick");
+		pause.OnExitClick();
+		Assert.True(Shown(pause, "exit_confirmation"));
+		pause.OnConfirmExitFalseClick();
+		Assert.False(Shown(pause, "exit_confirmation"));
+		pause.OnExitClick();
+		pause.OnConfirmExitTrueClick();
+		Frames(1);
+		Assert.Equal("load_level", Application.loadedLevelName);
+		Assert.Equal("level_selection", TargetLevel.Target);
+	}
+
+	[Fact]
+	public void InBattleOrWhenTheAppGoesAwayTheBattlePauseShowsAndCloses()
+	{
+		StartLevel();
+		BattlePause battle = Modals.BattlePauseScreen;
+
+		Engine.Pause(true);
+		Assert.True(battle.gameObject.activeSelf);
+		battle.SendMessage("CloseClick");
+		Assert.False(battle.gameObject.activeSelf);
+		Assert.Equal(GameController.GameStates.Running, Game.State);
+
+		View.GameMode = GameModes.Battle;
+		Menu.SendMessage("PauseClick");
+		Assert.True(battle.gameObject.activeSelf);
+		Assert.True(Menu.Pause == null);
+		battle.OnExitClick();
+		battle.OnConfirmExitTrueClick();
+		Frames(1);
+		Assert.Equal("load_level", Application.loadedLevelName);
+		Assert.Equal("level_selection", TargetLevel.Target);
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void TheEndComicRollsTheCreditsAsksForBigHeadsAndWinsTheLastLevel(bool p_bigHeads)
+	{
+		Boot();
+		Scene();
+		Profile.PlayedTutorial = true;
+		OmniverseEntity.m_application.LoadLevel("comic_end", false);
+		Frames(2);
+		ComicController comic = UnityEngine.Object.FindObjectOfType<ComicController>();
+
+		comic.TriggerGameEnd();
+		Frames(31);
+		Assert.True(m_modals.Credits.IsVisible);
+		Frames(46, 0.5f);
+		Assert.False(m_modals.Credits.IsVisible);
+		GenericBlocking blocking = m_modals._GenericBlocking;
+		Assert.Equal("message_enableBigHeadMode", blocking.transform.FindChild("content/message").GetComponent<UILocalize>().key);
+		Assert.NotEqual(MainMenuScreen.Screens.EndGame, m_menu.CurrentScreen);
+
+		blocking.SendMessage(p_bigHeads ? "YesClick" : "NoClick");
+		Frames(2);
+		Assert.Equal(p_bigHeads, Profile.BigHeadMode);
+		Assert.Contains("game_finish", PlayHavenManager.instance.requests);
+		Assert.Equal(MainMenuScreen.Screens.EndGame, m_menu.CurrentScreen);
+		Assert.Equal(1, Profile.GetLevelScore(LevelID.Ship6_3));
+		OmniverseProfile saved = LitJson.JsonMapper.ToObject<OmniverseProfile>(PlayerPrefs.GetString("OmniverseProfile"));
+		Assert.Equal(1, saved.GetLevelScore(LevelID.Ship6_3));
 		Assert.Empty(Engine.exceptions);
 	}
 }
