@@ -89,4 +89,81 @@ public class BattleRulesTests : LevelTest
 		Assert.Equal(health - burnt, Ben.Health, 3);
 		Assert.Empty(Engine.exceptions);
 	}
+
+	/// <summary>
+	/// A buff asset: one step of p_duration seconds, sure to apply, with its effect prefab.
+	/// </summary>
+	static T Buff<T>(float p_duration, Action<T> p_values = null) where T : GameBuff
+	{
+		T buff = ScriptableObject.CreateInstance<T>();
+		buff.name = typeof(T).Name;
+		buff.Duration = p_duration;
+		buff.Repeat = 1;
+		buff.Chance = 1f;
+		Set(buff, "Effect", Engine.CreatePrefab(typeof(T).Name + "_effect"));
+		if (p_values != null) p_values(buff);
+		return buff;
+	}
+
+	[Fact]
+	public void BuffsChangeWhatTheySayForTheirDurationAndThenEnd()
+	{
+		StartLevel();
+		// In a battle room the speeds are those of the data.
+		View.GameMode = GameModes.Battle;
+		Rook.Health = 50f;
+		Rook.AddBuff(Buff<AttackBuff>(1f, b => b.AttackMultiplier = 2f));
+		Rook.AddBuff(Buff<DefenseBuff>(1f, b => b.DefenseMultiplier = 2f));
+		Rook.AddBuff(Buff<SpeedBuff>(1f, b => b.SpeedMultiplier = 0.5f));
+		Rook.AddBuff(Buff<HealBuff>(1f, b => b.HealthPerTime = 20f));
+		Rook.AddBuff(Buff<LootBuff>(1f));
+		Rook.AddBuff(Buff<XpBuff>(1f, b => b.XpMultiplier = 3));
+		// A second buff of a kind already on him is refused.
+		Rook.AddBuff(Buff<AttackBuff>(1f, b => b.AttackMultiplier = 5f));
+
+		Seconds(0.5f);
+		Assert.Equal(6, Rook.BuffList.Count);
+		Assert.Equal(2f, Rook.Strength);
+		Assert.Equal(2f * RookData.Defense, Rook.Defense);
+		Assert.Equal(0.5f * RookData.Speed, Rook.Speed);
+		Assert.True(Game.BetterLoot);
+		Assert.Equal(3, Game.XpMultiplier);
+		Assert.InRange(Rook.Health, 58f, 62f);
+		Assert.NotNull(Rook.transform.FindChild("AttackBuff_effect"));
+
+		Seconds(0.6f);
+		Assert.Empty(Rook.BuffList);
+		Assert.Equal(1f, Rook.Strength);
+		Assert.Equal(RookData.Defense, Rook.Defense);
+		Assert.Equal(RookData.Speed, Rook.Speed);
+		Assert.False(Game.BetterLoot);
+		Assert.Equal(1, Game.XpMultiplier);
+		Assert.InRange(Rook.Health, 69f, 71f);
+		Assert.Null(Rook.transform.FindChild("AttackBuff_effect"));
+
+		// A whip with a net: Rook's hit pins the enemy, whose speed comes back a second after it.
+		// A fire burns it and tints its mesh while it lasts.
+		CharacterActor enemy = SpawnEnemy(new Vector3(0f, 0f, 6f));
+		SkinnedMeshRenderer mesh = Add<SkinnedMeshRenderer>(enemy.gameObject, "mesh");
+		Material skin = new Material { name = "skin" };
+		mesh.sharedMaterials = new[] { skin };
+		enemy.GetComponent<Agent>().Lock();
+		RookAttack.BuffList.Add(Buff<NetBuff>(1f, b => b.SpeedMultiplier = 0f));
+		Player.SwitchFocus();
+		Tap(ScreenOf(enemy.transform.position + Vector3.up));
+		for (int i = 0; i < 90 && !enemy.ContainsBuff<NetBuff>(); i++) Frames(1);
+		Assert.Equal(0f, enemy.Speed);
+		Tap(ScreenOf(new Vector3(-6f, 0f, 0f)));
+		enemy.AddBuff(Buff<FireBuff>(1f, b => { b.DamagePerTime = 10f; b.Tint = new Material { name = "fire" }; }));
+		float health = enemy.Health;
+		Assert.Equal(new[] { "skin", "fire" }, Array.ConvertAll(mesh.sharedMaterials, m => m.name));
+		Seconds(1.2f);
+		// Ten a second, less the enemy's 20% defense.
+		Assert.InRange(health - enemy.Health, 7.5f, 8.5f);
+		Assert.Equal(new[] { "skin" }, Array.ConvertAll(mesh.sharedMaterials, m => m.name));
+		Assert.Equal(0f, enemy.Speed);
+		Seconds(1f);
+		Assert.Equal(EnemyData.Speed, enemy.Speed);
+		Assert.Empty(Engine.exceptions);
+	}
 }
