@@ -9,6 +9,99 @@ using Xunit;
 /// </summary>
 public class BattleRulesTests : LevelTest
 {
+	WeaponData m_bow;
+	AttackData m_bowShot;
+
+	/// <summary>
+	/// Rook's second proto tool, the bow (20 more mana; its shot an arrow, and a volley for the
+	/// card slot), and the cards of both
+	/// tools.
+	/// </summary>
+	protected override void BuildMore()
+	{
+		m_bowShot = NewAttack(AttackType.Default, "rook_bow_shot", 8f, 1f, 3f, 0f);
+		m_bowShot.Projectile = Projectile<ProjectileEntity>("arrow");
+		m_bow = ScriptableObject.CreateInstance<WeaponData>();
+		m_bow.Type = ProtoToolType.Bow;
+		m_bow.WeaponName = "bow";
+		m_bow.ManaBonus = 20f;
+		m_bow.AttackList = new List<AttackData> { m_bowShot, NewAttack(AttackType.SpecialA1, "rook_bow_volley", 8f, 3f, 5f, 20f) };
+		RookPrefab.WeaponsList.Add(m_bow);
+		Node(RookPrefab.gameObject, "bow").SetActive(false);
+		foreach (ProtoToolType type in new[] { ProtoToolType.Whip, ProtoToolType.Bow })
+		{
+			ProtoToolCard card = ScriptableObject.CreateInstance<ProtoToolCard>();
+			card.Type = type;
+			card.Sprite = type.ToString().ToLower();
+			Cards.PrototoolCardList.Add(card);
+		}
+	}
+
+	/// <summary>
+	/// A projectile prefab: a small trigger sphere that flies at 20 units a second.
+	/// </summary>
+	static T Projectile<T>(string p_name) where T : ProjectileEntity
+	{
+		GameObject go = Engine.CreatePrefab(p_name);
+		SphereCollider sphere = go.AddComponent<SphereCollider>();
+		sphere.isTrigger = true;
+		sphere.radius = 0.3f;
+		T projectile = go.AddComponent<T>();
+		projectile.Speed = 20f;
+		return projectile;
+	}
+
+	[Fact]
+	public void RooksProtoToolSwapsWithTheMedalsOwnedToolInBattleAndOutOfManaHeRecovers()
+	{
+		StartLevel(p => p.CurrentRookSpecialTrinket = RookSpecialTrinketID.BowMedal);
+		UISprite icon = Hud.transform.FindChild("bottom_anchor/content/rook/prototool/icon").GetComponent<UISprite>();
+		UISprite gear = Hud.transform.FindChild("bottom_anchor/content/rook/prototool/gear/icon").GetComponent<UISprite>();
+		View.GameMode = GameModes.Battle;
+		Seconds(1f);
+		Assert.True(Rook.transform.FindChild("whip").gameObject.activeSelf);
+
+		// The medal's bow is not owned yet: the button does nothing.
+		Hud.SendMessage("PrototoolClick");
+		Assert.Equal(ProtoToolType.Whip, Rook.CurrentWeaponType);
+
+		// Owned, it takes the whip's place, with its shot and mana bonus; the HUD shows both.
+		Profile.ProtoTools.Add(ProtoToolType.Bow);
+		Hud.SendMessage("PrototoolClick");
+		Assert.Equal(ProtoToolType.Bow, Rook.CurrentWeaponType);
+		Assert.Equal("bow_icon", icon.spriteName);
+		Assert.Equal("whip_icon", gear.spriteName);
+		Assert.Equal(RookData.Mana + 20f, Rook.MaxMana);
+		Seconds(1.5f);
+		Assert.True(Rook.transform.FindChild("bow").gameObject.activeSelf);
+		Assert.False(Rook.transform.FindChild("whip").gameObject.activeSelf);
+		Player.SwitchFocus();
+		CharacterActor enemy = SpawnEnemy(new Vector3(0f, 0f, 12f));
+		enemy.GetComponent<Agent>().Lock();
+		Tap(ScreenOf(enemy.transform.position + Vector3.up));
+		Assert.Same(m_bowShot, Rook.CurrentAttackData);
+
+		// Pressed again, the profile's whip comes back.
+		Hud.SendMessage("PrototoolClick");
+		Assert.Equal(ProtoToolType.Whip, Rook.CurrentWeaponType);
+		Assert.Equal("whip_icon", icon.spriteName);
+
+		// Out of mana he recovers, his armour off, until his mana is full again.
+		Assert.True(Rook.ProtoArmored);
+		Rook.SpendMana(Rook.Mana);
+		Frames(1);
+		Assert.True(Rook.Recovering);
+		Assert.False(Rook.ProtoArmored);
+		Player.RestoreMana(Rook.MaxMana / 2f);
+		Frames(1);
+		Assert.True(Rook.Recovering);
+		Player.RestoreMana(Rook.MaxMana);
+		Frames(1);
+		Assert.False(Rook.Recovering);
+		Assert.True(Rook.ProtoArmored);
+		Assert.Empty(Engine.exceptions);
+	}
+
 	/// <summary>
 	/// A zone of the level: a 2-unit trigger box at p_position with the zone's serialized values.
 	/// </summary>

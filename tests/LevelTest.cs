@@ -136,8 +136,16 @@ public abstract class LevelTest : EngineTest
 		BuildCharacters();
 		GameObject game = BuildGame();
 		GameObject ui = BuildUI();
+		BuildMore();
 		game.SetActive(true);
 		ui.SetActive(true);
+	}
+
+	/// <summary>
+	/// What a test's level holds beyond this scene, built with it before it wakes.
+	/// </summary>
+	protected virtual void BuildMore()
+	{
 	}
 
 	GameObject BuildGame()
