@@ -160,6 +160,161 @@ public class BattleTests : LevelTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	[Fact]
+	public void AnAttackCardSpendsACardAndManaStartsItsCooldownAndAttacksTheNearestEnemy()
+	{
+		StartLevel();
+		RoomEntity room = EnterBattle(new Vector3(0f, 0f, 4f));
+		WaveAction wave = StartWave(room, new Vector3(4f, 0f, 10f), new Vector3(-1f, 0f, 7f));
+		CharacterActor near = wave.Enemies.Find(e => e.transform.position.z < 8f);
+		Transform card = Hud.transform.FindChild("bottom_anchor/content/ben_cards/0");
+		UILabel amount = card.FindChild("amount").GetComponent<UILabel>();
+		Assert.Equal("10", amount.text);
+
+		// The HUD card: one card and its mana go, the special attack aims at the nearest enemy.
+		float mana = Ben.Mana;
+		card.gameObject.SendMessage("OnClick");
+		Assert.Equal(9, Profile.GetBen10AttackCardAmount(AttackType.SpecialA1));
+		Assert.Equal("9", amount.text);
+		Assert.Equal(mana - BenSpecial.ManaCost, Ben.Mana, 3);
+		Assert.Same(BenSpecial, Ben.CurrentAttackData);
+		Assert.Same(near, Ben.TargetActor);
+
+		// Ben runs there and kicks: (strength 10 x 3 + 5) less 20% defense. Then the card cools down.
+		for (int i = 0; i < 90 && near.Health == EnemyData.Health; i++) Frames(1);
+		Assert.Equal(EnemyData.Health - (10f * 3f + 5f) * 0.8f, near.Health, 3);
+		Seconds(0.4f);
+		Assert.True(BenSpecial.IsCooldown);
+		Assert.True(card.FindChild("cooldown").GetComponent<UISprite>().fillAmount > 0f);
+
+		// Refused while it cools down, and by key 1 without the mana (the bar shows it); nothing spent.
+		mana = Ben.Mana;
+		card.gameObject.SendMessage("OnClick");
+		Assert.Equal(9, Profile.GetBen10AttackCardAmount(AttackType.SpecialA1));
+		Assert.Equal(mana, Ben.Mana);
+		Seconds(3f);
+		Assert.False(BenSpecial.IsCooldown);
+		Ben.Mana = 10f;
+		Press(KeyCode.Alpha1);
+		Assert.Equal(9, Profile.GetBen10AttackCardAmount(AttackType.SpecialA1));
+		Assert.True(Hud.transform.FindChild("bottom_anchor/content/stats/ben_mp/out_of_mana").gameObject.activeSelf);
+
+		// With the mana, key 1 uses a card; with no card left it does nothing.
+		Ben.Mana = Ben.MaxMana;
+		Press(KeyCode.Alpha1);
+		Assert.Equal(8, Profile.GetBen10AttackCardAmount(AttackType.SpecialA1));
+		Profile.AddToBen10AttackCards(AttackType.SpecialA1, -8);
+		Ben.Mana = Ben.MaxMana;
+		Press(KeyCode.Alpha1);
+		Assert.Equal(Ben.MaxMana, Ben.Mana, 1);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void ConsumablesFromTheirSlotsHealRestoreManaReviveAndBoost()
+	{
+		StartLevel(p =>
+		{
+			SetConsumableSlot(p, 0, ConsumableCardType.Health, ConsumableID.Hp50);
+			SetConsumableSlot(p, 1, ConsumableCardType.Mana, ConsumableID.Mp100);
+			SetConsumableSlot(p, 2, ConsumableCardType.Variant, ConsumableID.Revive);
+			SetConsumableSlot(p, 3, ConsumableCardType.Boost, ConsumableID.Hp100);
+			p.AddToConsumableAmount(ConsumableID.Mp100, 2);
+			p.AddToConsumableAmount(ConsumableID.Revive, 1);
+			p.AddToConsumableAmount(ConsumableID.Hp100, 1);
+		});
+		EnterBattle(new Vector3(0f, 0f, 4f));
+		Transform items = Hud.transform.FindChild("bottom_anchor/content/consumables");
+		Assert.Equal("9", items.FindChild("item_1/amount").GetComponent<UILabel>().text);
+
+		// Health (HUD): both heroes get half their health back, one potion is gone.
+		Ben.TakeDamage(60f);
+		float hurt = Ben.Health;
+		items.FindChild("item_1").gameObject.SendMessage("OnClick");
+		Assert.Equal(hurt + Ben.MaxHealth * 0.5f, Ben.Health, 3);
+		Assert.Equal(Rook.MaxHealth, Rook.Health);
+		Assert.Equal(8, Profile.GetConsumableAmount(ConsumableID.Hp50));
+		Assert.Equal("8", items.FindChild("item_1/amount").GetComponent<UILabel>().text);
+		Assert.Equal(1, Profile.HealthConsumablesUsed);
+
+		// Mana (key W): full mana.
+		Ben.Mana = 0f;
+		Press(KeyCode.W);
+		Assert.Equal(Ben.MaxMana, Ben.Mana, 1);
+		Assert.Equal(1, Profile.GetConsumableAmount(ConsumableID.Mp100));
+
+		// Revive (key E): the fallen Rook stands up with half his health.
+		Rook.TakeDamage(10000f);
+		Frames(2);
+		Assert.True(Rook.IsDead);
+		Press(KeyCode.E);
+		Assert.False(Rook.IsDead);
+		Assert.Equal(1f + Rook.MaxHealth * 0.5f, Rook.Health, 3);
+		Assert.Equal(0, Profile.GetConsumableAmount(ConsumableID.Revive));
+
+		// Boost (key R): its buff doubles both heroes' defense while it lasts.
+		Press(KeyCode.R);
+		Assert.Equal(2f * BenData.Defense, Ben.Defense, 3);
+		Assert.Equal(2f * RookData.Defense, Rook.Defense, 3);
+
+		// An empty slot spends nothing.
+		Press(KeyCode.E);
+		Assert.Equal(0, Profile.GetConsumableAmount(ConsumableID.Revive));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	static void SetConsumableSlot(OmniverseProfile p_profile, int p_index, ConsumableCardType p_type, ConsumableID p_id)
+	{
+		ConsumableSlot slot = p_profile.ConsumableSlots[p_index];
+		slot.State = Slot.States.Filled;
+		slot.Type = p_type;
+		slot.ID = p_id;
+	}
+
+	/// <summary>
+	/// One frame with p_key down, then one with it up.
+	/// </summary>
+	static void Press(KeyCode p_key)
+	{
+		Input.SetKey(p_key, true);
+		Frames(1);
+		Input.SetKey(p_key, false);
+		Frames(1);
+	}
+
+	/// <summary>
+	/// A wave of the room begins: its enemies spawn at p_positions (their AI locked) and enter its
+	/// trigger.
+	/// </summary>
+	WaveAction StartWave(RoomEntity p_room, params Vector3[] p_positions)
+	{
+		GameObject go = new GameObject("wave");
+		go.SetActive(false);
+		go.transform.parent = p_room.transform;
+		go.transform.localPosition = Vector3.zero;
+		WaveAction wave = go.AddComponent<WaveAction>();
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(30f, 5f, 30f);
+		wave.StartActionList = new List<GameAction>();
+		wave.CompleteActionList = new List<GameAction>();
+		wave.Enemies = new List<CharacterActor>();
+		for (int i = 0; i < p_positions.Length; i++)
+		{
+			SpawnAction spawn = Add<SpawnAction>(go, "spawn_" + i);
+			spawn.Type = EnemyType;
+			spawn.noSpawnEgg = true;
+			spawn.transform.position = p_positions[i];
+			wave.StartActionList.Add(spawn);
+		}
+		go.SetActive(true);
+		wave.Run();
+		Seconds(0.7f);
+		Assert.Equal(p_positions.Length, wave.Enemies.Count);
+		foreach (CharacterActor enemy in wave.Enemies) enemy.GetComponent<Agent>().Lock();
+		return wave;
+	}
+
 	/// <summary>
 	/// The heroes walk into a bare room around p_center and the battle begins there, as a room's
 	/// trigger starts it.

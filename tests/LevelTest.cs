@@ -53,6 +53,11 @@ public abstract class LevelTest : EngineTest
 	protected AttackData BenAttack, BenSpecial, RookAttack, RookSpecial, EnemyAttack;
 	protected WeaponData Whip;
 	protected AttackCard BenCard, RookCard;
+	/// <summary>
+	/// The consumables: Hp50, Mp100, Revive, and a boost (ID Hp100) whose buff doubles defense.
+	/// </summary>
+	protected ConsumableCard HealthCard, ManaCard, ReviveCard, BoostCard;
+	protected DefenseBuff BoostBuff;
 
 	protected Ben10Actor Ben { get { return Player.Ben10; } }
 	protected RookActor Rook { get { return Player.Rook; } }
@@ -161,7 +166,7 @@ public abstract class LevelTest : EngineTest
 		Cards.AttackCardList = new List<GameCard> { BenCard, RookCard };
 		Cards.AlienCardList = new List<GameCard>();
 		Cards.PrototoolCardList = new List<GameCard>();
-		Cards.ConsumableCardList = new List<GameCard>();
+		Cards.ConsumableCardList = new List<GameCard> { HealthCard, ManaCard, ReviveCard, BoostCard };
 		Cards.TrinketCardList = new List<GameCard>();
 		View.Environment = Add<EnvironmentView>(root, "environment");
 		Effects = Add<EffectView>(root, "environment/effects");
@@ -383,7 +388,6 @@ public abstract class LevelTest : EngineTest
 		RookPrefab.WeaponsList = new List<WeaponData> { Whip };
 		RookPrefab.QuickSlashes = RookSpecial.AttackAnimation;
 		Node(RookPrefab.gameObject, "whip");
-		Add<SkinnedMeshRenderer>(RookPrefab.gameObject, "mesh").sharedMaterial = new Material();
 		Library.Characters[(int)CharacterType.Rook - 1] = RookPrefab;
 
 		EnemyAttack = NewAttack(AttackType.Default, "ant_bite", 1.5f, 1f, 2f, 0f);
@@ -395,6 +399,17 @@ public abstract class LevelTest : EngineTest
 
 		BenCard = NewCard(CharacterType.Ben10, AttackType.SpecialA1, "ben_kick");
 		RookCard = NewCard(CharacterType.Rook, AttackType.SpecialA1, "rook_slashes");
+		HealthCard = NewConsumable(ConsumableCardType.Health, ConsumableID.Hp50, "hp50");
+		ManaCard = NewConsumable(ConsumableCardType.Mana, ConsumableID.Mp100, "mp100");
+		ReviveCard = NewConsumable(ConsumableCardType.Variant, ConsumableID.Revive, "revive");
+		BoostCard = NewConsumable(ConsumableCardType.Boost, ConsumableID.Hp100, "defense_boost");
+		BoostBuff = ScriptableObject.CreateInstance<DefenseBuff>();
+		BoostBuff.Effect = Engine.CreatePrefab("defense_effect");
+		BoostBuff.DefenseMultiplier = 2f;
+		BoostBuff.Duration = 5f;
+		BoostBuff.Repeat = 1;
+		BoostBuff.Chance = 1f;
+		BoostCard.Buff = BoostBuff;
 	}
 
 	/// <summary>
@@ -444,6 +459,7 @@ public abstract class LevelTest : EngineTest
 		controller.height = 2f;
 		controller.center = new Vector3(0f, 1f, 0f);
 		Animation animation = go.AddComponent<Animation>();
+		Add<SkinnedMeshRenderer>(go, "mesh").sharedMaterial = new Material();
 		if (typeof(PlayerActor).IsAssignableFrom(typeof(T)))
 		{
 			go.AddComponent<TouchReceiver>();
@@ -488,6 +504,15 @@ public abstract class LevelTest : EngineTest
 	protected static AnimationClip Clip(string p_name, float p_length, WrapMode p_wrap = WrapMode.Once)
 	{
 		return new AnimationClip { name = p_name, length = p_length, wrapMode = p_wrap };
+	}
+
+	static ConsumableCard NewConsumable(ConsumableCardType p_type, ConsumableID p_id, string p_sprite)
+	{
+		ConsumableCard card = ScriptableObject.CreateInstance<ConsumableCard>();
+		card.Type = p_type;
+		card.ID = p_id;
+		card.Sprite = p_sprite;
+		return card;
 	}
 
 	static AttackCard NewCard(CharacterType p_player, AttackType p_type, string p_sprite)
