@@ -245,6 +245,39 @@ public class GameSettingsTests : LevelTest
 	}
 
 	[Fact]
+	public void EachRoomModeHasItsThemeAndTheEndsTheirs()
+	{
+		StartLevel();
+		AudioController music = App.Controller.Audio;
+		AudioSource rooms = music.audio;
+		var themes = new Dictionary<GameModes, AudioClip> {
+			{ GameModes.Challenge, music.BattleTheme }, { GameModes.Puzzle, music.PuzzleTheme }, { GameModes.Treasure, music.PuzzleTheme },
+			{ GameModes.Miniboss, music.BossTheme }, { GameModes.Boss, music.BossTheme } };
+		foreach (KeyValuePair<GameModes, AudioClip> theme in themes)
+		{
+			View.GameMode = theme.Key;
+			Frames(1);
+			Assert.Same(theme.Value, rooms.clip);
+			Assert.Equal(0.8f, rooms.volume);
+			Assert.False(music.LevelTheme.isPlaying);
+			View.GameMode = GameModes.Exploration;
+			Frames(1);
+			Assert.True(music.LevelTheme.isPlaying);
+		}
+		// Outside a running game the mode changes no music.
+		Game.State = GameController.GameStates.Paused;
+		View.GameMode = GameModes.Battle;
+		Frames(1);
+		Assert.True(music.LevelTheme.isPlaying);
+		Game.State = GameController.GameStates.LevelEnd;
+		Frames(1);
+		Assert.Same(music.EndLevelTheme, rooms.clip);
+		Assert.False(rooms.loop);
+		Assert.Equal(1f, AudioListener.volume);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
 	public void RawSoundFillsTheMixOnceAndTheOutputRateIsAskedFor()
 	{
 		Boot();
@@ -345,6 +378,9 @@ public class GameSettingsTests : LevelTest
 		AlienCard fourArms = ScriptableObject.CreateInstance<AlienCard>();
 		fourArms.Type = CharacterType.FourArms;
 		Cards.AlienCardList.AddRange(new[] { xlr8, fourArms, xlr8 });
+		ProtoToolCard sword = ScriptableObject.CreateInstance<ProtoToolCard>();
+		sword.Type = ProtoToolType.Sword;
+		Cards.PrototoolCardList.Add(sword);
 		Cards.GameCardList = null;
 		int credits = Profile.Money.Credits, gems = Profile.Money.Gems;
 
@@ -358,12 +394,14 @@ public class GameSettingsTests : LevelTest
 		Key(KeyCode.Alpha1);
 		Key(KeyCode.Alpha2);
 		Key(KeyCode.Alpha3);
+		Key(KeyCode.Alpha4);
 		Frames(30);
 
 		Assert.Equal(credits + 1, Profile.Money.Credits);
 		Assert.Equal(gems + 1, Profile.Money.Gems);
 		Assert.Single(Profile.AlienForms.FindAll(p_alien => p_alien == CharacterType.XLR8));
 		Assert.Contains(CharacterType.FourArms, Profile.AlienForms);
+		Assert.Contains(ProtoToolType.Sword, Profile.ProtoTools);
 		Assert.Equal("1.0.4 (212)", version.text);
 		Assert.Matches(@"^FPS: (29\.9\d*|30(\.0\d*)?)\n\[" + Level + @"\]$", fps.text);
 		// The overlay: its frame rate over half-second windows, the whole seconds since it woke.
@@ -554,6 +592,83 @@ public class GameSettingsTests : LevelTest
 		OmniverseEntity.m_application.SetFullScreen();
 		Assert.True(Screen.fullScreen);
 		Assert.Equal(1280, Screen.width);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Theory]
+	[InlineData(0f, 1024, 768, DynamicQualitySettings.QualitySetting.AutoDetect, true, "Amazon KFAPWA", true, "ui_hd", 1)]
+	[InlineData(0f, 1024, 640, DynamicQualitySettings.QualitySetting.AutoDetect, true, "Stand-in host", false, "ui_sd", 1)]
+	[InlineData(160f, 1024, 768, DynamicQualitySettings.QualitySetting.AutoDetect, true, "Stand-in host", false, "ui_hd", 1)]
+	[InlineData(200f, 800, 480, DynamicQualitySettings.QualitySetting.AutoDetect, true, "Amazon KFSOWI", true, "ui_sd", 0)]
+	[InlineData(200f, 800, 480, DynamicQualitySettings.QualitySetting.ForceHD, true, "Stand-in host", false, "ui_hd", 1)]
+	[InlineData(320f, 1280, 800, DynamicQualitySettings.QualitySetting.ForceSD, true, "Amazon KF", false, "ui_sd", 0)]
+	[InlineData(200f, 800, 480, DynamicQualitySettings.QualitySetting.AutoDetect, false, "Stand-in host", false, "ui_hd", 0)]
+	public void TheAtlasQualityAndRotationFollowTheDevice(float p_dpi, int p_width, int p_height, DynamicQualitySettings.QualitySetting p_method, bool p_withSd, string p_model, bool p_kindle, string p_atlas, int p_steps)
+	{
+		// Without a dpi the height decides (HD textures over 600 px, HD layout over 691 px); with one
+		// a tablet of 6 inches or more, or 280 dpi and more, gets HD; the method overrides both; with
+		// no SD atlas HD is used. Only the Kindle models listed keep the rotation fixer.
+		Screen.SetResolution(p_width, p_height, true);
+		Screen.dpi = p_dpi;
+		SystemInfo.deviceModel = p_model;
+		UIAtlas sd, hd;
+		UIAtlas reference = ReferenceAtlas(out sd, out hd, p_withSd);
+		int level = QualitySettings.level;
+		Quality(p_method, reference);
+		GameObject fixer = new GameObject("kindle");
+		fixer.AddComponent<KindleRotationFixer>();
+		Frames(1);
+
+		Assert.Equal(p_atlas, reference.replacement.name);
+		Assert.Equal(level + p_steps, QualitySettings.level);
+		Assert.Equal(p_kindle, fixer != null);
+		Assert.Empty(Engine.exceptions);
+	}
+	#endregion
+
+	#region Rules of localized text
+	[Fact]
+	public void LanguageRulesForMissingTextsFontsAndMirroring()
+	{
+		BootWith(Text("English", "text_play", "Play"), Text("Arabic", "text_play", "\u0627\u0644\u0639\u0628"));
+		UIFont exo = Font("EXO_reference"), latin = Font("exo_latin"), arabic = Font("arabic"), other = Font("other");
+		GameObject fonts = new GameObject("fonts");
+		fonts.SetActive(false);
+		LanguageController controller = fonts.AddComponent<LanguageController>();
+		controller.ReplacementData = new List<LanguageController.FontEntry> {
+			new LanguageController.FontEntry { ReferenceFont = exo, DefaultFont = latin, SpecialFonts = new[] {
+				new LanguageController.LanguageEntry { Font = arabic, Languges = new[] { "Arabic" } } } } };
+		fonts.SetActive(true);
+		GameObject settings = new GameObject("language");
+		LanguageSettings language = settings.AddComponent<LanguageSettings>();
+		UILabel title = Label("title", exo, null);
+		title.pivot = UIWidget.Pivot.TopLeft;
+		title.lineWidth = 120;
+		title.transform.localPosition = new Vector3(10f, 0f, 0f);
+		Localized(title, "text_play");
+		Wake(title);
+		Frames(1);
+
+		// A key missing from a table reads as a visible marker; an unknown language gives nothing.
+		Assert.Equal("invalid_key[text_none]", LocalizationBen10.GetFromLanguage<string>("text_none", "English"));
+		Assert.Null(LocalizationBen10.GetFromLanguage<string>("text_play", "Klingon"));
+		// A reference font without a special font for the language takes its default; others stay.
+		Assert.Same(latin, controller.GetFontForLanguage(exo, "English"));
+		Assert.Same(other, controller.GetFontForLanguage(other, "Arabic"));
+
+		// Mirrored once for Arabic, whatever the refreshes; back in place for English.
+		language.OnLanguageSelected("Arabic");
+		title.gameObject.SetActive(false);
+		title.gameObject.SetActive(true);
+		Frames(1);
+		Assert.Equal(new Vector3(130f, 0f, 0f), title.transform.localPosition);
+		Assert.Equal(-1f, title.transform.localScale.x);
+		language.OnLanguageSelected("English");
+		Frames(1);
+		Assert.Equal("PLAY", title.text);
+		Assert.Equal(new Vector3(10f, 0f, 0f), title.transform.localPosition);
+		Assert.Equal(1f, title.transform.localScale.x);
+		Assert.Same(latin, exo.replacement);
 		Assert.Empty(Engine.exceptions);
 	}
 	#endregion
