@@ -27,6 +27,8 @@ public class BattleRulesTests : LevelTest
 		m_bow.ManaBonus = 20f;
 		m_bow.AttackList = new List<AttackData> { m_bowShot, NewAttack(AttackType.SpecialA1, "rook_bow_volley", 8f, 3f, 5f, 20f) };
 		RookPrefab.WeaponsList.Add(m_bow);
+		jaldatec.system.InvokeData shot = new jaldatec.system.InvokeData { Target = RookPrefab.gameObject, Script = "RookActor", Method = "AttackWeak" };
+		RookPrefab.GetComponent<jaldatec.component.AnimationScriptEvent>().Events.Add(new jaldatec.component.AnimationScriptEventHandler { Clip = m_bowShot.AttackAnimation.name, Cue = 0.25f, Event = shot });
 		Node(RookPrefab.gameObject, "bow").SetActive(false);
 		foreach (ProtoToolType type in new[] { ProtoToolType.Whip, ProtoToolType.Bow })
 		{
@@ -257,6 +259,99 @@ public class BattleRulesTests : LevelTest
 		Assert.Equal(0f, enemy.Speed);
 		Seconds(1f);
 		Assert.Equal(EnemyData.Speed, enemy.Speed);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	/// <summary>
+	/// Rook, in focus, shoots the enemy once with his bow's shot; returns the projectile fired.
+	/// </summary>
+	ProjectileEntity Shoot(CharacterActor p_enemy)
+	{
+		int before = Projectiles.GetComponentsInChildren<ProjectileEntity>().Length;
+		Tap(ScreenOf(p_enemy.transform.position + Vector3.up));
+		ProjectileEntity[] fired = Projectiles.GetComponentsInChildren<ProjectileEntity>();
+		for (int i = 0; i < 90 && fired.Length == before; i++)
+		{
+			Frames(1);
+			fired = Projectiles.GetComponentsInChildren<ProjectileEntity>();
+		}
+		// Then he walks off, so that he shoots no more.
+		Tap(ScreenOf(Rook.transform.position + new Vector3(-3f, 0f, 0f)));
+		return fired[fired.Length - 1];
+	}
+
+	[Fact]
+	public void ShotsFlyAndHurtWhatTheyReachAndFansGlovesAndGrenadesDoTheirPart()
+	{
+		StartLevel(p => { p.ProtoTools.Add(ProtoToolType.Bow); p.CurrentProtoTool = ProtoToolType.Bow; });
+		View.GameMode = GameModes.Battle;
+		Player.SwitchFocus();
+		CharacterActor enemy = SpawnEnemy(new Vector3(0f, 0f, 14f));
+		enemy.GetComponent<Agent>().Lock();
+		// Rook's shot: (strength 8 x 1 + 3) less the enemy's 20% defense.
+		const float hit = 8.8f;
+
+		// An arrow flies at the enemy, hurts it once and is given back to the pool.
+		ProjectileEntity arrow = Shoot(enemy);
+		Assert.Same(Rook, arrow.Emitter);
+		Assert.Same(m_bowShot, arrow.Attack);
+		Assert.True(arrow.Direction.z > 0.9f);
+		Assert.Equal(EnemyData.Health, enemy.Health);
+		Seconds(1f);
+		Assert.Equal(EnemyData.Health - hit, enemy.Health, 3);
+		Assert.False(arrow.gameObject.activeSelf);
+
+		// A fan: three arrows, 30 degrees apart.
+		ProjectileEntity fan = Projectile<ProjectileEntity>("fan");
+		MultiProjectile multi = fan.gameObject.AddComponent<MultiProjectile>();
+		multi.NumberOfProjectiles = 3;
+		multi.AngleBetweenProjectiles = 30f;
+		m_bowShot.Projectile = fan;
+		Shoot(enemy);
+		Frames(1);
+		List<ProjectileEntity> fans = new List<ProjectileEntity>(Projectiles.GetComponentsInChildren<ProjectileEntity>());
+		fans.RemoveAll(p => p.GetComponent<MultiProjectile>() == null);
+		Assert.Equal(3, fans.Count);
+		Assert.Equal(30f, Vector3.Angle(fans[0].Direction, fans[1].Direction), 1);
+		Assert.Equal(30f, Vector3.Angle(fans[0].Direction, fans[2].Direction), 1);
+		Seconds(1f);
+		Assert.Equal(EnemyData.Health - 2f * hit, enemy.Health, 3);
+
+		// A power glove comes down on the enemy and blows up a little later.
+		PowerGloveProjectile glove = Projectile<PowerGloveProjectile>("glove");
+		glove.ExplosionTime = 0.5f;
+		glove.Speed = 0f;
+		((SphereCollider)glove.collider).radius = 1.5f;
+		m_bowShot.Projectile = glove;
+		PowerGloveProjectile thrown = (PowerGloveProjectile)Shoot(enemy);
+		Frames(1);
+		Assert.Equal(enemy.transform.position, thrown.transform.position);
+		Assert.Equal(EnemyData.Health - 2f * hit, enemy.Health, 3);
+		Seconds(0.5f);
+		Assert.Equal(EnemyData.Health - 3f * hit, enemy.Health, 3);
+
+		// A grenade thrown at Ben lands in a second: 30 less his 5% defense, and he is thrown.
+		float health = Ben.Health;
+		GameObject grenade = new GameObject("grenade");
+		grenade.SetActive(false);
+		grenade.transform.position = Ben.transform.position + new Vector3(0f, 4f, -6f);
+		ArcGrenade arc = grenade.AddComponent<ArcGrenade>();
+		arc.Target = Ben.transform.position;
+		arc.TotalTime = 1f;
+		arc.Damage = 30;
+		arc.Impulse = 8f;
+		arc.curve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.5f, 1.5f), new Keyframe(1f, 0f));
+		arc.BlastRadius = Add<SphereCollider>(grenade, "blast");
+		arc.BlastRadius.radius = 2f;
+		grenade.SetActive(true);
+		Seconds(0.5f);
+		Assert.True(grenade.transform.position.y > Ben.transform.position.y + 2f);
+		Assert.Equal(health, Ben.Health);
+		Vector3 stood = Ben.transform.position;
+		Seconds(0.6f);
+		Assert.True(grenade == null);
+		Assert.Equal(health - 28.5f, Ben.Health, 3);
+		Assert.NotEqual(stood, Ben.transform.position);
 		Assert.Empty(Engine.exceptions);
 	}
 }
