@@ -239,7 +239,7 @@ public class BattleRulesTests : LevelTest
 		// A whip with a net: Rook's hit pins the enemy, whose speed comes back a second after it.
 		// A fire burns it and tints its mesh while it lasts.
 		CharacterActor enemy = SpawnEnemy(new Vector3(0f, 0f, 6f));
-		SkinnedMeshRenderer mesh = Add<SkinnedMeshRenderer>(enemy.gameObject, "mesh");
+		SkinnedMeshRenderer mesh = enemy.GetComponentInChildren<SkinnedMeshRenderer>();
 		Material skin = new Material { name = "skin" };
 		mesh.sharedMaterials = new[] { skin };
 		enemy.GetComponent<Agent>().Lock();
