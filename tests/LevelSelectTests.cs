@@ -136,11 +136,11 @@ public class LevelSelectTests : LevelTest
 	/// <summary>
 	/// The level's menu holds the end game prefab; the header and modals it shows with.
 	/// </summary>
-	void EndGamePrefab()
+	internal static void EndGamePrefab(MainMenuScreen p_menu, ModalsView p_modals)
 	{
-		Tree(Menu.gameObject, "screen/header/content/money/credits:UILabel", "screen/header/content/money/gems:UILabel",
+		Tree(p_menu.gameObject, "screen/header/content/money/credits:UILabel", "screen/header/content/money/gems:UILabel",
 			"screen/header/content/screen_name/Label:UILabel,UILocalize");
-		Tree(Modals.gameObject, "new_item:NewItemModal").transform.FindChild("new_item").gameObject.SetActive(false);
+		Tree(p_modals.gameObject, "new_item:NewItemModal").transform.FindChild("new_item").gameObject.SetActive(false);
 		GameObject end = Tree(Engine.CreatePrefab("end_game"), ":EndGameScreen", "center_anchor:UIAnchor", "center_anchor/content/background_dots:MeshRenderer",
 			"bottom_right_anchor:UIAnchor", "game_over", "level_complete", "level_complete/_screen0:TweenAlpha", "level_complete/sale_pop_up:SaleScreen",
 			"level_complete/_screen1:TweenAlpha", "level_complete/_screen1/left_anchor:UIAnchor", "level_complete/_screen1/center_anchor/score:UILabel",
@@ -160,7 +160,7 @@ public class LevelSelectTests : LevelTest
 			end.transform.FindChild(inactive).gameObject.SetActive(false);
 		}
 		end.transform.FindChild("center_anchor/content/background_dots").renderer.sharedMaterial = new Material();
-		Set(Menu, "m_endGame", end.GetComponent<EndGameScreen>());
+		Set(p_menu, "m_endGame", end.GetComponent<EndGameScreen>());
 	}
 
 	/// <summary>
@@ -367,7 +367,7 @@ public class LevelSelectTests : LevelTest
 	public void TheEndOfALevelCountsTheScoreUpWithItsStarsAndGoesOn()
 	{
 		StartLevel();
-		EndGamePrefab();
+		EndGamePrefab(Menu, Modals);
 		Game.Score = 150;
 		Game.GameWin();
 		Seconds(10f);
@@ -389,7 +389,7 @@ public class LevelSelectTests : LevelTest
 	public void ALostLevelShowsGameOverAndKeepsNoScore()
 	{
 		StartLevel();
-		EndGamePrefab();
+		EndGamePrefab(Menu, Modals);
 		Game.Score = 150;
 		Game.GameLose();
 		Seconds(5f);

@@ -181,6 +181,118 @@ public class RoomTests : LevelTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	[Fact]
+	public void BothHeroesInTheExitWalkOutOfSightAndTheLevelIsWon()
+	{
+		StartLevel();
+		LevelSelectTests.EndGamePrefab(Menu, Modals);
+		GameObject exit = new GameObject("exit");
+		exit.SetActive(false);
+		exit.transform.position = new Vector3(0f, 0f, -10f);
+		BoxCollider box = exit.AddComponent<BoxCollider>();
+		box.size = new Vector3(6f, 4f, 4f);
+		box.isTrigger = true;
+		exit.AddComponent<Animation>().AddClip(Clip("exit", 2f), "exit");
+		ExitTrigger trigger = exit.AddComponent<ExitTrigger>();
+		trigger.ActionList = new List<GameAction>();
+		trigger.exitAnimationName = "exit";
+		trigger.exitFrame = 30;
+		exit.SetActive(true);
+
+		Ben10Actor ben = Ben;
+		RookActor rook = Rook;
+		ben.MoveTarget = new Vector3(1f, 0f, -10f);
+		rook.MoveTarget = new Vector3(-1f, 0f, -10f);
+		for (int i = 0; i < 150 && !exit.animation.isPlaying; i++) Frames(1);
+		Assert.True(exit.animation.IsPlaying("exit"));
+		Assert.False(ben.GetComponent<TouchReceiver>().enabled);
+		Assert.True(ben.gameObject.activeSelf && rook.gameObject.activeSelf);
+
+		Seconds(1.1f);
+		Assert.False(ben.gameObject.activeSelf);
+		Assert.False(rook.gameObject.activeSelf);
+		Assert.Equal(GameController.GameStates.Running, Game.State);
+		Seconds(1f);
+		Assert.Equal(GameController.GameStates.LevelEnd, Game.State);
+		Assert.True(Menu.EndGame.gameObject.activeInHierarchy);
+		Assert.True(Profile.GetLevelScore(LevelID.Forest2_2) >= 1);
+		Assert.False(trigger.enabled);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void TheRoomTimerCountsDownBeepingFasterAndOnceRunOutTheRewardSkipsTheChest()
+	{
+		StartLevel();
+		AudioClip clock = new AudioClip { name = "fx_clock" };
+		Trigger.TimerBipSound = clock;
+		WaveAction wave = null;
+		Chest chest = null;
+		RoomEntity room = BuildRoom(GameModes.Boss, p_mode =>
+		{
+			p_mode.Timer = 20f;
+			wave = Wave(p_mode, "wave_1", true, 1);
+			wave.EnemiesStartDisabled = true;
+			Add<RewardAction>(p_mode.gameObject, "reward");
+			chest = BuildChest(p_mode.gameObject);
+		});
+		UILabel label = Hud.TimeDisplay.transform.FindChild("time").GetComponent<UILabel>();
+		Frames(2);
+		EnterRoom();
+		Frames(2);
+		Assert.True(Hud.TimeDisplay.gameObject.activeSelf);
+		Assert.Equal("00:19", label.text);
+		Seconds(5f);
+		Assert.Equal("00:14", label.text);
+		List<AudioClip> beeps = Effects.audio.oneShots;
+		Assert.Contains(clock, beeps);
+		int first = beeps.Count;
+		Seconds(11f);
+		int beforeLast = beeps.Count;
+		Seconds(3f);
+		int last = beeps.Count - beforeLast;
+		Assert.InRange(last, 20, 26);
+		Assert.True(beforeLast - first < last);
+		Seconds(1.5f);
+		Assert.Equal("00:00", label.text);
+		Assert.True(Trigger.IsTimerFinished);
+		int after = beeps.Count;
+		Seconds(1f);
+		Assert.Equal(after, beeps.Count);
+
+		wave.Enemies[0].Health = 0f;
+		Seconds(1f);
+		Assert.False(chest.gameObject.activeSelf);
+		Assert.Equal(GameModes.Exploration, View.GameMode);
+		Assert.False(Hud.TimeDisplay.gameObject.activeSelf);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Theory]
+	[InlineData(true, 0, true)]
+	[InlineData(true, 900, false)]
+	[InlineData(false, 0, false)]
+	public void ABeatenBossRoomIsGoneOnReplayWithItsBonusScoreUnlessTheLevelHasAScore(bool p_killed, int p_levelScore, bool p_bonus)
+	{
+		StartLevel(p_profile =>
+		{
+			p_profile.KilledSlamWorm = p_killed;
+			if (p_levelScore > 0) p_profile.AddToLevelScore(LevelID.Forest2_2, p_levelScore);
+		});
+		CharacterActor boss = NewActor<CharacterActor>("Slamworm", CharacterType.Slamworm, Ben10Layer.EnemyLayer, EnemyData, EnemyAttack);
+		boss.BonusScore = 500;
+		Library.Characters[(int)CharacterType.Slamworm - 1] = boss;
+		int score = Game.Score;
+		RoomEntity room = BuildRoom(GameModes.Boss, p_mode => Wave(p_mode, "wave_1", true, 1));
+		GameObject bossRoom = Node(room.gameObject, "slamworm");
+		bossRoom.AddComponent<DestroyKilledBossRoom>().Boss = CharacterType.Slamworm;
+		Frames(2);
+
+		Assert.Equal(p_killed, bossRoom == null);
+		Assert.Equal(score + (p_bonus ? 500 : 0), Game.Score);
+		Assert.Empty(Engine.exceptions);
+	}
+
 	#region Room
 	/// <summary>
 	/// A room at RoomAt, ten units square, with a door on each side, under the level's scene
