@@ -354,4 +354,56 @@ public class BattleRulesTests : LevelTest
 		Assert.NotEqual(stood, Ben.transform.position);
 		Assert.Empty(Engine.exceptions);
 	}
+
+	[Fact]
+	public void AnEnemySeeksTheNearerHeroAndBitesHimAndATowerLasersWhoComesInReach()
+	{
+		StartLevel();
+		Rook.GetComponent<FollowCharacterBehaviour>().enabled = false;
+		Rook.SetPosition(new Vector3(0f, 0f, -20f));
+		float health = Ben.Health;
+
+		// A plain enemy that seeks and destroys: it runs to Ben, the nearer, and bites on its
+		// clip's cue: strength 5 x 1 + 2, less Ben's 5% defense.
+		CharacterActor enemy = SpawnEnemy(new Vector3(0f, 0f, 8f));
+		enemy.gameObject.AddComponent<SearchAndDestroyBehaviour>();
+		Frames(1);
+		Assert.Same(Ben.transform, enemy.Target);
+		for (int i = 0; i < 120 && Ben.Health == health; i++) Frames(1);
+		Assert.True(enemy.HasReached);
+		Assert.Equal(health - 6.65f, Ben.Health, 3);
+		enemy.Health = 0f;
+		Seconds(2f);
+
+		// A laser tower: out of its reach nothing happens; in reach it wakes, turns its laser on
+		// him and burns him every second (10 x 1 + 5, less 5%); out again, it sleeps.
+		AttackData laser = NewAttack(AttackType.Default, "tower_laser", 6f, 1f, 5f, 0f);
+		laser.Cooldown = 1f;
+		TowerActor prefab = NewActor<TowerActor>("Tower", CharacterType.Tower, Ben10Layer.EnemyLayer, NewData(200f, 0f, 10f, 0f, 0f, laser), laser);
+		prefab.EnterBattleAnimation = Clip("tower_enter", 0.3f);
+		prefab.RotationSpeed = 20f;
+		prefab.LaserHead = Node(prefab.gameObject, "head").transform;
+		prefab.LaserHead.localPosition = new Vector3(0f, 1f, 0f);
+		CapsuleCollider beam = Add<CapsuleCollider>(prefab.gameObject, "head/laser");
+		beam.direction = 2;
+		beam.height = 10f;
+		beam.radius = 0.5f;
+		beam.transform.localPosition = new Vector3(0f, 0f, 5f);
+		prefab.Laser = beam.gameObject;
+		TowerActor tower = (TowerActor)UnityEngine.Object.Instantiate(prefab, new Vector3(-12f, 0f, 0f), Quaternion.LookRotation(Vector3.right));
+		Seconds(1f);
+		health = Ben.Health;
+		Assert.False(tower.Laser.activeSelf);
+		Ben.SetPosition(new Vector3(-7f, 0f, 0f));
+		Seconds(0.5f);
+		Assert.True(tower.Laser.activeSelf);
+		Assert.Equal(health - 14.25f, Ben.Health, 3);
+		Seconds(1f);
+		Assert.Equal(health - 2f * 14.25f, Ben.Health, 3);
+		Ben.SetPosition(new Vector3(0f, 0f, 0f));
+		Seconds(1f);
+		Assert.False(tower.Laser.activeSelf);
+		Assert.Equal(health - 2f * 14.25f, Ben.Health, 3);
+		Assert.Empty(Engine.exceptions);
+	}
 }
