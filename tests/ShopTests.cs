@@ -19,7 +19,6 @@ public class ShopTests : EngineTest
 	TrinketCard m_magnet;
 	MainMenuScreen m_menu;
 	ModalsView m_modals;
-	SaleScreen m_sale;
 
 	static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
 
@@ -62,6 +61,14 @@ public class ShopTests : EngineTest
 			for (int i = 1; i < words.Length; i++) node.gameObject.AddComponent(s_types[words[i]]);
 		}
 		return p_root;
+	}
+
+	/// <summary>
+	/// The object at p_path under p_root, made if missing.
+	/// </summary>
+	static GameObject Child(GameObject p_root, string p_path)
+	{
+		return Tree(p_root, p_path).transform.FindChild(p_path).gameObject;
 	}
 
 	static T Get<T>(GameObject p_root, string p_path) where T : Component
@@ -121,8 +128,8 @@ public class ShopTests : EngineTest
 		m_a2.Player = CharacterType.Ben10;
 		m_a2.Type = AttackType.SpecialA2;
 		m_a2.Quantity = 1;
-		m_a2Pack10 = Instantiate(m_a2, 1500, 10);
-		m_a2Pack5 = Instantiate(m_a2, 800, 5);
+		m_a2Pack10 = Pack(m_a2, 1500, 10);
+		m_a2Pack5 = Pack(m_a2, 800, 5);
 		m_hp50 = NewCard<ConsumableCard>(GameCardType.Consumable, "hp50", 50, 0);
 		m_hp50.Type = ConsumableCardType.Health;
 		m_hp50.ID = ConsumableID.Hp50;
@@ -231,8 +238,13 @@ public class ShopTests : EngineTest
 			unlock_slot_confirmation/content/price UILabel");
 		for (int i = 0; i < Program.GemProducts.Length; i++)
 		{
-			string slot = "buy_gems/items/slot_" + i;
-			Tree(modals, slot + " BuyGemsSlot\n" + slot + "/amount UILabel\n" + slot + "/price UILabel\n" + slot + "/bonus UILabel\n" + slot + "/total UILabel\n" + slot + "/button UIButton");
+			Tree(Child(modals, "buy_gems/items/slot_" + i), @"
+				. BuyGemsSlot
+				amount UILabel
+				price UILabel
+				bonus UILabel
+				total UILabel
+				button UIButton");
 		}
 		Program.Set(modals.transform.FindChild("buy_gems").GetComponent<BuyGemsModal>(), "m_gemSlots", new[]
 		{
@@ -247,7 +259,7 @@ public class ShopTests : EngineTest
 		Frames(2);
 	}
 
-	static AttackCard Instantiate(AttackCard p_card, int p_credits, int p_quantity)
+	static AttackCard Pack(AttackCard p_card, int p_credits, int p_quantity)
 	{
 		AttackCard pack = (AttackCard)UnityEngine.Object.Instantiate(p_card);
 		pack.Price = new Money { Credits = p_credits };
@@ -269,7 +281,7 @@ public class ShopTests : EngineTest
 			_buyConfirmation_single");
 		foreach (string tab in new[] { "aliens", "proto_tool", "attacks", "consumables", "trinkets" })
 		{
-			Tree(shop, "bottom_anchor/center/content/" + tab + " MenuButton\nbottom_anchor/center/content/" + tab + "/selected\nbottom_anchor/center/content/" + tab + "/alert");
+			Tree(Child(shop, "bottom_anchor/center/content/" + tab), ". MenuButton\nselected\nalert");
 		}
 		shop.transform.FindChild("_buyConfirmation").gameObject.SetActive(false);
 		shop.transform.FindChild("_buyConfirmation_single").gameObject.SetActive(false);
@@ -326,7 +338,13 @@ public class ShopTests : EngineTest
 		screen.AlienSlots = deck.GetComponentInChildren<AlienSlotsView>();
 		for (int i = 1; i <= 5; i++)
 		{
-			Tree(deck, ("content/aliens/slots/slot_0" + i + " AlienSlotView TweenAlpha\n/base UISprite\n/alien/icon UISprite\n/locked/level UILabel\n/unlocked\n/button").Replace("\n/", "\ncontent/aliens/slots/slot_0" + i + "/"));
+			Tree(Child(deck, "content/aliens/slots/slot_0" + i), @"
+				. AlienSlotView TweenAlpha
+				base UISprite
+				alien/icon UISprite
+				locked/level UILabel
+				unlocked
+				button");
 		}
 		screen.BenAttackList = new List<ItemTemplate>();
 		screen.RookAttackList = new List<ItemTemplate>();
@@ -365,11 +383,6 @@ public class ShopTests : EngineTest
 			check
 			_base UISprite").GetComponent<DeckItem>());
 		return screen;
-	}
-
-	static GameObject Child(GameObject p_root, string p_path)
-	{
-		return Tree(p_root, p_path).transform.FindChild(p_path).gameObject;
 	}
 
 	string Header(string p_money)
@@ -645,7 +658,7 @@ public class ShopTests : EngineTest
 			bottom_anchor/center TweenPosition");
 		foreach (string tab in new[] { "aliens", "proto_tool", "attacks", "consumables", "trinkets" })
 		{
-			Tree(lab, "bottom_anchor/center/" + tab + " MenuButton\nbottom_anchor/center/" + tab + "/selected");
+			Tree(Child(lab, "bottom_anchor/center/" + tab), ". MenuButton\nselected");
 		}
 		lab.SetActive(false);
 		lab.transform.parent = m_menu.transform.FindChild("screen");
