@@ -406,4 +406,86 @@ public class BattleRulesTests : LevelTest
 		Assert.Equal(health - 2f * 14.25f, Ben.Health, 3);
 		Assert.Empty(Engine.exceptions);
 	}
+
+	/// <summary>
+	/// An enemy of p_type, made from its prefab at p_position as a wave's spawn makes it.
+	/// </summary>
+	static T Enemy<T>(T p_prefab, Vector3 p_position) where T : CharacterActor
+	{
+		return (T)UnityEngine.Object.Instantiate(p_prefab, p_position, Quaternion.identity);
+	}
+
+	/// <summary>
+	/// Whether the agent makes no decisions (its lock is kept private).
+	/// </summary>
+	static bool Locked(Agent p_agent)
+	{
+		return (bool)typeof(Agent).GetField("m_locked", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(p_agent);
+	}
+
+	[Fact]
+	public void MegaWattsShieldThrowsOffTheHeroForItsTimeAndAnAutomatonHealsItsWave()
+	{
+		StartLevel();
+		Rook.GetComponent<FollowCharacterBehaviour>().enabled = false;
+		Rook.SetPosition(new Vector3(0f, 0f, -20f));
+		AttackData punch = NewAttack(AttackType.Default, "megawatt_punch", 1.5f, 1f, 2f, 0f);
+
+		// MegaWatt raises his shield (on his clip's cue) for a second: Ben, beside him, takes its
+		// 15 less 5% and is thrown off; the shield is down after.
+		MegaWatt prefab = NewActor<MegaWatt>("MegaWatt", CharacterType.MegaWhattC, Ben10Layer.EnemyLayer, NewData(80f, 0f, 5f, 0f, 4f, punch), punch);
+		GameObject field = Node(prefab.gameObject, "shield");
+		BoxCollider box = field.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(5f, 2f, 5f);
+		box.center = new Vector3(0f, 1f, 0f);
+		prefab.Shield = field.AddComponent<Shield>();
+		prefab.Shield.Type = ZoneType.Shield;
+		prefab.Shield.Damage = 15f;
+		prefab.Shield.Impulse = 10f;
+		field.SetActive(false);
+		MegaWatt megaWatt = Enemy(prefab, new Vector3(0f, 0f, 2f));
+		Frames(2);
+		float health = Ben.Health;
+		megaWatt.ActivateShield(1f);
+		Frames(2);
+		Assert.Same(megaWatt, megaWatt.Shield.Owner);
+		Assert.Equal(health - 14.25f, Ben.Health, 3);
+		Assert.NotEqual(Vector3.zero, Ben.transform.position);
+		Seconds(1f);
+		Assert.False(megaWatt.Shield.gameObject.activeSelf);
+		Seconds(2f);
+
+		// An Automaton of a wave emits a heal: locked in its clip, whose cue sends the buff to the
+		// others of the wave, not to itself; then it is free again.
+		Automaton automatonPrefab = NewActor<Automaton>("Automaton", CharacterType.AutomatonC, Ben10Layer.EnemyLayer, NewData(80f, 0f, 5f, 0f, 4f, punch), punch);
+		automatonPrefab.gameObject.AddComponent<Agent>();
+		automatonPrefab.Laser = new List<Automaton.LaserAttack>();
+		automatonPrefab.SpawnList = new List<SpawnAction>();
+		automatonPrefab.HealBuff = Buff<HealBuff>(1f, b => b.HealthPerTime = 20f);
+		automatonPrefab.BuffAnimation = Clip("automaton_buff", 0.5f);
+		automatonPrefab.BuffAnimation.AddEvent(new AnimationEvent { functionName = "ApplyBuff", time = 0.4f });
+		Automaton automaton = Enemy(automatonPrefab, new Vector3(8f, 0f, 8f));
+		CharacterActor ally = SpawnEnemy(new Vector3(-8f, 0f, 8f));
+		ally.GetComponent<Agent>().Lock();
+		automaton.Health = 40f;
+		ally.Health = 10f;
+		WaveAction wave = new GameObject("wave").AddComponent<WaveAction>();
+		wave.Enemies = new List<CharacterActor> { automaton, ally };
+		Trigger.CurrentWave = wave;
+
+		automaton.BuffHeal();
+		Frames(1);
+		Assert.Equal(CharacterState.Emit, automaton.CurrentState);
+		Assert.True(Locked(automaton.Agent));
+		Seconds(0.5f);
+		Assert.Equal(CharacterState.Idle, automaton.CurrentState);
+		Assert.False(Locked(automaton.Agent));
+		Assert.True(ally.ContainsBuff<HealBuff>());
+		Assert.False(automaton.ContainsBuff<HealBuff>());
+		Seconds(1.2f);
+		Assert.InRange(ally.Health, 28f, 32f);
+		Assert.Equal(40f, automaton.Health);
+		Assert.Empty(Engine.exceptions);
+	}
 }
