@@ -53,6 +53,15 @@ public class GameSettingsTests : LevelTest
 		return p_component;
 	}
 
+	/// <summary>
+	/// Gives a static field of the game the value it has when the game starts: each test is a new
+	/// run of the game.
+	/// </summary>
+	static void NewRun(System.Type p_type, string p_field, object p_value)
+	{
+		p_type.GetField(p_field, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, p_value);
+	}
+
 	static LocalizedLabel Localized(UILabel p_label, string p_key)
 	{
 		LocalizedLabel __localized = p_label.gameObject.AddComponent<LocalizedLabel>();
@@ -314,6 +323,9 @@ public class GameSettingsTests : LevelTest
 	[Fact]
 	public void ALevelFadesInWithTheSpriteAndTheTitleWithTheScreenQuad()
 	{
+		NewRun(typeof(TransitionController), "m_fadeState", TransitionController.FadeType.None);
+		NewRun(typeof(TransitionController), "m_lastFadeState", TransitionController.FadeType.None);
+		NewRun(typeof(TransitionController), "m_alpha", 0f);
 		StartLevel();
 		UISprite sprite = GameObject.Find("transition").GetComponent<UISprite>();
 		Assert.True(TransitionControllerNGUI.IsFading);
@@ -550,7 +562,7 @@ public class GameSettingsTests : LevelTest
 	/// </summary>
 	static DynamicQualitySettings Quality(DynamicQualitySettings.QualitySetting p_method, params UIAtlas[] p_atlases)
 	{
-		typeof(DynamicQualitySettings).GetField("firstTimeInit", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, true);
+		NewRun(typeof(DynamicQualitySettings), "firstTimeInit", true);
 		GameObject __go = new GameObject("quality");
 		__go.SetActive(false);
 		DynamicQualitySettings __quality = __go.AddComponent<DynamicQualitySettings>();
