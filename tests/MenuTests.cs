@@ -364,6 +364,44 @@ public class MenuTests : LevelTest
 		Assert.Equal(Program.TitleScene, TargetLevel.From);
 	}
 
+	/// <summary>
+	/// On the title of the level selection, Play goes to the worlds once the tutorial was played;
+	/// a new player gets the tutorial's credits (at least 40) in a fresh profile and, logged out,
+	/// goes to the main scene.
+	/// </summary>
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void PlayOnTheTitleGoesOnByWhetherTheTutorialWasPlayed(bool p_played)
+	{
+		LevelSelectTests.BootPlayed();
+		Profile.PlayedTutorial = p_played;
+		Profile.Money.Credits = 500;
+		App.Controller.Profile.TutorialData.Money.Credits = 25;
+		App.LoadLevel("level_selection");
+		LevelSelectTests.WaitFor("level_selection");
+		LevelSelectTests.BuildLevelSelection();
+		Frames(2);
+		MainMenuScreen menu = App.UI.MainMenu;
+		Assert.Equal(MainMenuScreen.Screens.Title, menu.CurrentScreen);
+
+		menu.OnPlayClick();
+		Frames(1);
+		Assert.True(Profile.PlayedTutorial);
+		if (p_played)
+		{
+			Assert.Equal(MainMenuScreen.Screens.LevelSelection, menu.CurrentScreen);
+			Assert.Equal(500, Profile.Money.Credits);
+			Assert.Equal("level_selection", Application.loadedLevelName);
+		}
+		else
+		{
+			Assert.Equal(40, Profile.Money.Credits);
+			Assert.Equal("load_level", Application.loadedLevelName);
+			Assert.Equal("main", TargetLevel.Target);
+		}
+	}
+
 	[Fact]
 	public void MenuButtonsChangeTheScreenAndTheHeaderAndBackReturnsToTheLastScreen()
 	{
