@@ -354,6 +354,9 @@ public class MenuTests : LevelTest
 
 		title.SendMessage("MoreCNClick");
 		Assert.Contains("game_moregames", PlayHavenManager.instance.requests);
+		title.SendMessage("PrivacyClick");
+		Assert.EndsWith("/privacy.html", m_modals._WebView.GetComponentInChildren<UniWebView>().loadedUrl);
+		m_modals._WebView.SendMessage("OkClick");
 		title.SendMessage("NewGameClick");
 		Assert.True(m_modals.ResetProfile.gameObject.activeSelf);
 
