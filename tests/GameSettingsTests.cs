@@ -186,6 +186,15 @@ public class GameSettingsTests : LevelTest
 		Assert.Equal(200f, title.transform.localPosition.x);
 		Assert.Equal("\u0646\u0639\u0645", ok.text);
 		Assert.Same(arabicFont, exo.replacement);
+
+		// The next scene keeps the choice.
+		App.LoadLevel(Program.TitleScene, false);
+		Frames(2);
+		UILabel next = Label("next", exo, null);
+		Localized(next, "text_play");
+		Wake(next);
+		Assert.Equal("\u0627\u0644\u0639\u0628", next.text);
+		Assert.Equal(-1f, next.transform.localScale.x);
 		Assert.Empty(Engine.exceptions);
 	}
 	#endregion

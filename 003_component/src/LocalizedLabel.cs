@@ -51,7 +51,7 @@ public class LocalizedLabel : MonoBehaviour
 				label.text = label.text.ToUpper();
 
 			// adjust pivot X offset
-			string currentLanguage = LocalizationBen10.CurrentLanguage;
+			string currentLanguage = Localization.instance.currentLanguage;
 			bool isArabic = false;
 
 			if (currentLanguage == "Arabic")
