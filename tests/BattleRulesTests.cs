@@ -288,6 +288,7 @@ public class BattleRulesTests : LevelTest
 		Player.SwitchFocus();
 		CharacterActor enemy = SpawnEnemy(new Vector3(0f, 0f, 14f));
 		enemy.GetComponent<Agent>().Lock();
+		float full = enemy.Health;
 		// Rook's shot: (strength 8 x 1 + 3) less the enemy's 20% defense.
 		const float hit = 8.8f;
 
@@ -296,9 +297,9 @@ public class BattleRulesTests : LevelTest
 		Assert.Same(Rook, arrow.Emitter);
 		Assert.Same(m_bowShot, arrow.Attack);
 		Assert.True(arrow.Direction.z > 0.9f);
-		Assert.Equal(EnemyData.Health, enemy.Health);
+		Assert.Equal(full, enemy.Health);
 		Seconds(1f);
-		Assert.Equal(EnemyData.Health - hit, enemy.Health, 3);
+		Assert.Equal(full - hit, enemy.Health, 3);
 		Assert.False(arrow.gameObject.activeSelf);
 
 		// A fan: three arrows, 30 degrees apart.
@@ -315,7 +316,7 @@ public class BattleRulesTests : LevelTest
 		Assert.Equal(30f, Vector3.Angle(fans[0].Direction, fans[1].Direction), 1);
 		Assert.Equal(30f, Vector3.Angle(fans[0].Direction, fans[2].Direction), 1);
 		Seconds(1f);
-		Assert.Equal(EnemyData.Health - 2f * hit, enemy.Health, 3);
+		Assert.Equal(full - 2f * hit, enemy.Health, 3);
 
 		// A power glove comes down on the enemy and blows up a little later.
 		PowerGloveProjectile glove = Projectile<PowerGloveProjectile>("glove");
@@ -326,9 +327,25 @@ public class BattleRulesTests : LevelTest
 		PowerGloveProjectile thrown = (PowerGloveProjectile)Shoot(enemy);
 		Frames(1);
 		Assert.Equal(enemy.transform.position, thrown.transform.position);
-		Assert.Equal(EnemyData.Health - 2f * hit, enemy.Health, 3);
+		Assert.Equal(full - 2f * hit, enemy.Health, 3);
 		Seconds(0.5f);
-		Assert.Equal(EnemyData.Health - 3f * hit, enemy.Health, 3);
+		Assert.Equal(full - 3f * hit, enemy.Health, 3);
+
+		// An XLR8 run: the shooter is hidden while it runs out through the enemy and back, hurting
+		// it each way, and then shows again.
+		XLR8Projectile run = Projectile<XLR8Projectile>("xlr8_run");
+		run.RunDistance = 20f;
+		m_bowShot.Projectile = run;
+		SkinnedMeshRenderer mesh = Rook.GetComponentInChildren<SkinnedMeshRenderer>();
+		XLR8Projectile ran = (XLR8Projectile)Shoot(enemy);
+		Frames(1);
+		Assert.False(mesh.enabled);
+		Seconds(1f);
+		Assert.Equal(full - 4f * hit, enemy.Health, 3);
+		Seconds(2f);
+		Assert.True(ran == null);
+		Assert.True(mesh.enabled);
+		Assert.Equal(full - 5f * hit, enemy.Health, 3);
 
 		// A grenade thrown at Ben lands in a second: 30 less his 5% defense, and he is thrown.
 		float health = Ben.Health;
@@ -344,11 +361,13 @@ public class BattleRulesTests : LevelTest
 		arc.BlastRadius = Add<SphereCollider>(grenade, "blast");
 		arc.BlastRadius.radius = 2f;
 		grenade.SetActive(true);
-		Seconds(0.5f);
+		// Frames of one physics step each: in a frame of two steps it would blow up twice, its
+		// destroy waiting for the frame's end.
+		Frames(25, 0.02f);
 		Assert.True(grenade.transform.position.y > Ben.transform.position.y + 2f);
 		Assert.Equal(health, Ben.Health);
 		Vector3 stood = Ben.transform.position;
-		Seconds(0.6f);
+		Frames(30, 0.02f);
 		Assert.True(grenade == null);
 		Assert.Equal(health - 28.5f, Ben.Health, 3);
 		Assert.NotEqual(stood, Ben.transform.position);
