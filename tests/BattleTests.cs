@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -261,6 +262,93 @@ public class BattleTests : LevelTest
 		Press(KeyCode.E);
 		Assert.Equal(0, Profile.GetConsumableAmount(ConsumableID.Revive));
 		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void TheOmnitrixTurnsBenIntoTheMedalsAlienThatDrainsManaAndTurnsBack()
+	{
+		// One alien in the deck, its medal worn; its prefab in the library.
+		m_buildMore = () =>
+		{
+			AttackData punch = NewAttack(AttackType.Default, "four_arms_punch", 2f, 2f, 5f, 0f);
+			Ben10Actor fourArms = NewActor<Ben10Actor>("FourArms", CharacterType.FourArms, Ben10Layer.PlayerLayer, NewData(200f, 40f, 20f, 10f, 8f, punch), punch);
+			fourArms.ManaDrainRate = 1f;
+			Library.Characters[(int)CharacterType.FourArms - 1] = fourArms;
+		};
+		StartLevel(p =>
+		{
+			p.AlienSlots[0].State = Slot.States.Filled;
+			p.AlienSlots[0].Alien = CharacterType.FourArms;
+			p.CurrentBenSpecialTrinket = BenSpecialTrinketID.FourArmsMedal;
+		});
+		Hud.OmnitrixCooldownTime = 2f;
+		UISprite cooldown = Hud.transform.FindChild("bottom_anchor/content/ben/omnitrix/cooldown").GetComponent<UISprite>();
+		RoomEntity room = EnterBattle(new Vector3(0f, 0f, 4f));
+		WaveAction wave = StartWave(room, new Vector3(0f, 0f, 14f));
+		Ben10Actor ben = Ben;
+		ben.Target = wave.Enemies[0].transform;
+
+		// The press: Ben morphs (invincible) for his clip, then Four Arms stands in his place, with
+		// his level, target and full health and mana; the cooldown fills.
+		Hud.gameObject.SendMessage("OmnitrixClick");
+		Assert.Equal(CharacterState.Morph, ben.CurrentState);
+		Assert.True(ben.Invincible);
+		Seconds(1.1f);
+		Assert.Equal(CharacterType.FourArms, Ben.Type);
+		Assert.False(ben.gameObject.activeSelf);
+		Assert.Same(Ben, Player.Focus);
+		Assert.Equal(ben.Level, Ben.Level);
+		Assert.Same(wave.Enemies[0], Ben.TargetActor);
+		Assert.Equal(Ben.MaxHealth, Ben.Health);
+		Assert.True(cooldown.fillAmount > 0.5f);
+
+		// His mana drains a point a frame; at none Ben is back, and the cooldown starts again.
+		Assert.True(Ben.Mana < Ben.MaxMana);
+		Seconds(1.5f);
+		Assert.Equal(CharacterType.Ben10, Ben.Type);
+		Assert.Same(ben, Ben);
+		Assert.True(cooldown.fillAmount > 0.5f);
+		Seconds(2f);
+		Assert.Equal(0f, cooldown.fillAmount);
+
+		// Again by the space key, with half his mana: the alien has half his; a second press after
+		// the cooldown turns him back.
+		Ben.Mana = Ben.MaxMana / 2f;
+		Press(KeyCode.Space);
+		Seconds(1.1f);
+		Assert.Equal(CharacterType.FourArms, Ben.Type);
+		Assert.True(Ben.Mana > Ben.MaxMana / 2f - 5f && Ben.Mana < Ben.MaxMana / 2f);
+		Ben.Mana = Ben.MaxMana;
+		Press(KeyCode.Space);
+		Assert.Equal(CharacterType.FourArms, Ben.Type);
+		Seconds(2f);
+		Ben.Mana = Ben.MaxMana;
+		Press(KeyCode.Space);
+		Assert.Equal(CharacterType.Ben10, Ben.Type);
+
+		// Leaving the battle turns him back too.
+		Seconds(2f);
+		Ben.Mana = Ben.MaxMana;
+		Press(KeyCode.Space);
+		Seconds(1.1f);
+		Assert.Equal(CharacterType.FourArms, Ben.Type);
+		Ben.Mana = Ben.MaxMana;
+		View.Disengage();
+		Frames(2);
+		Assert.Equal(CharacterType.Ben10, Ben.Type);
+
+		// Out of battle the Omnitrix does nothing.
+		Seconds(2f);
+		Hud.gameObject.SendMessage("OmnitrixClick");
+		Assert.Equal(CharacterState.Idle, Ben.CurrentState);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	Action m_buildMore;
+
+	protected override void BuildMore()
+	{
+		if (m_buildMore != null) m_buildMore();
 	}
 
 	static void SetConsumableSlot(OmniverseProfile p_profile, int p_index, ConsumableCardType p_type, ConsumableID p_id)
