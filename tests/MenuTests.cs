@@ -130,10 +130,7 @@ public class MenuTests : LevelTest
 		Node(parents.gameObject, "content/ok/Label", typeof(UILabel));
 		Node(parents.gameObject, "content/ok", typeof(UIButton));
 		Blocking<GenericBlocking>(modals, "generic_blocking");
-		ResetProfileConfirmation reset = Dialog<ResetProfileConfirmation>(modals, "reset_profile");
-		Node(reset.gameObject, "content/message", typeof(UILabel));
-		Node(reset.gameObject, "content/reset_profile/Label", typeof(UILabel));
-		Node(reset.gameObject, "content/reset_profile", typeof(UIImageButton));
+		ResetDialog(modals);
 		GenericDialogs(modals);
 		Cartoon(modals);
 		Node(modals, "instructions_view", typeof(InstructionsScreen)).SetActive(false);
@@ -161,6 +158,14 @@ public class MenuTests : LevelTest
 		view.Card.AttackCardList = view.Card.PrototoolCardList = view.Card.ConsumableCardList = view.Card.TrinketCardList = new System.Collections.Generic.List<GameCard>();
 		game.SetActive(true);
 		ui.SetActive(true);
+	}
+
+	static void ResetDialog(GameObject p_modals)
+	{
+		ResetProfileConfirmation reset = Dialog<ResetProfileConfirmation>(p_modals, "reset_profile");
+		Node(reset.gameObject, "content/message", typeof(UILabel));
+		Node(reset.gameObject, "content/reset_profile/Label", typeof(UILabel));
+		Node(reset.gameObject, "content/reset_profile", typeof(UIImageButton));
 	}
 
 	static void Cartoon(GameObject p_modals)
@@ -561,6 +566,24 @@ public class MenuTests : LevelTest
 		Frames(1);
 		Assert.Equal("load_level", Application.loadedLevelName);
 		Assert.Equal("loading", TargetLevel.Target);
+	}
+
+	[Fact]
+	public void ResetFromTheLevelSelectionGoesStraightToTheTutorial()
+	{
+		LevelSelectTests.BootPlayed();
+		App.LoadLevel("level_selection");
+		LevelSelectTests.WaitFor("level_selection");
+		LevelSelectTests.BuildLevelSelection();
+		ResetDialog(App.UI.Modal.gameObject);
+		Frames(2);
+
+		App.UI.Modal.ResetProfile.Show();
+		App.UI.Modal.ResetProfile.SendMessage("ResetProfileClick");
+		Assert.All(App.Game.Card.AlienCardList, p_card => Assert.True(p_card.Blocked));
+		Frames(1);
+		Assert.Equal("load_level", Application.loadedLevelName);
+		Assert.Equal(Program.TutorialScene, TargetLevel.Target);
 	}
 
 	[Fact]
