@@ -16,7 +16,7 @@ public class LevelSelectTests : LevelTest
 	/// An object with children along "path/to/child:Type,Type" specs, each component added by
 	/// its type's name once the child is in place.
 	/// </summary>
-	internal static GameObject Tree(GameObject p_root, params string[] p_specs)
+	static GameObject Tree(GameObject p_root, params string[] p_specs)
 	{
 		foreach (string spec in p_specs)
 		{
@@ -62,7 +62,7 @@ public class LevelSelectTests : LevelTest
 	/// menu (its title, level selection and end game prefabs) and the modals. Run in the frame after
 	/// the scene's load, before its scripts start.
 	/// </summary>
-	internal static LevelSelectController BuildLevelSelection()
+	static LevelSelectController BuildLevelSelection()
 	{
 		LevelSelectController select = UnityEngine.Object.FindObjectOfType<LevelSelectController>();
 		GameObject universe = Tree(new GameObject("universe"), "camera:Camera", "title_camera:Camera", "planet_camera:Camera");
@@ -92,7 +92,7 @@ public class LevelSelectTests : LevelTest
 	/// The UI of the menu and level scenes: the main menu with its title, level selection and end
 	/// game prefabs, and the modals.
 	/// </summary>
-	internal static MainMenuScreen BuildMenu()
+	static MainMenuScreen BuildMenu()
 	{
 		GameObject ui = Tree(new GameObject("ui"), ":UIView", "camera:Camera,UICamera");
 		Tree(ui, "main_menu:MainMenuScreen,UIEventListener", "main_menu/left_anchor:UIAnchor", "main_menu/left_anchor/buttons:UIPanel,TweenPosition",
@@ -166,7 +166,7 @@ public class LevelSelectTests : LevelTest
 	/// <summary>
 	/// The scene's game view with its card catalogue: one card per alien and per proto tool.
 	/// </summary>
-	internal static GameCardView Catalogue()
+	static GameCardView Catalogue()
 	{
 		GameView game = Tree(new GameObject("game"), ":GameView", "cards:GameCardView").GetComponent<GameView>();
 		game.Card = game.GetComponentInChildren<GameCardView>();
@@ -195,16 +195,19 @@ public class LevelSelectTests : LevelTest
 	}
 
 	/// <summary>
-	/// Boots with a profile that has played the tutorial and the strings of the game's English
-	/// table, past the parents' notice.
+	/// Boots with a profile that has played the tutorial and the given "key = value" texts in the
+	/// English table, past the parents' notice.
 	/// </summary>
-	internal static void BootPlayed(params string[] p_strings)
+	static void BootPlayed(params string[] p_strings)
 	{
 		PlayerPrefs.SetInt("ShownParentsNotice", 1);
-		GameObject strings = new GameObject("strings");
-		UnityEngine.Object.DontDestroyOnLoad(strings);
-		strings.AddComponent<Localization>().languages = new[] { TextAsset.FromString("English", string.Join("\n", p_strings)) };
-		Boot();
+		Program.Boot();
+		foreach (string text in p_strings)
+		{
+			string[] pair = text.Split(new[] { " = " }, StringSplitOptions.None);
+			Program.Table("English").StringData.Add(new LocalizationTable.StringEntry { Key = pair[0], Value = pair[1] });
+		}
+		Frames(5);
 		OmniverseEntity.m_application.Controller.Profile.Data.PlayedTutorial = true;
 	}
 
@@ -212,7 +215,7 @@ public class LevelSelectTests : LevelTest
 	/// Runs frames until the scene has loaded: its application object is in place, its content is
 	/// not yet.
 	/// </summary>
-	internal static void WaitFor(string p_scene)
+	static void WaitFor(string p_scene)
 	{
 		for (int i = 0; i < 10 && Application.loadedLevelName != p_scene; i++) Frames(1);
 		Assert.Equal(p_scene, Application.loadedLevelName);

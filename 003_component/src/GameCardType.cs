@@ -10,7 +10,6 @@ public enum GameCardType
 	Booster,
 	Trinket,
 	Collectable,
-	Ben10,
 	/// <summary>
 	/// Another name of AlienForm: the alien slots are asked for with AlienForm and their prompt
 	/// tests Alien.

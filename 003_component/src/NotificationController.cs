@@ -198,13 +198,13 @@ public class NotificationController : OmniverseEntity
     }
 
     /// <summary>
-    /// Builds the localization key from the card sprite, with a different prefix for Ben10 and
+    /// Builds the localization key from the card sprite, with a different prefix for alien and
     /// ProtoTool categories, and queues a card pop-up.
     /// </summary>
     public void UnblockGameCard(GameCard p_card)
     {
         string name = "cardName_" + p_card.Sprite;
-        if (p_card.Category == GameCardType.Ben10)
+        if (p_card.Category == GameCardType.AlienForm)
             name = "alienName_" + p_card.Sprite;
         else if (p_card.Category == GameCardType.ProtoTool)
             name = "protoName_" + p_card.Sprite;
