@@ -16,7 +16,7 @@ public class LevelSelectTests : LevelTest
 	/// An object with children along "path/to/child:Type,Type" specs, each component added by
 	/// its type's name once the child is in place.
 	/// </summary>
-	static GameObject Tree(GameObject p_root, params string[] p_specs)
+	internal static GameObject Tree(GameObject p_root, params string[] p_specs)
 	{
 		foreach (string spec in p_specs)
 		{
@@ -62,7 +62,7 @@ public class LevelSelectTests : LevelTest
 	/// menu (its title, level selection and end game prefabs) and the modals. Run in the frame after
 	/// the scene's load, before its scripts start.
 	/// </summary>
-	static LevelSelectController BuildLevelSelection()
+	internal static LevelSelectController BuildLevelSelection()
 	{
 		LevelSelectController select = UnityEngine.Object.FindObjectOfType<LevelSelectController>();
 		GameObject universe = Tree(new GameObject("universe"), "camera:Camera", "title_camera:Camera", "planet_camera:Camera");
@@ -92,7 +92,7 @@ public class LevelSelectTests : LevelTest
 	/// The UI of the menu and level scenes: the main menu with its title, level selection and end
 	/// game prefabs, and the modals.
 	/// </summary>
-	static MainMenuScreen BuildMenu()
+	internal static MainMenuScreen BuildMenu()
 	{
 		GameObject ui = Tree(new GameObject("ui"), ":UIView", "camera:Camera,UICamera");
 		Tree(ui, "main_menu:MainMenuScreen,UIEventListener", "main_menu/left_anchor:UIAnchor", "main_menu/left_anchor/buttons:UIPanel,TweenPosition",
@@ -166,7 +166,7 @@ public class LevelSelectTests : LevelTest
 	/// <summary>
 	/// The scene's game view with its card catalogue: one card per alien and per proto tool.
 	/// </summary>
-	static GameCardView Catalogue()
+	internal static GameCardView Catalogue()
 	{
 		GameView game = Tree(new GameObject("game"), ":GameView", "cards:GameCardView").GetComponent<GameView>();
 		game.Card = game.GetComponentInChildren<GameCardView>();
@@ -198,7 +198,7 @@ public class LevelSelectTests : LevelTest
 	/// Boots with a profile that has played the tutorial and the given "key = value" texts in the
 	/// English table, past the parents' notice.
 	/// </summary>
-	static void BootPlayed(params string[] p_strings)
+	internal static void BootPlayed(params string[] p_strings)
 	{
 		PlayerPrefs.SetInt("ShownParentsNotice", 1);
 		Program.Boot();
@@ -215,7 +215,7 @@ public class LevelSelectTests : LevelTest
 	/// Runs frames until the scene has loaded: its application object is in place, its content is
 	/// not yet.
 	/// </summary>
-	static void WaitFor(string p_scene)
+	internal static void WaitFor(string p_scene)
 	{
 		for (int i = 0; i < 10 && Application.loadedLevelName != p_scene; i++) Frames(1);
 		Assert.Equal(p_scene, Application.loadedLevelName);
