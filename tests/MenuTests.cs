@@ -793,6 +793,7 @@ public class MenuTests : LevelTest
 		Assert.True(Ben.enabled);
 		Assert.True(Orbit.Main.enabled);
 		Assert.False(pause.gameObject.activeSelf);
+		Assert.Empty(Engine.exceptions);
 
 		Menu.SendMessage("PauseClick");
 		pause.OnExitClick();
@@ -822,6 +823,7 @@ public class MenuTests : LevelTest
 		Menu.SendMessage("PauseClick");
 		Assert.True(battle.gameObject.activeSelf);
 		Assert.True(Menu.Pause == null);
+		Assert.Empty(Engine.exceptions);
 		battle.OnExitClick();
 		battle.OnConfirmExitTrueClick();
 		Frames(1);
