@@ -507,4 +507,96 @@ public class BattleRulesTests : LevelTest
 		Assert.Equal(40f, automaton.Health);
 		Assert.Empty(Engine.exceptions);
 	}
+
+	static GameZone[] Zones()
+	{
+		return Array.ConvertAll(UnityEngine.Object.FindObjectsOfType(typeof(GameZone)), z => (GameZone)z);
+	}
+
+	[Fact]
+	public void PsyphonsBarrierHoldsWhileItsLasersComeDownNearTheHeroAndItsGrenadeSendsItToTheRoomsCentre()
+	{
+		StartLevel();
+		Rook.GetComponent<FollowCharacterBehaviour>().enabled = false;
+		Rook.SetPosition(new Vector3(0f, 0f, -20f));
+		// Its beam, whose lasers burn with its range attack: strength 5 x 1 + 5 a second, less Ben's
+		// 5%.
+		AttackData beam = NewAttack(AttackType.Default, "psyphon_beam", 3f, 1f, 5f, 0f);
+		beam.Duration = 2f;
+		AttackData burn = NewAttack(AttackType.Range, "psyphon_burn", 3f, 1f, 5f, 0f);
+		PsyphonActor prefab = NewActor<PsyphonActor>("Psyphon", CharacterType.Psyphon, Ben10Layer.EnemyLayer, NewData(300f, 0f, 5f, 0f, 4f, beam, burn), beam);
+		prefab.gameObject.AddComponent<Agent>();
+		prefab.NumLasers = 2;
+		prefab.LaserDuration = 3f;
+		prefab.GrenadeEmitter = Node(prefab.gameObject, "hand").transform;
+		prefab.GrenadeEmitter.localPosition = new Vector3(0f, 3f, 0f);
+		prefab.ShieldEffect = Node(prefab.gameObject, "barrier").transform;
+		prefab.ShieldEffect.gameObject.SetActive(false);
+		GameObject laser = Engine.CreatePrefab("psyphon_laser");
+		laser.AddComponent<BoxCollider>().isTrigger = true;
+		laser.AddComponent<GameZone>().Type = ZoneType.Acid;
+		prefab.LaserPrefab = laser.transform;
+		ArcGrenade grenade = Engine.CreatePrefab("psyphon_grenade").AddComponent<ArcGrenade>();
+		grenade.TotalTime = 1f;
+		grenade.Damage = 20;
+		grenade.curve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f));
+		grenade.BlastRadius = Add<SphereCollider>(grenade.gameObject, "blast");
+		grenade.BlastRadius.radius = 2f;
+		prefab.GrenadePrefab = grenade;
+
+		// Its room, with the points its lasers come down on.
+		GameObject room = new GameObject("room");
+		room.SetActive(false);
+		room.transform.position = new Vector3(0f, 0f, 10f);
+		RoomEntity entity = room.AddComponent<RoomEntity>();
+		entity.Doors = new List<DoorEntity>();
+		entity.ConnectOnStart = false;
+		room.SetActive(true);
+		Trigger.CurrentRoom = entity;
+		Vector3[] points = { new Vector3(6f, 0f, 0f), new Vector3(0f, 0f, 0f), new Vector3(-6f, 0f, 0f), new Vector3(0f, 0f, 20f) };
+		for (int i = 0; i < points.Length; i++) Node(room, "psyphon_laserTarget" + i).transform.position = points[i];
+		PsyphonActor psyphon = (PsyphonActor)UnityEngine.Object.Instantiate(prefab, new Vector3(0f, 0f, 16f), Quaternion.identity);
+		psyphon.transform.parent = room.transform;
+		psyphon.GetComponent<Agent>().Lock();
+		Frames(2);
+		psyphon.Target = Ben.transform;
+
+		// The barrier: no hit gets through while it is up.
+		psyphon.OnBeginBarrier();
+		Assert.True(psyphon.ShieldEffect.gameObject.activeSelf);
+		float life = psyphon.Health;
+		psyphon.TakeDamage(50f);
+		Assert.Equal(life, psyphon.Health);
+
+		// Two lasers, one a second, on the free points nearest Ben: the first on him, the second
+		// beside; Ben in the first burns. Then the barrier is down.
+		float health = Ben.Health;
+		psyphon.OnBeginLaser();
+		Seconds(1f);
+		Assert.InRange(health - Ben.Health, 9.5f * 0.9f, 9.5f * 1.1f);
+		GameZone[] lasers = Zones();
+		Assert.Single(lasers);
+		Assert.Equal(points[1], lasers[0].transform.position);
+		Assert.Same(psyphon, lasers[0].Owner);
+		Seconds(1.1f);
+		Assert.Equal(2, Zones().Length);
+		Assert.False(psyphon.ShieldEffect.gameObject.activeSelf);
+		psyphon.TakeDamage(50f);
+		Assert.Equal(life - 50f, psyphon.Health);
+		Seconds(2f);
+		Assert.Empty(Zones());
+
+		// Its grenade flies to Ben (20 less 5%) while Psyphon, its mind locked, goes to the centre.
+		psyphon.GetComponent<Agent>().Unlock();
+		health = Ben.Health;
+		psyphon.OnGrenadeThrow();
+		Frames(30, 0.02f);
+		Assert.True(Locked(psyphon.GetComponent<Agent>()));
+		Frames(30, 0.02f);
+		Assert.Equal(health - 19f, Ben.Health, 3);
+		Seconds(3f);
+		Assert.True(Vector3.Distance(room.transform.position, psyphon.transform.position) < 0.5f);
+		Assert.False(Locked(psyphon.GetComponent<Agent>()));
+		Assert.Empty(Engine.exceptions);
+	}
 }
