@@ -293,6 +293,79 @@ public class RoomTests : LevelTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	[Fact]
+	public void ATapOnACreditOrAGemCollectsItIntoTheProfile()
+	{
+		StartLevel();
+		int credits = Profile.Money.Credits, gems = Profile.Money.Gems;
+		GameItem credit = (GameItem)UnityEngine.Object.Instantiate(Item(GameItem.ItemType.CorruptedData), new Vector3(4f, 0.5f, 4f), Quaternion.identity);
+		GameItem gem = (GameItem)UnityEngine.Object.Instantiate(Item(GameItem.ItemType.Gem), new Vector3(-4f, 0.5f, 4f), Quaternion.identity);
+		Frames(2);
+
+		Tap(ScreenOf(credit.transform.position));
+		Frames(1);
+		Assert.True(credit == null);
+		Assert.Equal(credits + 1, Profile.Money.Credits);
+		Assert.Equal(gems, Profile.Money.Gems);
+		Frames(5);
+		Tap(ScreenOf(gem.transform.position));
+		Frames(1);
+		Assert.True(gem == null);
+		Assert.Equal(gems + 1, Profile.Money.Gems);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Theory]
+	[InlineData(GenericTrinketID.None, 0.8f, true)]
+	[InlineData(GenericTrinketID.None, 2f, false)]
+	[InlineData(GenericTrinketID.MagnetMedal, 2f, true)]
+	[InlineData(GenericTrinketID.GoldMagnetMedal, 2f, false)]
+	public void AHealthOrbFliesToANearHeroFartherWithTheMagnetMedalAndHeals(GenericTrinketID p_medal, float p_distance, bool p_collected)
+	{
+		StartLevel(p_profile => p_profile.CurrentGenericTrinket = p_medal);
+		Ben.Health = 50f;
+		OrbItem prefab = Item<OrbItem>(GameItem.ItemType.HpOrb);
+		prefab.Orb = OrbItem.OrbType.Hp;
+		prefab.Power = 30f;
+		prefab.DestroyTime = 10f;
+		Vector3 at = Ben.collider.bounds.center + new Vector3(-p_distance, 0f, 0f);
+		OrbItem orb = (OrbItem)UnityEngine.Object.Instantiate(prefab, at, Quaternion.identity);
+		Seconds(1.5f);
+
+		Assert.Equal(p_collected, orb == null);
+		Assert.Equal(p_collected ? 80f : 50f, Ben.Health);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void TheCompanionFollowsTheHeroAndCatchesUpAlongHisTrailWhenFarBehind()
+	{
+		StartLevel();
+		Ben.MoveTarget = new Vector3(0f, 0f, 12f);
+		Seconds(3f);
+		Assert.InRange(Vector3.Distance(Ben.transform.position, Rook.transform.position), 1f, 7f);
+		Assert.True(Rook.transform.position.z > 4f);
+		Assert.Equal(Ben10Layer.HollowLayer, Rook.gameObject.layer);
+
+		// Far behind, he jumps along his trail and then walks up again.
+		FollowCharacterBehaviour follow = Rook.GetComponent<FollowCharacterBehaviour>();
+		Assert.NotEmpty(follow.PointList);
+		Ben.SetPosition(new Vector3(0f, 0f, 30f));
+		Frames(1);
+		Assert.True(follow.PointList.Count <= 1);
+		Seconds(4f);
+		Assert.InRange(Vector3.Distance(Ben.transform.position, Rook.transform.position), 1f, 7f);
+
+		// The orbit camera shifts the fog with its distance.
+		RenderSettings.fogStartDistance = 20f;
+		RenderSettings.fogEndDistance = 60f;
+		float distance = Orbit.Distance;
+		Assert.Equal(17f, distance);
+		Orbit.Distance = distance + 5f;
+		Assert.Equal(-22f, Orbit.Main.transform.localPosition.z);
+		Assert.Empty(Engine.exceptions);
+	}
+
 	#region Room
 	/// <summary>
 	/// A room at RoomAt, ten units square, with a door on each side, under the level's scene
@@ -399,7 +472,7 @@ public class RoomTests : LevelTest
 	{
 		GameObject go = Engine.CreatePrefab(p_type.ToString());
 		go.layer = Ben10Layer.TouchItemLayer;
-		go.AddComponent<Rigidbody>();
+		go.AddComponent<Rigidbody>().useGravity = false;
 		go.AddComponent<SphereCollider>().radius = 0.2f;
 		go.AddComponent<TouchReceiver>();
 		T item = go.AddComponent<T>();
