@@ -366,6 +366,91 @@ public class RoomTests : LevelTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	[Fact]
+	public void TriggersFireTheirActionsWhichDoWhatTheySay()
+	{
+		StartLevel();
+		GameObject level = new GameObject("props");
+		level.SetActive(false);
+		GameObject bridge = Node(level, "bridge");
+		bridge.SetActive(false);
+		Rotator fan = Add<Rotator>(level, "fan");
+		GameObject crate = Node(level, "crate");
+		GameObject flag = Node(level, "flag");
+		AudioClip gong = new AudioClip { name = "gong" };
+
+		// Walking into the gate shows the bridge; walking out of it sounds the gong.
+		ColliderTrigger gate = Add<ColliderTrigger>(level, "gate");
+		gate.transform.position = new Vector3(0f, 0f, -8f);
+		BoxCollider box = gate.gameObject.AddComponent<BoxCollider>();
+		box.size = new Vector3(4f, 4f, 4f);
+		box.isTrigger = true;
+		gate.Layer = Ben10Layer.PlayerLayerBit | Ben10Layer.HollowLayerBit;
+		SetActiveAction show = Add<SetActiveAction>(level, "gate/show");
+		show.Target = bridge;
+		show.Active = true;
+		PlaySoundAction sound = Add<PlaySoundAction>(level, "gate/sound");
+		sound.Sound = gong;
+		gate.EnterActionList = new List<GameAction> { show };
+		gate.ExitActionList = new List<GameAction> { sound };
+		gate.StayActionList = new List<GameAction>();
+
+		// The E key stops the fan and breaks the crate half a second later, once.
+		InputTrigger key = Add<InputTrigger>(level, "key");
+		key.Keys = new List<KeyCode> { KeyCode.E };
+		SetEnableAction stop = Add<SetEnableAction>(level, "key/stop");
+		stop.Target = fan;
+		DestroyAction destroy = Add<DestroyAction>(level, "key/destroy");
+		destroy.Target = crate;
+		destroy.Time = 0.5f;
+		key.ActionList = new List<GameAction> { stop, destroy };
+
+		// Every second, twice: the flag waves, the room timer is set to 25 s, and one of two props
+		// is kept.
+		TimeTrigger timer = Add<TimeTrigger>(level, "timer");
+		timer.Duration = 1f;
+		timer.Repeat = 2;
+		PlayAnimationAction wave = flag.AddComponent<PlayAnimationAction>();
+		wave.Clip = Clip("flag_wave", 0.5f);
+		ScriptAction xp = Add<ScriptAction>(level, "timer/xp");
+		ScriptActionMethod give = Method(Trigger.gameObject, "TriggerView", "SetTimer");
+		give.ParameterOrder.Add("p_timer");
+		give.IntParameterList = new List<ScriptActionMethod.IntParameter>();
+		give.FloatParameterList = new List<ScriptActionMethod.FloatParameter> { new ScriptActionMethod.FloatParameter { name = "p_timer", data = 25f } };
+		give.StringParameterList = new List<ScriptActionMethod.StringParameter>();
+		give.ObjectParameterList = new List<ScriptActionMethod.ObjectParameter>();
+		give.UndefParameterList = new List<ScriptActionMethod.Parameter>();
+		xp.ActionList = new List<ScriptActionMethod> { give };
+		RandomSelectionAction pick = Add<RandomSelectionAction>(level, "timer/pick");
+		GameObject kept = Node(level, "kept"), dropped = Node(level, "dropped");
+		pick.List = new List<RandomSelectionAction.Element> { new RandomSelectionAction.Element { Target = dropped, Chance = 0f }, new RandomSelectionAction.Element { Target = kept, Chance = 1f } };
+		timer.ActionList = new List<GameAction> { wave, xp, pick };
+		level.SetActive(true);
+
+		Ben.MoveTarget = new Vector3(0f, 0f, -8f);
+		Seconds(2.2f);
+		Assert.True(bridge.activeSelf);
+		Assert.True(flag.animation.IsPlaying("flag_wave"));
+		Assert.Equal(25f, Trigger.Timer);
+		Assert.True(kept != null);
+		Assert.True(dropped == null);
+		Assert.Empty(Effects.audio != null ? Effects.audio.oneShots : new List<AudioClip>());
+
+		Ben.MoveTarget = Vector3.zero;
+		Seconds(2f);
+		Assert.Contains(gong, Effects.audio.oneShots);
+
+		Input.SetKey(KeyCode.E, true);
+		Frames(1);
+		Input.SetKey(KeyCode.E, false);
+		Assert.False(fan.enabled);
+		Assert.False(key.enabled);
+		Assert.True(crate != null);
+		Seconds(0.6f);
+		Assert.True(crate == null);
+		Assert.Empty(Engine.exceptions);
+	}
+
 	#region Room
 	/// <summary>
 	/// A room at RoomAt, ten units square, with a door on each side, under the level's scene
