@@ -94,6 +94,20 @@ public class AchievementTests : LevelTest
 		return (T)Achievements.AchievementList.Concat(Achievements.MissionList).First(a => a is T);
 	}
 
+	/// <summary>
+	/// A saved game in the given mission block whose progress is the given text tokens, or the
+	/// named missions active.
+	/// </summary>
+	static void Save(int p_block, params string[] p_tokens)
+	{
+		OmniverseProfile saved = ScriptableObject.CreateInstance<OmniverseProfile>();
+		saved.Money = new OmniverseProfileController.Money();
+		saved.Reset();
+		saved.CurrentMissionBlock = p_block;
+		saved.Achievements = string.Concat(p_tokens.Select(t => (t.Contains(":") ? t : "step:0,class:" + t + ",active:True") + ";\n"));
+		PlayerPrefs.SetString("OmniverseProfile", JsonMapper.ToJson(saved));
+	}
+
 	[Fact]
 	public void TheAntQueensDeathCompletesAntKillerWithItsPopUpSavedAndReported()
 	{
@@ -158,14 +172,8 @@ public class AchievementTests : LevelTest
 	public void FiveCompleteMissionsPayTheirBlockAndTheNextBlockComes()
 	{
 		// A saved game in block 2, its five missions active.
-		OmniverseProfile saved = ScriptableObject.CreateInstance<OmniverseProfile>();
-		saved.Money = new OmniverseProfileController.Money();
-		saved.Reset();
-		saved.PlayedTutorial = saved.PlayedShopTutorial = true;
-		saved.CurrentMissionBlock = 2;
-		saved.Achievements = string.Concat(new[] { "CreditsMission", "GemsMission", "ChestMission", "PuzzleMission", "RoomMission" }.Select(c => "step:0,class:" + c + ",active:True;\n"));
-		PlayerPrefs.SetString("OmniverseProfile", JsonMapper.ToJson(saved));
-		StartLevel();
+		Save(2, "CreditsMission", "GemsMission", "ChestMission", "PuzzleMission", "RoomMission");
+		StartLevel(p => p.PlayedShopTutorial = true);
 		BuildPopups();
 		App.Controller.Profile.OnCreditCollect(1);
 		App.Controller.Profile.OnCreditCollect(1);
@@ -228,7 +236,65 @@ public class AchievementTests : LevelTest
 		Assert.Equal("XLR8 1", Modals.ItemUnlocked.transform.FindChild("content/image").GetComponent<UISprite>().spriteName);
 		Assert.Empty(Engine.exceptions);
 	}
+	[Fact]
+	public void AchievementsWaitForTheShopTutorialThenGoOnFromTheSavedProgress()
+	{
+		Save(1, "step:29,class:Brainpower", "step:5,class:NoSuchAchievement", "broken");
+		StartLevel();
+		BuildPopups();
+		Achievements.Notify(GameEventType.BeatPuzzle);
+		Assert.Equal(29, Find<Brainpower>().Step);
+		Assert.Equal(GameEventType.BeatPuzzle, Achievements.History.Last().Type);
+
+		Profile.PlayedShopTutorial = true;
+		Achievements.Notify(GameEventType.BeatPuzzle);
+		Frames(1);
+		Assert.True(Find<Brainpower>().IsComplete);
+		Assert.Equal("badge_Brainpower", Modals.AchievementUnlocked.transform.FindChild("content/icon").GetComponent<UISprite>().spriteName);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void TheEndScreenShowsTheLevelsTalliesAndStars()
+	{
+		StartLevel();
+		LevelSelectTests.EndGamePrefab(Menu, Modals);
+		App.Controller.Profile.OnCreditCollect(5);
+		App.Controller.Profile.OnCreditCollect(5);
+		App.Controller.Profile.OnGemCollect(1);
+		foreach (GameEventType e in new[] { GameEventType.KillMinion, GameEventType.KillChampion, GameEventType.KillBoss, GameEventType.OpenChest, GameEventType.BeatPuzzle, GameEventType.ExploreRoom })
+		{
+			Achievements.Notify(e);
+		}
+		Game.Score = 250;
+		Game.GameWin();
+		Seconds(10f);
+
+		Transform stats = Menu.EndGame.transform.FindChild("level_complete/_screen1/center_anchor/stats");
+		// Enemies, chests, puzzles, credit pick-ups, gems.
+		Assert.Equal(new[] { "3", "1", "1", "2", "1" }, Enumerable.Range(0, 5).Select(i => stats.GetChild(i).FindChild("score").GetComponent<UILabel>().text));
+		Assert.Equal(1, App.Controller.Profile.Score.RoomsExplored);
+		Assert.True(Menu.EndGame.transform.FindChild("level_complete/_screen1/center_anchor/star_particle_03").gameObject.activeSelf);
+		Assert.Equal(3, App.Controller.Profile.Score.GetStars(LevelID.Forest2_2));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Theory]
+	[InlineData(0, 0)]
+	[InlineData(1, 1)]
+	[InlineData(100, 1)]
+	[InlineData(101, 2)]
+	[InlineData(200, 2)]
+	[InlineData(201, 3)]
+	public void StarsGoByTheLevelsThresholds(int p_score, int p_stars)
+	{
+		Boot();
+		Profile.AddToLevelScore(LevelID.Fire4_3, p_score);
+		Assert.Equal(p_stars, App.Controller.Profile.Score.GetStars(LevelID.Fire4_3));
+		Assert.Equal(0, App.Controller.Profile.Score.GetStars(LevelID.Fire4_4));
+	}
 }
+
 
 /// <summary>
 /// Test data: the missions of block 2, each done after Total events of its kind while active, and
