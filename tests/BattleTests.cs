@@ -344,6 +344,133 @@ public class BattleTests : LevelTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	[Fact]
+	public void PausingFreezesTheBattleResumingGoesOnAndReachingTheExitWinsTheLevel()
+	{
+		PlayGameServices.Reset();
+		PlayGameServices.SignIn();
+		StartLevel(p => p.AddToLevelScore(LevelID.Forest2_2, 30));
+		LevelSelectTests.EndGamePrefab(Menu, Modals);
+		GameObject exit = new GameObject("exit");
+		exit.SetActive(false);
+		exit.transform.position = new Vector3(0f, 1f, 24f);
+		exit.AddComponent<BoxCollider>().size = new Vector3(8f, 4f, 12f);
+		exit.collider.isTrigger = true;
+		exit.AddComponent<Animation>().AddClip(Clip("exit_door", 1f), "exit_door");
+		ExitTrigger trigger = exit.AddComponent<ExitTrigger>();
+		trigger.exitAnimationName = "exit_door";
+		trigger.exitFrame = 15;
+		trigger.ActionList = new List<GameAction>();
+		exit.SetActive(true);
+
+		RoomEntity room = EnterBattle(new Vector3(0f, 0f, 4f));
+		WaveAction wave = StartWave(room, new Vector3(0f, 0f, 14f));
+		Tap(ScreenOf(wave.Enemies[0].transform.position + Vector3.up));
+		Frames(3);
+
+		// The pause button in battle: time stands still, the battle pause shows.
+		Menu.gameObject.SendMessage("PauseClick");
+		Frames(1);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(Modals.BattlePauseScreen.gameObject.activeSelf);
+		Vector3 at = Ben.transform.position;
+		Seconds(1f);
+		Assert.Equal(at, Ben.transform.position);
+
+		// Its close button: time runs again and Ben goes on.
+		Modals.BattlePauseScreen.gameObject.SendMessage("CloseClick");
+		Frames(3);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(Modals.BattlePauseScreen.gameObject.activeSelf);
+		Assert.NotEqual(at, Ben.transform.position);
+
+		// The wave beaten (40 points), the heroes walk into the exit: the level is won, the better
+		// score kept and posted.
+		Seconds(6f);
+		Assert.True(wave.Enemies[0] == null);
+		// (The XP levels the heroes up, which holds the input for a second.)
+		View.Disengage();
+		Seconds(3f);
+		Tap(ScreenOf(new Vector3(0f, 0f, 24f)));
+		Seconds(4f);
+		Assert.True(Player.Ben10 == null && Player.Rook == null);
+		Assert.Equal(GameController.GameStates.LevelEnd, Game.State);
+		Assert.Equal(40, Profile.GetLevelScore(LevelID.Forest2_2));
+		Assert.True(Menu.EndGame.gameObject.activeSelf);
+		Assert.False(Hud.gameObject.activeSelf);
+		Assert.Contains("submitScore(YOUR_LEADERBOARD_ID_SCORE, 40)", PlayGameServices.calls);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void TheHudFollowsHealthManaMoneyTimeFocusAndSpeech()
+	{
+		m_buildMore = () =>
+		{
+			// Each hero carries the indicator that marks him while he is in focus.
+			foreach (PlayerActor hero in new PlayerActor[] { BenPrefab, RookPrefab })
+			{
+				Add<PlayerIndicator>(hero.gameObject, "indicator").gameObject.AddComponent<ParticleSystem>();
+			}
+			CharacterSpeech speech = Add<CharacterSpeech>(Modals.gameObject, "ben_speech");
+			speech.gameObject.AddComponent<UIAnchor>();
+			TweenPosition slide = Add<UIPanel>(speech.gameObject, "content").gameObject.AddComponent<TweenPosition>();
+			slide.from = new Vector3(0f, -300f, 0f);
+			slide.to = Vector3.zero;
+			Add<UILabel>(speech.gameObject, "content/message");
+			Add<UIButton>(speech.gameObject, "content/close_btn");
+			speech.gameObject.SetActive(false);
+		};
+		StartLevel();
+		ParticleSystem benMark = Ben.GetComponentInChildren<PlayerIndicator>().particleSystem;
+		ParticleSystem rookMark = Rook.GetComponentInChildren<PlayerIndicator>().particleSystem;
+		Assert.True(benMark.isPlaying);
+		Assert.False(rookMark.isPlaying);
+
+		// Health and mana: the bars follow the heroes.
+		Ben.TakeDamage(50f);
+		Ben.Mana = Ben.MaxMana / 4f;
+		Frames(1);
+		Assert.Equal(Ben.Health / Ben.MaxHealth, Hud.Ben10Hp.transform.FindChild("fill").GetComponent<UISprite>().fillAmount, 3);
+		Assert.Equal(Ben.Mana / Ben.MaxMana, Hud.BenMP, 2);
+		Assert.Equal(1f, Hud.RookMP, 3);
+
+		// Money: credits picked up show on the money display.
+		Profile.Money.Credits += 42;
+		Frames(1);
+		Assert.Equal("000042", Hud.MoneyDisplay.transform.FindChild("credits").GetComponent<UILabel>().text);
+
+		// A room's timer shows minutes and seconds as it runs down.
+		Trigger.SetTimer(75.4f);
+		Trigger.ShowTimer();
+		Trigger.StartTimer();
+		Frames(1);
+		Assert.True(Hud.TimeDisplay.gameObject.activeSelf);
+		Assert.Equal("01:15", Hud.TimeDisplay.transform.FindChild("time").GetComponent<UILabel>().text);
+		Seconds(1f);
+		Assert.Equal("01:14", Hud.TimeDisplay.transform.FindChild("time").GetComponent<UILabel>().text);
+		Trigger.HideTimer();
+		Assert.False(Hud.TimeDisplay.gameObject.activeSelf);
+
+		// Focus: the portrait and the indicator move to Rook.
+		Hud.gameObject.SendMessage("RookPortraitClick");
+		Frames(1);
+		Assert.False(benMark.isPlaying);
+		Assert.True(rookMark.isPlaying);
+		Assert.True(Hud.transform.FindChild("bottom_anchor/content/rook/portrait/glow").gameObject.activeSelf);
+
+		// A speech bubble slides in with its line, and is gone after its time.
+		Transform bubble = Modals.BenSpeech.transform.FindChild("content");
+		Modals.BenSpeech.Show("hero time", 2f);
+		Assert.True(Modals.BenSpeech.gameObject.activeSelf);
+		Assert.Equal("HERO TIME", bubble.FindChild("message").GetComponent<UILabel>().text);
+		Seconds(1.5f);
+		Assert.Equal(0f, bubble.localPosition.y, 3);
+		Seconds(1f);
+		Assert.False(Modals.BenSpeech.gameObject.activeSelf);
+		Assert.Empty(Engine.exceptions);
+	}
+
 	Action m_buildMore;
 
 	protected override void BuildMore()
