@@ -599,4 +599,37 @@ public class BattleRulesTests : LevelTest
 		Assert.False(Locked(psyphon.GetComponent<Agent>()));
 		Assert.Empty(Engine.exceptions);
 	}
+
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void RhomboidFightsWithItsGunFirstAndWithItsBazookaOnceKilledBefore(bool p_killedBefore)
+	{
+		StartLevel(p => p.KilledRhomboid = p_killedBefore);
+		AttackData shot = NewAttack(AttackType.Default, "rhomboid_shot", 8f, 1f, 5f, 0f);
+		RhomboidActor prefab = NewActor<RhomboidActor>("Rhomboid", CharacterType.Rhomboid, Ben10Layer.EnemyLayer, NewData(300f, 0f, 5f, 0f, 4f, shot), shot);
+		prefab.GunLeft = Add<MeshRenderer>(prefab.gameObject, "gun_left").gameObject;
+		prefab.GunRight = Add<MeshRenderer>(prefab.gameObject, "gun_right").gameObject;
+		prefab.Bazooka = Add<MeshRenderer>(prefab.gameObject, "bazooka").gameObject;
+		prefab.GunAgent = Add<Agent>(prefab.gameObject, "gun_agent");
+		prefab.BazookaAgent = Add<Agent>(prefab.gameObject, "bazooka_agent");
+		prefab.GunIdle = Clip("rhomboid_gun_idle", 1f, WrapMode.Loop);
+		prefab.GunRun = Clip("rhomboid_gun_run", 1f, WrapMode.Loop);
+		prefab.GunDeath = Clip("rhomboid_gun_death", 1f);
+		prefab.BazookaIdle = Clip("rhomboid_bazooka_idle", 1f, WrapMode.Loop);
+		prefab.BazookaRun = Clip("rhomboid_bazooka_run", 1f, WrapMode.Loop);
+		prefab.BazookaDeath = Clip("rhomboid_bazooka_death", 1f);
+		RhomboidActor rhomboid = Enemy(prefab, new Vector3(0f, 0f, 12f));
+		Frames(2);
+
+		Assert.Equal(p_killedBefore ? RhomboidActor.AttackMode.Bazooka : RhomboidActor.AttackMode.Gun, rhomboid.Mode);
+		Assert.Same(p_killedBefore ? rhomboid.BazookaAgent : rhomboid.GunAgent, rhomboid.Agent);
+		Assert.Equal(p_killedBefore, Locked(rhomboid.GunAgent));
+		Assert.Equal(!p_killedBefore, Locked(rhomboid.BazookaAgent));
+		Assert.Equal(!p_killedBefore, rhomboid.GunLeft.renderer.enabled);
+		Assert.Equal(p_killedBefore, rhomboid.Bazooka.renderer.enabled);
+		Assert.Equal(p_killedBefore ? "rhomboid_bazooka_idle" : "rhomboid_gun_idle", rhomboid.IdleAnimation.name);
+		Assert.True(rhomboid.animation.IsPlaying(rhomboid.IdleAnimation.name));
+		Assert.Empty(Engine.exceptions);
+	}
 }
