@@ -632,4 +632,75 @@ public class BattleRulesTests : LevelTest
 		Assert.True(rhomboid.animation.IsPlaying(rhomboid.IdleAnimation.name));
 		Assert.Empty(Engine.exceptions);
 	}
+
+	[Fact]
+	public void SlamwormSlamsTheHeroItLockedAndMissingHimIsStunnedWithItsHeadOpen()
+	{
+		StartLevel();
+		Rook.GetComponent<FollowCharacterBehaviour>().enabled = false;
+		Rook.SetPosition(new Vector3(0f, 0f, -30f));
+		AttackData bite = NewAttack(AttackType.Default, "slamworm_bite", 4f, 1f, 5f, 0f);
+		AttackData slam = NewAttack(AttackType.Melee, "slamworm_slam", 4f, 1f, 5f, 0f);
+		slam.Impulse = 6f;
+		AttackData spit = NewAttack(AttackType.Range, "slamworm_spit", 10f, 1f, 5f, 0f);
+		SlamwormActor prefab = NewActor<SlamwormActor>("Slamworm", CharacterType.Slamworm, Ben10Layer.EnemyLayer, NewData(400f, 0f, 10f, 0f, 0f, bite, slam, spit), bite);
+		prefab.TargetList = new List<Transform>();
+		prefab.AcidDelay = 100f;
+		prefab.SlamDelay = 0.5f;
+		prefab.SlamSpeed = 1f;
+		prefab.StunDuration = 1f;
+		prefab.IdleTailAnimation = Clip("slamworm_tail", 1f, WrapMode.Loop);
+		prefab.SpitAnimation = Clip("slamworm_spit", 0.5f);
+		prefab.SlamAnimation = Clip("slamworm_slam", 0.6f);
+		prefab.StunAnimation = Clip("slamworm_stun", 1f, WrapMode.Loop);
+		prefab.RecoverAnimation = Clip("slamworm_recover", 0.5f);
+		prefab.TauntAnimation = Clip("slamworm_taunt", 0.5f);
+		prefab.TauntAnimation.AddEvent(new AnimationEvent { functionName = "OnTauntComplete", time = 0.45f });
+		Node(prefab.gameObject, "spit");
+		Set(prefab, "m_tail", Node(prefab.gameObject, "tail").transform);
+		Transform neck = Node(prefab.gameObject, "neck").transform;
+		Set(prefab, "m_neck", neck);
+		Transform head = Node(prefab.gameObject, "neck/head").transform;
+		head.localPosition = new Vector3(0f, 2f, 1f);
+		Set(prefab, "m_acidParticles", Add<ParticleSystem>(head.gameObject, "emitter"));
+		Add<Target>(head.gameObject, "target");
+		GameObject headTouch = Node(head.gameObject, "touch");
+		headTouch.layer = TouchLayer;
+		headTouch.AddComponent<SphereCollider>();
+		headTouch.AddComponent<TouchCollider>();
+		GameObject effect = Engine.CreatePrefab("slam_effect");
+		Add<GameEffect>(effect, "dust").gameObject.AddComponent<TweenScale>();
+		prefab.SlamEffect = effect.transform;
+		SlamwormActor worm = Enemy(prefab, new Vector3(0f, 0f, 3f));
+		Frames(2);
+		Collider wormHead = worm.transform.FindChild("neck/head/touch").collider;
+		Assert.False(wormHead.enabled);
+
+		// It taunts, locks Ben, the nearer, and slams: he is in reach of its head, so he is hit
+		// (10 x 1 + 5, less 5%) and thrown, and it is ready again.
+		float health = Ben.Health;
+		worm.TauntAndAttack();
+		Seconds(0.7f);
+		Assert.Same(Ben.transform, worm.TargetLocked);
+		Seconds(1.2f);
+		Assert.Equal(health - 14.25f, Ben.Health, 3);
+		Assert.Equal(CharacterState.Idle, worm.CurrentState);
+		Seconds(2f);
+
+		// Ben steps out of reach while it slams: it is stunned, its head open to hits, then
+		// recovers and closes it.
+		health = Ben.Health;
+		worm.TauntAndAttack();
+		Seconds(0.8f);
+		Ben.SetPosition(new Vector3(0f, 0f, -8f));
+		Seconds(1f);
+		Assert.Equal(health, Ben.Health);
+		Assert.Equal(CharacterState.Stun, worm.CurrentState);
+		Assert.True(wormHead.enabled);
+		Seconds(1.2f);
+		Assert.False(wormHead.enabled);
+		Seconds(0.6f);
+		Assert.Equal(CharacterState.Idle, worm.CurrentState);
+		Assert.Empty(Engine.exceptions);
+	}
 }
