@@ -471,6 +471,49 @@ public class BattleTests : LevelTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	[Fact]
+	public void DamageIsCutByDefenseAndArmourRefusedWhenInvincibleAndTheMedalRevivesOnce()
+	{
+		StartLevel(p => p.CurrentGenericTrinket = GenericTrinketID.AutoRessMedal);
+		EnterBattle(new Vector3(0f, 0f, 4f));
+
+		// Invincible takes nothing; otherwise defense 5 cuts 5%, and a negative amount heals.
+		Ben.Invincible = true;
+		Ben.TakeDamage(50f);
+		Assert.Equal(BenData.Health, Ben.Health);
+		Ben.Invincible = false;
+		Ben.TakeDamage(50f);
+		Assert.Equal(BenData.Health - 47.5f, Ben.Health, 3);
+		Ben.TakeDamage(-10f);
+		Assert.Equal(BenData.Health - 37.5f, Ben.Health, 3);
+
+		// Rook's armour halves what is left after his defense of 10.
+		Rook.TakeDamage(40f);
+		Assert.Equal(RookData.Health - 40f * 0.5f * 0.9f, Rook.Health, 3);
+
+		// The medal stands Ben up once with half his health; the second fall is for good, and a dead
+		// hero takes no more.
+		Ben.TakeDamage(10000f);
+		Frames(2);
+		Assert.False(Ben.IsDead);
+		Assert.Equal(1f + Ben.MaxHealth * 0.5f, Ben.Health, 3);
+		Ben.TakeDamage(10000f);
+		Frames(2);
+		Assert.True(Ben.IsDead);
+		Ben.TakeDamage(-10f);
+		Assert.Equal(0f, Ben.Health);
+
+		// A dead hero's cards are refused, as are all but the tutorial's one while the HUD is locked.
+		Assert.False(Game.IsAttackFromCardAvailable("0"));
+		Assert.True(Game.IsAttackFromCardAvailable("3"));
+		Game.LockHud();
+		Game.SetHUDLockException("4");
+		Assert.False(Game.IsAttackFromCardAvailable("3"));
+		Game.UnlockHud();
+		Assert.True(Game.IsAttackFromCardAvailable("3"));
+		Assert.Empty(Engine.exceptions);
+	}
+
 	Action m_buildMore;
 
 	protected override void BuildMore()
