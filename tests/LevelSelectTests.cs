@@ -69,7 +69,7 @@ public class LevelSelectTests : LevelTest
 		foreach (string world in s_worlds)
 		{
 			Transform point = Tree(universe, "checkpoints/" + world).transform.FindChild("checkpoints/" + world);
-			point.position = Quaternion.Euler(0f, 40f * select.CheckPointList.Count, 0f) * new Vector3(0f, 0f, 100f);
+			point.position = Quaternion.Euler(0f, 72f * select.CheckPointList.Count, 0f) * new Vector3(0f, 0f, 100f);
 			select.CheckPointList.Add(point);
 			select.Planets.Add(Tree(universe, "planets/" + world).transform.FindChild("planets/" + world).gameObject);
 		}
@@ -297,6 +297,40 @@ public class LevelSelectTests : LevelTest
 		Frames(2);
 		Assert.Equal(p_screen, OmniverseEntity.m_application.UI.MainMenu.CurrentScreen);
 		Assert.Equal(p_world, select.GetCurrentWorld());
+		Assert.Empty(Engine.exceptions);
+	}
+
+	/// <summary>
+	/// A press on the planets (whose button sends StartPlanetSwype) dragged across the screen over
+	/// ten frames, then released.
+	/// </summary>
+	static void Swipe(LevelSelectController p_select, float p_fromX, float p_toX)
+	{
+		Input.SetMousePosition(new Vector3(p_fromX, 300f, 0f));
+		Input.SetKey(KeyCode.Mouse0, true);
+		Frames(1);
+		p_select.SendMessage("StartPlanetSwype");
+		for (int i = 1; i <= 10; i++)
+		{
+			Input.SetMousePosition(new Vector3(p_fromX + (p_toX - p_fromX) * i / 10f, 300f, 0f));
+			Frames(1);
+		}
+		Input.SetKey(KeyCode.Mouse0, false);
+		Frames(30);
+	}
+
+	[Fact]
+	public void ASwipeTurnsToTheNextOrThePreviousWorld()
+	{
+		LevelSelectController select = ToLevelSelection("forest_2.7");
+		Frames(30);
+		UILabel name = OmniverseEntity.m_application.UI.MainMenu.LevelSelection.transform.FindChild("top_anchor/world_name").GetComponent<UILabel>();
+		Swipe(select, 800f, 200f);
+		Assert.Equal(WorldID.Fire, select.GetCurrentWorld());
+		Assert.Equal("PLANETNAME_FIRE", name.text);
+		Swipe(select, 200f, 800f);
+		Assert.Equal(WorldID.Undertown, select.GetCurrentWorld());
+		Assert.Equal("PLANETNAME_UNDERTOWN", name.text);
 		Assert.Empty(Engine.exceptions);
 	}
 
