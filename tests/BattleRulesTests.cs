@@ -30,6 +30,7 @@ public class BattleRulesTests : LevelTest
 		jaldatec.system.InvokeData shot = new jaldatec.system.InvokeData { Target = RookPrefab.gameObject, Script = "RookActor", Method = "AttackWeak" };
 		RookPrefab.GetComponent<jaldatec.component.AnimationScriptEvent>().Events.Add(new jaldatec.component.AnimationScriptEventHandler { Clip = m_bowShot.AttackAnimation.name, Cue = 0.25f, Event = shot });
 		Node(RookPrefab.gameObject, "bow").SetActive(false);
+		Node(RookPrefab.gameObject, "hand_left").transform.localPosition = new Vector3(-1f, 1.5f, 0f);
 		foreach (ProtoToolType type in new[] { ProtoToolType.Whip, ProtoToolType.Bow })
 		{
 			ProtoToolCard card = ScriptableObject.CreateInstance<ProtoToolCard>();
@@ -701,6 +702,32 @@ public class BattleRulesTests : LevelTest
 		Assert.False(wormHead.enabled);
 		Seconds(0.6f);
 		Assert.Equal(CharacterState.Idle, worm.CurrentState);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void ADualEmittersSecondShotFromTheOtherHandFliesAtTheSameSpeedAndHits()
+	{
+		StartLevel(p => { p.ProtoTools.Add(ProtoToolType.Bow); p.CurrentProtoTool = ProtoToolType.Bow; });
+		View.GameMode = GameModes.Battle;
+		Player.SwitchFocus();
+		CharacterActor enemy = SpawnEnemy(new Vector3(0f, 0f, 14f));
+		enemy.GetComponent<Agent>().Lock();
+		float full = enemy.Health;
+		ProjectileEntity arrow = Projectile<ProjectileEntity>("dual_arrow");
+		arrow.gameObject.AddComponent<DualEmitter>().AlternateEmitterBone = "hand_left";
+		m_bowShot.Projectile = arrow;
+
+		ProjectileEntity first = Shoot(enemy);
+		ProjectileEntity second = Shoot(enemy);
+		Assert.NotSame(first, second);
+		Vector3 flying = second.transform.position;
+		Frames(1);
+		// Twenty units a second: one or two physics steps of 0.4 in a frame.
+		Assert.Equal(1f, second.Direction.magnitude, 3);
+		Assert.InRange(Vector3.Distance(flying, second.transform.position), 0.3f, 0.9f);
+		Seconds(1f);
+		Assert.Equal(full - 2f * 8.8f, enemy.Health, 3);
 		Assert.Empty(Engine.exceptions);
 	}
 }

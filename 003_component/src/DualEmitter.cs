@@ -28,7 +28,7 @@ public class DualEmitter : OmniverseEntity
 		{
 			GameObject alternateEmitter = projEnt.Emitter.FindBone(AlternateEmitterBone, projEnt.Emitter.transform);
 			transform.position = alternateEmitter.transform.position;
-			projEnt.Direction = projEnt.Emitter.Target.position - transform.position;
+			projEnt.Direction = (projEnt.Emitter.Target.position - transform.position).normalized;
 			transform.LookAt(projEnt.Emitter.Target);
 		}
 		
