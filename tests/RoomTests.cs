@@ -451,6 +451,30 @@ public class RoomTests : LevelTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void TheCrystalPuzzleFailsOnAWrongCrystalOrWhenTimeRunsOutAndTheRoomEnds(bool p_wrongCrystal)
+	{
+		StartLevel();
+		CrystalPuzzle puzzle = null;
+		RoomEntity room = BuildRoom(GameModes.Puzzle, p_mode => puzzle = BuildCrystalPuzzle(p_mode, 3f));
+		Frames(2);
+		EnterRoom();
+		Seconds(8f);
+		Assert.True(puzzle.PuzzleList[1].IsEnabled());
+		int score = Game.Score;
+
+		if (p_wrongCrystal) Act(puzzle.PuzzleList[1]);
+		else Seconds(3.2f);
+		Assert.True(puzzle.animation.IsPlaying("failure"));
+		Assert.All(puzzle.PuzzleList, p_crystal => Assert.False(p_crystal.IsEnabled()));
+		Assert.Equal(score, Game.Score);
+		Assert.Equal(GameModes.Exploration, View.GameMode);
+		foreach (DoorEntity door in room.Doors) Assert.False(door.BlockingCollider.enabled);
+		Assert.Empty(Engine.exceptions);
+	}
+
 	#region Room
 	/// <summary>
 	/// A room at RoomAt, ten units square, with a door on each side, under the level's scene
@@ -602,7 +626,10 @@ public class RoomTests : LevelTest
 			crystal.gameObject.AddComponent<Animation>().AddClip(crystal.BlinkAnimation, "crystal_blink");
 			crystal.Cap = Node(crystal.gameObject, "cap");
 			crystal.Cap.AddComponent<Animation>().AddClip(crystal.BlinkAnimation, "crystal_blink");
-			Add<BoxCollider>(crystal.gameObject, "body").size = Vector3.one;
+			BoxCollider touch = Add<BoxCollider>(crystal.gameObject, "touch");
+			touch.size = Vector3.one;
+			touch.gameObject.layer = TouchLayer;
+			touch.gameObject.AddComponent<TouchCollider>();
 			puzzle.PuzzleList.Add(crystal);
 		}
 		TimeTrigger begin = Add<TimeTrigger>(puzzle.gameObject, "begin");
