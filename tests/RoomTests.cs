@@ -475,6 +475,36 @@ public class RoomTests : LevelTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void WhackAMoleSucceedsWhenEveryRaisedPillarIsHitAndFailsOnAMiss(bool p_hitAll)
+	{
+		StartLevel();
+		WhackAMolePuzzle puzzle = null;
+		RoomEntity room = BuildRoom(GameModes.Puzzle, p_mode => puzzle = BuildWhackAMole(p_mode));
+		Frames(2);
+		EnterRoom();
+		Seconds(0.6f);
+		Assert.Equal(WhackAMolePuzzle.States.RaisingAllPillars, puzzle.State);
+		Assert.True(puzzle.PillarOrder[0].animation.IsPlaying("pillar_raise"));
+		int score = Game.Score;
+
+		for (int i = 0; i < 300 && puzzle.State != WhackAMolePuzzle.States.Finished; i++)
+		{
+			CrystalPuzzleElement crystal = puzzle.PillarOrder[Mathf.Min(puzzle.CurrentPillar, 2)].Crystal;
+			bool hit = p_hitAll || puzzle.CurrentPillar < 1;
+			if (hit && puzzle.State == WhackAMolePuzzle.States.RaisingCurrentPillar && crystal.IsEnabled()) crystal.Activate();
+			Frames(1);
+		}
+		Assert.Equal(WhackAMolePuzzle.States.Finished, puzzle.State);
+		Assert.Equal(p_hitAll ? 3 : 1, puzzle.CurrentPillar);
+		Assert.True(puzzle.animation.IsPlaying(p_hitAll ? "success" : "failure"));
+		Assert.Equal(score + (p_hitAll ? 40 * App.Controller.Profile.Score.PuzzleScoreMultiplier : 0), Game.Score);
+		Assert.Equal(p_hitAll ? GameModes.Puzzle : GameModes.Exploration, View.GameMode);
+		Assert.Empty(Engine.exceptions);
+	}
+
 	#region Room
 	/// <summary>
 	/// A room at RoomAt, ten units square, with a door on each side, under the level's scene
@@ -636,6 +666,45 @@ public class RoomTests : LevelTest
 		begin.Duration = 0.5f;
 		ScriptAction call = begin.gameObject.AddComponent<ScriptAction>();
 		call.ActionList = new List<ScriptActionMethod> { Method(puzzle.gameObject, "CrystalPuzzle", "Begin") };
+		begin.ActionList = new List<GameAction> { call };
+		return puzzle;
+	}
+
+	/// <summary>
+	/// A whack-a-mole puzzle of three pillars, each with its crystal, begun half a second after it
+	/// shows by a timed trigger.
+	/// </summary>
+	WhackAMolePuzzle BuildWhackAMole(GameModeTrigger p_mode)
+	{
+		WhackAMolePuzzle puzzle = Add<WhackAMolePuzzle>(p_mode.gameObject, "pillars/puzzle");
+		puzzle.Xp = 40;
+		puzzle.PillarSpeed = 1f;
+		puzzle.RaiseAnimation = Clip("pillar_raise", 0.5f);
+		puzzle.LowerAnimation = Clip("pillar_lower", 0.5f);
+		puzzle.BeginActionList = new List<GameAction>();
+		puzzle.SuccessActionList = new List<GameAction>();
+		Animation clips = puzzle.gameObject.AddComponent<Animation>();
+		foreach (string name in new[] { "setup", "success", "failure" }) clips.AddClip(Clip(name, 1f), name);
+		puzzle.PillarOrder = new List<PuzzlePillar>();
+		for (int i = 0; i < 3; i++)
+		{
+			PuzzlePillar pillar = Add<PuzzlePillar>(puzzle.gameObject, "pillar_" + i);
+			pillar.transform.position = RoomAt + new Vector3(i * 2f - 2f, 0f, 3f);
+			Animation moves = pillar.gameObject.AddComponent<Animation>();
+			moves.AddClip(puzzle.RaiseAnimation, "pillar_raise");
+			moves.AddClip(puzzle.LowerAnimation, "pillar_lower");
+			CrystalPuzzleElement crystal = Add<CrystalPuzzleElement>(pillar.gameObject, "crystal");
+			crystal.BlinkAnimation = Clip("crystal_blink", 0.3f);
+			crystal.gameObject.AddComponent<Animation>().AddClip(crystal.BlinkAnimation, "crystal_blink");
+			crystal.Cap = Node(crystal.gameObject, "cap");
+			crystal.Cap.AddComponent<Animation>().AddClip(crystal.BlinkAnimation, "crystal_blink");
+			Add<BoxCollider>(crystal.gameObject, "touch").size = Vector3.one;
+			puzzle.PillarOrder.Add(pillar);
+		}
+		TimeTrigger begin = Add<TimeTrigger>(puzzle.gameObject, "begin");
+		begin.Duration = 0.5f;
+		ScriptAction call = begin.gameObject.AddComponent<ScriptAction>();
+		call.ActionList = new List<ScriptActionMethod> { Method(puzzle.gameObject, "WhackAMolePuzzle", "Begin") };
 		begin.ActionList = new List<GameAction> { call };
 		return puzzle;
 	}
