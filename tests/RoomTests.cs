@@ -505,6 +505,38 @@ public class RoomTests : LevelTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	[Fact]
+	public void TheLevelSweepGlidesThroughItsRoomsAndASkipGivesTheCameraBack()
+	{
+		StartLevel();
+		RoomEntity room = BuildRoom(GameModes.Battle, p_mode => Wave(p_mode, "wave_1", true, 1));
+		SceneClip entrance = Add<SceneClip>(Trigger.gameObject, "entrance/clip");
+		entrance.List = new List<SceneClip.Clip>();
+		FollowPlayerBehaviour follow = Orbit.GetComponent<FollowPlayerBehaviour>();
+		float distance = follow.StartDistance, damping = follow.DistanceDamping;
+		Frames(2);
+
+		Orbit.gameObject.SetActive(false);
+		CameraLevelSweep sweep = Orbit.gameObject.AddComponent<CameraLevelSweep>();
+		sweep.Duration = 6f;
+		sweep.RoomsToSweep = new List<CameraLevelSweep.RoomEntry> { new CameraLevelSweep.RoomEntry { room = room.transform, direction = Vector3.right } };
+		Orbit.gameObject.SetActive(true);
+		Frames(2);
+		Assert.False(entrance.enabled);
+		Assert.Equal(sweep.SweepDistance, follow.StartDistance);
+		Assert.Equal(100f, follow.DistanceDamping);
+		Seconds(1f);
+		Assert.Equal(sweep.SweepDistance, Orbit.Distance, 1);
+
+		sweep.Skip();
+		Seconds(1.5f);
+		Assert.True(entrance.enabled);
+		Assert.Equal(distance, follow.StartDistance);
+		Assert.Equal(damping, follow.DistanceDamping);
+		Assert.True(TransitionControllerNGUI.IsFading || TransitionControllerNGUI.IsFadeInFinished());
+		Assert.Empty(Engine.exceptions);
+	}
+
 	#region Room
 	/// <summary>
 	/// A room at RoomAt, ten units square, with a door on each side, under the level's scene
