@@ -537,6 +537,45 @@ public class RoomTests : LevelTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	[Fact]
+	public void SurvivorTriggersFireOnTheirEnemyCounts()
+	{
+		StartLevel();
+		CharacterActor first = SpawnEnemy(new Vector3(6f, 0f, 6f));
+		CharacterActor second = SpawnEnemy(new Vector3(-6f, 0f, 6f));
+		GameObject level = new GameObject("survivors");
+		level.SetActive(false);
+		GameObject cleared = Node(level, "cleared"), lastDown = Node(level, "last_down");
+		cleared.SetActive(false);
+		lastDown.SetActive(false);
+		NoSurvivorTrigger none = Add<NoSurvivorTrigger>(level, "none");
+		none.EnemyList = new List<CharacterActor> { first, second };
+		SetActiveAction showCleared = Add<SetActiveAction>(level, "none/show");
+		showCleared.Target = cleared;
+		showCleared.Active = true;
+		none.ActionList = new List<GameAction> { showCleared };
+		LastSurvivorTrigger last = Add<LastSurvivorTrigger>(level, "last");
+		last.EnemyList = new List<CharacterActor> { first, second };
+		last.Target = second;
+		SetActiveAction showLast = Add<SetActiveAction>(level, "last/show");
+		showLast.Target = lastDown;
+		showLast.Active = true;
+		last.ActionList = new List<GameAction> { showLast };
+		level.SetActive(true);
+
+		Frames(2);
+		first.Health = 0f;
+		Seconds(1f);
+		Assert.Single(none.EnemyList);
+		Assert.False(cleared.activeSelf);
+		Assert.False(lastDown.activeSelf);
+		second.Health = 0f;
+		Seconds(1f);
+		Assert.True(cleared.activeSelf);
+		Assert.True(lastDown.activeSelf);
+		Assert.Empty(Engine.exceptions);
+	}
+
 	#region Room
 	/// <summary>
 	/// A room at RoomAt, ten units square, with a door on each side, under the level's scene
