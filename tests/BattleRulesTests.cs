@@ -634,17 +634,20 @@ public class BattleRulesTests : LevelTest
 		Assert.Empty(Engine.exceptions);
 	}
 
-	[Fact]
-	public void SlamwormSlamsTheHeroItLockedAndMissingHimIsStunnedWithItsHeadOpen()
+	/// <summary>
+	/// A Slamworm prefab: its slam (reach 4 from its head, 10 x 1 + 5), spit and bite; its clips,
+	/// the taunt's end cued; its neck, head (with its touch collider and target), tail, spit spots
+	/// and slam effect.
+	/// </summary>
+	static T Slamworm<T>() where T : SlamwormActor
 	{
-		StartLevel();
-		Rook.GetComponent<FollowCharacterBehaviour>().enabled = false;
-		Rook.SetPosition(new Vector3(0f, 0f, -30f));
+		// Its own fields, private to SlamwormActor.
+		Action<SlamwormActor, string, object> SetWorm = (w, f, v) => typeof(SlamwormActor).GetField(f, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(w, v);
 		AttackData bite = NewAttack(AttackType.Default, "slamworm_bite", 4f, 1f, 5f, 0f);
 		AttackData slam = NewAttack(AttackType.Melee, "slamworm_slam", 4f, 1f, 5f, 0f);
 		slam.Impulse = 6f;
 		AttackData spit = NewAttack(AttackType.Range, "slamworm_spit", 10f, 1f, 5f, 0f);
-		SlamwormActor prefab = NewActor<SlamwormActor>("Slamworm", CharacterType.Slamworm, Ben10Layer.EnemyLayer, NewData(400f, 0f, 10f, 0f, 0f, bite, slam, spit), bite);
+		T prefab = NewActor<T>("Slamworm", CharacterType.Slamworm, Ben10Layer.EnemyLayer, NewData(400f, 0f, 10f, 0f, 0f, bite, slam, spit), bite);
 		prefab.TargetList = new List<Transform>();
 		prefab.AcidDelay = 100f;
 		prefab.SlamDelay = 0.5f;
@@ -658,12 +661,12 @@ public class BattleRulesTests : LevelTest
 		prefab.TauntAnimation = Clip("slamworm_taunt", 0.5f);
 		prefab.TauntAnimation.AddEvent(new AnimationEvent { functionName = "OnTauntComplete", time = 0.45f });
 		Node(prefab.gameObject, "spit");
-		Set(prefab, "m_tail", Node(prefab.gameObject, "tail").transform);
+		SetWorm(prefab, "m_tail", Node(prefab.gameObject, "tail").transform);
 		Transform neck = Node(prefab.gameObject, "neck").transform;
-		Set(prefab, "m_neck", neck);
+		SetWorm(prefab, "m_neck", neck);
 		Transform head = Node(prefab.gameObject, "neck/head").transform;
 		head.localPosition = new Vector3(0f, 2f, 1f);
-		Set(prefab, "m_acidParticles", Add<ParticleSystem>(head.gameObject, "emitter"));
+		SetWorm(prefab, "m_acidParticles", Add<ParticleSystem>(head.gameObject, "emitter"));
 		Add<Target>(head.gameObject, "target");
 		GameObject headTouch = Node(head.gameObject, "touch");
 		headTouch.layer = TouchLayer;
@@ -672,7 +675,16 @@ public class BattleRulesTests : LevelTest
 		GameObject effect = Engine.CreatePrefab("slam_effect");
 		Add<GameEffect>(effect, "dust").gameObject.AddComponent<TweenScale>();
 		prefab.SlamEffect = effect.transform;
-		SlamwormActor worm = Enemy(prefab, new Vector3(0f, 0f, 3f));
+		return prefab;
+	}
+
+	[Fact]
+	public void SlamwormSlamsTheHeroItLockedAndMissingHimIsStunnedWithItsHeadOpen()
+	{
+		StartLevel();
+		Rook.GetComponent<FollowCharacterBehaviour>().enabled = false;
+		Rook.SetPosition(new Vector3(0f, 0f, -30f));
+		SlamwormActor worm = Enemy(Slamworm<SlamwormActor>(), new Vector3(0f, 0f, 3f));
 		Frames(2);
 		Collider wormHead = worm.transform.FindChild("neck/head/touch").collider;
 		Assert.False(wormHead.enabled);
@@ -728,6 +740,41 @@ public class BattleRulesTests : LevelTest
 		Assert.InRange(Vector3.Distance(flying, second.transform.position), 0.3f, 0.9f);
 		Seconds(1f);
 		Assert.Equal(full - 2f * 8.8f, enemy.Health, 3);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void SuperSlamwormStartsAtItsHiddenHeightAndItsKeySurfacesItThroughItsStonesAndTaunt()
+	{
+		StartLevel();
+		SuperSlamwormActor prefab = Slamworm<SuperSlamwormActor>();
+		prefab.HiddenHeight = -3f;
+		prefab.BuriedHeight = -1f;
+		prefab.Stones = Node(prefab.gameObject, "stones");
+		SuperSlamwormActor worm = Enemy(prefab, new Vector3(0f, 0f, 6f));
+		Frames(2);
+		Assert.Equal(-3f, worm.transform.position.y);
+		Assert.False(worm.Stones.activeSelf);
+
+		// The debug key buries it: nothing moves it.
+		Input.SetKey(KeyCode.Keypad0, true);
+		Frames(1);
+		Input.SetKey(KeyCode.Keypad0, false);
+		worm.Impulse(Vector3.up, 10f);
+		Seconds(1f);
+		Assert.Equal(new Vector3(0f, -3f, 6f), worm.transform.position);
+
+		// Pressed again: the stones break the ground, half-way it taunts, and it surfaces.
+		Input.SetKey(KeyCode.Keypad0, true);
+		Frames(1);
+		Input.SetKey(KeyCode.Keypad0, false);
+		Assert.True(worm.Stones.activeSelf);
+		Assert.Equal(new Vector3(0f, 0f, 6f), new Vector3(worm.Stones.transform.position.x, 0f, worm.Stones.transform.position.z));
+		Seconds(0.3f);
+		Assert.True(worm.animation.IsPlaying(worm.TauntAnimation.name));
+		Assert.Equal(-3f, worm.transform.position.y);
+		Seconds(0.3f);
+		Assert.Equal(-1f, worm.transform.position.y);
 		Assert.Empty(Engine.exceptions);
 	}
 }
