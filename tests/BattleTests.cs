@@ -514,6 +514,34 @@ public class BattleTests : LevelTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	[Fact]
+	public void DraggingFromTheHeroAimsInSlowMotionAndTapsWaitForTheRunningGame()
+	{
+		StartLevel();
+		RoomEntity room = EnterBattle(new Vector3(0f, 0f, 4f));
+		CharacterActor enemy = StartWave(room, new Vector3(2f, 0f, 10f)).Enemies[0];
+
+		// A drag from Ben slows time to a tenth while it aims; let go, time runs again.
+		Vector3 from = Ben.transform.position;
+		Input.SetMousePosition(ScreenOf(from + Vector3.up));
+		Input.SetKey(KeyCode.Mouse0, true);
+		Frames(1);
+		Input.SetMousePosition(ScreenOf(enemy.transform.position + Vector3.up));
+		Frames(3);
+		Assert.Equal(0.1f, Time.timeScale, 3);
+		Input.SetKey(KeyCode.Mouse0, false);
+		Frames(2);
+		Assert.Equal(1f, Time.timeScale);
+
+		// While the game is not running (paused), a tap does not move the hero.
+		Ben.CancelAttack();
+		Game.State = GameController.GameStates.Paused;
+		Vector3 at = Ben.transform.position;
+		Tap(ScreenOf(at + new Vector3(-3f, 0f, 2f)));
+		Assert.Equal(at, Ben.MoveTarget);
+		Assert.Empty(Engine.exceptions);
+	}
+
 	Action m_buildMore;
 
 	protected override void BuildMore()
