@@ -576,6 +576,36 @@ public class RoomTests : LevelTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	[Fact]
+	public void ARoomOfTwoModesKeepsOneAndEntersIt()
+	{
+		StartLevel();
+		GameModeTrigger battle = null, treasure = null;
+		WaveAction wave = null;
+		Chest chest = null;
+		RoomEntity room = BuildRoom(GameModes.Battle, p_mode =>
+		{
+			battle = p_mode;
+			wave = Wave(p_mode, "wave_1", true, 1);
+			treasure = Add<GameModeTrigger>(p_mode.transform.parent.gameObject, "treasure");
+			treasure.GameMode = GameModes.Treasure;
+			treasure.LeaveModeActionList = new List<GameAction>();
+			chest = BuildChest(treasure.gameObject);
+		});
+		Frames(2);
+		Assert.True(battle == null ^ treasure == null);
+		Assert.False(chest != null && chest.gameObject.activeSelf);
+		GameModeTrigger kept = battle != null ? battle : treasure;
+
+		EnterRoom();
+		Frames(2);
+		Assert.Equal(kept.GameMode, View.GameMode);
+		if (kept == treasure) Assert.True(chest.gameObject.activeInHierarchy);
+		else Assert.Same(wave, Trigger.CurrentWave);
+		foreach (DoorEntity door in room.Doors) Assert.True(door.BlockingCollider.enabled);
+		Assert.Empty(Engine.exceptions);
+	}
+
 	#region Room
 	/// <summary>
 	/// A room at RoomAt, ten units square, with a door on each side, under the level's scene
