@@ -606,6 +606,23 @@ public class RoomTests : LevelTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	[Fact]
+	public void AnEnemyFallenFarBelowTheHeroDiesAndTheWaveEnds()
+	{
+		StartLevel();
+		WaveAction wave = null;
+		BuildRoom(GameModes.Battle, p_mode => wave = Wave(p_mode, "wave_1", true, 1));
+		Frames(2);
+		EnterRoom();
+		Seconds(1.2f);
+		CharacterActor enemy = wave.Enemies[0];
+		enemy.SetPosition(enemy.transform.position + Vector3.down * 6f);
+		Seconds(1.5f);
+		Assert.True(enemy == null);
+		Assert.Equal(GameModes.Exploration, View.GameMode);
+		Assert.Empty(Engine.exceptions);
+	}
+
 	#region Room
 	/// <summary>
 	/// A room at RoomAt, ten units square, with a door on each side, under the level's scene

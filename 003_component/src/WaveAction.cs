@@ -147,11 +147,11 @@ using System.Collections.Generic;
                     continue;
                 }
 
-                // Enemies more than 5 units below the focused player are treated as fallen and set
-                // to Death.
+                // Enemies more than 5 units below the focused player are treated as fallen and die:
+                // their health goes to 0 (the Death state alone goes back to Idle while health is left).
                 if(enemy.transform.position.y <= application.Game.Player.Focus.transform.position.y - 5.0f)
                 {
-                    enemy.CurrentState = CharacterState.Death;
+                    enemy.Health = 0;
                 }
             }
             
