@@ -623,6 +623,44 @@ public class RoomTests : LevelTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	[Fact]
+	public void DraggingAtAnEnemyInBattleZoomsTheCameraInAndLettingGoGivesItBack()
+	{
+		StartLevel();
+		WaveAction wave = null;
+		BuildRoom(GameModes.Battle, p_mode => wave = Wave(p_mode, "wave_1", true, 1));
+		TouchDragGizmo gizmo = Effects.TouchDragGizmo;
+		gizmo.BenTarget = Add<MeshRenderer>(gizmo.gameObject, "ben_target");
+		gizmo.RookTarget = Add<MeshRenderer>(gizmo.gameObject, "rook_target");
+		gizmo.EnemyTarget = Add<MeshRenderer>(gizmo.gameObject, "enemy_target");
+		gizmo.EnemyTarget.enabled = false;
+		Orbit.gameObject.SetActive(false);
+		TouchDragCamera drag = Orbit.gameObject.AddComponent<TouchDragCamera>();
+		drag.DistanceCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+		Orbit.gameObject.SetActive(true);
+		Frames(2);
+		EnterRoom();
+		Seconds(1.5f);
+		Assert.True(Orbit.GetComponent<FramePlayersBehaviour>().enabled);
+		Assert.Equal(17f, Orbit.Distance, 1);
+
+		CharacterActor enemy = wave.Enemies[0];
+		for (int i = 0; i < 30; i++)
+		{
+			gizmo.SnapPosition = enemy.transform.position;
+			Frames(1);
+		}
+		Assert.Equal(drag.ZoomDistance, Orbit.Distance, 1);
+		Assert.False(Orbit.GetComponent<FramePlayersBehaviour>().enabled);
+		Bounds room = Trigger.CurrentRoom.collider.bounds;
+		Assert.True(room.Contains(Orbit.transform.position));
+
+		Seconds(2f);
+		Assert.True(Orbit.GetComponent<FramePlayersBehaviour>().enabled);
+		Assert.Equal(17f, Orbit.Distance, 1);
+		Assert.Empty(Engine.exceptions);
+	}
+
 	#region Room
 	/// <summary>
 	/// A room at RoomAt, ten units square, with a door on each side, under the level's scene
