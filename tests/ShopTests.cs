@@ -160,6 +160,7 @@ public class ShopTests : EngineTest
 		view.Card.ConsumableCardList = new List<GameCard> { m_hp50 };
 		view.Card.PrototoolCardList = new List<GameCard> { whip, m_pistol };
 		view.Card.TrinketCardList = new List<GameCard> { m_magnet };
+		Tree(game, "environment EnvironmentView\nenvironment/effects EffectView AudioSource");
 		game.SetActive(true);
 
 		GameObject ui = new GameObject("ui");
@@ -294,6 +295,8 @@ public class ShopTests : EngineTest
 			amount_owned UILabel
 			buy_btn UIButton").GetComponent<ShopItem>();
 		Program.Set(shop.GetComponent<ShopScreen>(), "m_shopItem", item);
+		Program.Set(shop.GetComponent<ShopScreen>(), "m_clickFX", new AudioClip { name = "fx_click" });
+		Program.Set(shop.GetComponent<ShopScreen>(), "m_errorFX", new AudioClip { name = "fx_error" });
 		return shop.GetComponent<ShopScreen>();
 	}
 
@@ -433,6 +436,8 @@ public class ShopTests : EngineTest
 		Frames(2);
 		Assert.Equal(200, Profile.Money.Credits);
 		Assert.DoesNotContain(CharacterType.XLR8, Profile.AlienForms);
+		List<AudioClip> sounds = App.Game.Environment.Effect.audio.oneShots;
+		Assert.Equal(new[] { "fx_click", "fx_error" }, sounds.ConvertAll(p_clip => p_clip.name));
 
 		Profile.Money.Credits = 600;
 		m_menu.AzmuthLab.SendMessage("OnBuyUnitClick");
