@@ -451,6 +451,50 @@ public class RoomTests : LevelTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	[Fact]
+	public void ClosingTheModalFiresItsTriggerWhoseActionLoadsTheNextSceneOnceAfterTheFade()
+	{
+		StartLevel();
+		ModalGeneric modal = Add<ModalGeneric>(Modals.gameObject, "generic_modal");
+		modal.gameObject.AddComponent<UIAnchor>();
+		Add<TweenAlpha>(modal.gameObject, "content");
+		Add<UILabel>(modal.gameObject, "content/message");
+		Add<UIButton>(modal.gameObject, "content/close_btn");
+		modal.gameObject.SetActive(false);
+		GameObject exit = new GameObject("exit");
+		exit.SetActive(false);
+		UIEventTrigger closed = exit.AddComponent<UIEventTrigger>();
+		closed.EventFlags = new List<OmniverseUIEvent> { OmniverseUIEvent.CloseModal };
+		LoadLevelAction load = Add<LoadLevelAction>(exit, "load");
+		load.Level = Level;
+		load.Arguments = new List<string> { "forest" };
+		load.CleanLastScene = true;
+		closed.ActionList = new List<GameAction> { load };
+		exit.SetActive(true);
+		List<string> scenes = new List<string>();
+		Action<string> host = Engine.sceneLoader;
+		Engine.sceneLoader = p_scene =>
+		{
+			scenes.Add(p_scene);
+			host(p_scene);
+		};
+		Frames(2);
+
+		Modals.Generic.Show("well done", ModalGeneric.ModalPosition.None);
+		Frames(2);
+		modal.SendMessage("OnCloseClick");
+		Frames(1);
+		Assert.False(closed.enabled);
+		Assert.True(TransitionControllerNGUI.IsFading);
+		Assert.False(Ben.GetComponent<TouchReceiver>().enabled);
+		Assert.Empty(scenes);
+		Seconds(3f);
+		Assert.Equal(new[] { "load_level", Level }, scenes);
+		Assert.Equal(Level, Application.loadedLevelName);
+		Assert.Equal(new[] { "forest" }, TargetLevel.Args);
+		Assert.Empty(Engine.exceptions);
+	}
+
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
