@@ -376,6 +376,45 @@ public class BattleRulesTests : LevelTest
 	}
 
 	[Fact]
+	public void AGravAttackHoldsAndHurtsItsTargetPullsTheOtherInAndLetsGoUnturnedWhenItsShooterStops()
+	{
+		StartLevel(p => { p.ProtoTools.Add(ProtoToolType.Bow); p.CurrentProtoTool = ProtoToolType.Bow; });
+		View.GameMode = GameModes.Battle;
+		Player.SwitchFocus();
+		CharacterActor enemy = SpawnEnemy(new Vector3(0f, 0f, 14f));
+		CharacterActor other = SpawnEnemy(new Vector3(3f, 0f, 14f));
+		enemy.GetComponent<Agent>().Lock();
+		other.GetComponent<Agent>().Lock();
+		float full = enemy.Health;
+		Quaternion facing = enemy.transform.rotation;
+		GravAttackProjectile grav = Projectile<GravAttackProjectile>("grav");
+		grav.Speed = 0f;
+		grav.AttackRate = 0.25f;
+		grav.GravityStrength = 2f;
+		((SphereCollider)grav.collider).radius = 1f;
+		m_bowShot.Projectile = grav;
+
+		// While Rook runs off, the enemy is held where it stood and hurt every quarter second; the
+		// other, within four radii, is pulled towards it.
+		Shoot(enemy);
+		Rook.GetComponent<FollowCharacterBehaviour>().enabled = false;
+		Tap(ScreenOf(new Vector3(-10f, 0f, 8f)));
+		enemy.Impulse(Vector3.right, 10f);
+		Seconds(0.6f);
+		Assert.Equal(CharacterState.Run, Rook.CurrentState);
+		Assert.Equal(new Vector3(0f, 0f, 14f), enemy.transform.position);
+		Assert.Equal(full - 2f * 8.8f, enemy.Health, 3);
+		Assert.True(other.transform.position.x < 2.5f);
+
+		// He stops: it lets go, the enemy turned back as it stood.
+		Seconds(2f);
+		Assert.Equal(Rook.CharacterStateIdle, Rook.CurrentState);
+		Assert.Empty(Projectiles.GetComponentsInChildren<GravAttackProjectile>());
+		Assert.Equal(0f, Quaternion.Angle(facing, enemy.transform.rotation), 1);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
 	public void AnEnemySeeksTheNearerHeroAndBitesHimAndATowerLasersWhoComesInReach()
 	{
 		StartLevel();

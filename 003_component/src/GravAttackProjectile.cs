@@ -49,6 +49,7 @@ public class GravAttackProjectile : ProjectileEntity
 			//restore rotation before destruction
 			m_targetActor.transform.rotation = m_startingRotation;
 			Destroy(this.gameObject);
+			return;
 		}
 		m_targetActor.CancelAttack();
 		m_targetActor.transform.position = m_startingPosition;
