@@ -415,6 +415,32 @@ public class BattleRulesTests : LevelTest
 	}
 
 	[Fact]
+	public void ABowVolleyBlowsUpOnItsTargetAndIsGoneAtItsTime()
+	{
+		StartLevel(p => { p.ProtoTools.Add(ProtoToolType.Bow); p.CurrentProtoTool = ProtoToolType.Bow; });
+		View.GameMode = GameModes.Battle;
+		Player.SwitchFocus();
+		CharacterActor enemy = SpawnEnemy(new Vector3(0f, 0f, 14f));
+		enemy.GetComponent<Agent>().Lock();
+		float full = enemy.Health;
+		BowSuperProjectile volley = Projectile<BowSuperProjectile>("volley");
+		volley.Speed = 0f;
+		volley.ExplosionTime = 0.3f;
+		volley.DestroyTime = 0.6f;
+		((SphereCollider)volley.collider).radius = 1.5f;
+		m_bowShot.Projectile = volley;
+
+		BowSuperProjectile fired = (BowSuperProjectile)Shoot(enemy);
+		Seconds(0.4f);
+		Assert.Equal(enemy.transform.position, fired.transform.position);
+		Assert.Equal(full - 8.8f, enemy.Health, 3);
+		Seconds(0.3f);
+		Assert.True(fired == null);
+		Assert.Equal(full - 8.8f, enemy.Health, 3);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
 	public void AnEnemySeeksTheNearerHeroAndBitesHimAndATowerLasersWhoComesInReach()
 	{
 		StartLevel();
