@@ -543,14 +543,7 @@ public class BattleRulesTests : LevelTest
 
 		// An Automaton of a wave emits a heal: locked in its clip, whose cue sends the buff to the
 		// others of the wave, not to itself; then it is free again.
-		Automaton automatonPrefab = NewActor<Automaton>("Automaton", CharacterType.AutomatonC, Ben10Layer.EnemyLayer, NewData(80f, 0f, 5f, 0f, 4f, punch), punch);
-		automatonPrefab.gameObject.AddComponent<Agent>();
-		automatonPrefab.Laser = new List<Automaton.LaserAttack>();
-		automatonPrefab.SpawnList = new List<SpawnAction>();
-		automatonPrefab.HealBuff = Buff<HealBuff>(1f, b => b.HealthPerTime = 20f);
-		automatonPrefab.BuffAnimation = Clip("automaton_buff", 0.5f);
-		automatonPrefab.BuffAnimation.AddEvent(new AnimationEvent { functionName = "ApplyBuff", time = 0.4f });
-		Automaton automaton = Enemy(automatonPrefab, new Vector3(8f, 0f, 8f));
+		Automaton automaton = Enemy(AutomatonPrefab(punch), new Vector3(8f, 0f, 8f));
 		CharacterActor ally = SpawnEnemy(new Vector3(-8f, 0f, 8f));
 		ally.GetComponent<Agent>().Lock();
 		automaton.Health = 40f;
@@ -571,6 +564,72 @@ public class BattleRulesTests : LevelTest
 		Seconds(1.2f);
 		Assert.InRange(ally.Health, 28f, 32f);
 		Assert.Equal(40f, automaton.Health);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	/// <summary>
+	/// An Automaton prefab attacking with p_attack, with its agent, its heal buff and its buff clip
+	/// (ApplyBuff cued); no lasers or summons.
+	/// </summary>
+	static Automaton AutomatonPrefab(AttackData p_attack)
+	{
+		Automaton prefab = NewActor<Automaton>("Automaton", CharacterType.AutomatonC, Ben10Layer.EnemyLayer, NewData(80f, 0f, 5f, 0f, 4f, p_attack), p_attack);
+		prefab.gameObject.AddComponent<Agent>();
+		prefab.Laser = new List<Automaton.LaserAttack>();
+		prefab.SpawnList = new List<SpawnAction>();
+		prefab.HealBuff = Buff<HealBuff>(1f, b => b.HealthPerTime = 20f);
+		prefab.BuffAnimation = Clip("automaton_buff", 0.5f);
+		prefab.BuffAnimation.AddEvent(new AnimationEvent { functionName = "ApplyBuff", time = 0.4f });
+		return prefab;
+	}
+
+	[Fact]
+	public void AnAutomatonsLaserBeamsOnTheHeroInReachAndDropsWhenHeLeavesAndItsSummonsComeASecondLater()
+	{
+		StartLevel();
+		Rook.GetComponent<FollowCharacterBehaviour>().enabled = false;
+		Rook.SetPosition(new Vector3(0f, 0f, -20f));
+		// Its laser comes on at its attack clip's cue, from its eye.
+		AttackData zap = NewAttack(AttackType.Default, "automaton_laser", 6f, 1f, 2f, 0f);
+		zap.AttackAnimation.AddEvent(new AnimationEvent { functionName = "BeginLaser", time = 0.1f });
+		Automaton prefab = AutomatonPrefab(zap);
+		LineRenderer beam = Add<LineRenderer>(prefab.gameObject, "eye");
+		beam.transform.localPosition = new Vector3(0f, 2f, 0f);
+		prefab.Laser.Add(new Automaton.LaserAttack { Emitter = new List<LineRenderer> { beam }, OscilationRange = 90f });
+		for (int i = 0; i < 2; i++)
+		{
+			SpawnAction spawn = Add<SpawnAction>(prefab.gameObject, "summon" + i);
+			spawn.Type = EnemyType;
+			spawn.noSpawnEgg = true;
+			spawn.transform.localPosition = new Vector3(4f * i - 2f, 0f, 2f);
+			prefab.SpawnList.Add(spawn);
+		}
+		Automaton automaton = Enemy(prefab, new Vector3(0f, 0f, 4f));
+		automaton.GetComponent<Agent>().Lock();
+		Frames(2);
+		beam = automaton.Laser[0].Emitter[0];
+		Assert.False(beam.gameObject.activeSelf);
+
+		automaton.Target = Ben.transform;
+		Seconds(0.3f);
+		Assert.Equal(CharacterState.Attack, automaton.CurrentState);
+		Assert.True(beam.gameObject.activeSelf);
+		Vector3[] ends = (Vector3[])typeof(LineRenderer).GetField("m_positions", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(beam);
+		Assert.Equal(beam.transform.position, ends[0]);
+		Assert.Equal(0f, Vector3.Distance(new Vector3(Ben.transform.position.x, 0f, Ben.transform.position.z), new Vector3(ends[1].x, 0f, ends[1].z)), 3);
+		Assert.InRange(ends[1].y - Ben.transform.position.y, 0f, 0.5f);
+		Ben.SetPosition(new Vector3(0f, 0f, -15f));
+		Frames(2);
+		Assert.False(beam.gameObject.activeSelf);
+
+		// Two summons of two to three, from its spawn points, a second after its cue.
+		automaton.Target = null;
+		automaton.Summon(2, 3);
+		automaton.OnSummon();
+		Seconds(0.9f);
+		Assert.True(automaton.SpawnList.TrueForAll(s => s.Spawned == null));
+		Seconds(0.7f);
+		Assert.True(automaton.SpawnList.TrueForAll(s => s.Spawned != null && s.transform.parent == null));
 		Assert.Empty(Engine.exceptions);
 	}
 
