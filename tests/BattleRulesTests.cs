@@ -567,6 +567,34 @@ public class BattleRulesTests : LevelTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	[Fact]
+	public void MegaWattDashesAtTheHeroThriceAsFastWithHisAuraOnAndThenRunsAtHisOwnSpeed()
+	{
+		StartLevel();
+		View.GameMode = GameModes.Battle;
+		AttackData punch = NewAttack(AttackType.Default, "megawatt_punch", 1.5f, 1f, 2f, 0f);
+		MegaWatt prefab = NewActor<MegaWatt>("MegaWatt", CharacterType.MegaWhattC, Ben10Layer.EnemyLayer, NewData(80f, 0f, 5f, 0f, 4f, punch), punch);
+		prefab.DashSpeed = 3f;
+		prefab.DashAura = Node(prefab.gameObject, "aura");
+		prefab.DashAura.SetActive(false);
+		MegaWatt megaWatt = Enemy(prefab, new Vector3(0f, 0f, 30f));
+		Frames(2);
+		megaWatt.Target = Ben.transform;
+		megaWatt.BeginDash();
+		Frames(3);
+		Vector3 from = megaWatt.transform.position;
+		Seconds(0.5f);
+		Assert.True(megaWatt.DashAura.activeSelf);
+		Assert.InRange(Vector3.Distance(from, megaWatt.transform.position), 5.5f, 6.5f);
+
+		megaWatt.EndDash();
+		from = megaWatt.transform.position;
+		Seconds(0.5f);
+		Assert.False(megaWatt.DashAura.activeSelf);
+		Assert.InRange(Vector3.Distance(from, megaWatt.transform.position), 1.5f, 2.5f);
+		Assert.Empty(Engine.exceptions);
+	}
+
 	/// <summary>
 	/// An Automaton prefab attacking with p_attack, with its agent, its heal buff and its buff clip
 	/// (ApplyBuff cued); no lasers or summons.
@@ -686,8 +714,9 @@ public class BattleRulesTests : LevelTest
 		Frames(2);
 		psyphon.Target = Ben.transform;
 
-		// The barrier: no hit gets through while it is up.
+		// The barrier: no hit gets through while it is up, its clip's end cue leaving it up.
 		psyphon.OnBeginBarrier();
+		psyphon.OnEndBarrier();
 		Assert.True(psyphon.ShieldEffect.gameObject.activeSelf);
 		float life = psyphon.Health;
 		psyphon.TakeDamage(50f);
