@@ -1,32 +1,20 @@
 using UnityEngine;
-using jaldatec.events;
 
 /// <summary>
 /// One card (alien, attack or proto tool) of the Azmuth shop's list. A click dispatches Select
 /// with the template as args[0]. A locked card shows its unlock level, a bought one its check, a
 /// corrupted one its noise, and the buy button only shows on a card that is none of these.
 /// </summary>
-public class ShopItemTemplate : OmniverseEntity
+public class ShopItemTemplate : ShopTemplate
 {
 	#region Variables
 	public bool IsLocked;
-	private GameCard m_card;
 	private CharacterType m_character;
 	private bool m_isBought;
 	private bool m_isCorrupted;
 	#endregion
 
 	#region Properties
-	public GameCard Card
-	{
-		get { return m_card; }
-	}
-
-	public Vector3 Position
-	{
-		set { transform.localPosition = value; }
-	}
-
 	/// <summary>
 	/// The hero an attack card belongs to; the owned count shown is that hero's.
 	/// </summary>
@@ -64,19 +52,9 @@ public class ShopItemTemplate : OmniverseEntity
 		get { return transform.FindChild("check").gameObject; }
 	}
 
-	private GameObject m_selected
-	{
-		get { return transform.FindChild("selected").gameObject; }
-	}
-
 	private GameObject m_buyButton
 	{
 		get { return transform.FindChild("buy_btn").gameObject; }
-	}
-
-	private TweenScale m_scale
-	{
-		get { return GetComponent<TweenScale>(); }
 	}
 	#endregion
 
@@ -127,34 +105,12 @@ public class ShopItemTemplate : OmniverseEntity
 		HideBuyButton();
 	}
 
-	// SHOW
-	public void Show(float p_delay)
-	{
-		gameObject.SetActive(true);
-		m_scale.delay = p_delay;
-		m_scale.Play(true);
-	}
-
-	// HIDE
-	public void Hide()
-	{
-		m_scale.delay = 0;
-		m_scale.Play(false);
-		// Destroyed after 0.5 s so the shrink tween can play.
-		Invoke("Remove", 0.5f);
-	}
-
-	private void Remove()
-	{
-		Destroy(gameObject);
-	}
-
 	/// <summary>
 	/// Deselecting also takes the buy button away, so only the selected card shows one.
 	/// </summary>
-	public void Select(bool p_selected)
+	public override void Select(bool p_selected)
 	{
-		m_selected.SetActive(p_selected);
+		base.Select(p_selected);
 		if (!p_selected)
 		{
 			HideBuyButton();
@@ -184,11 +140,5 @@ public class ShopItemTemplate : OmniverseEntity
 			m_amount.text = application.Controller.Profile.Data.GetBen10AttackCardAmount(l_type) + string.Empty;
 		else
 			m_amount.text = application.Controller.Profile.Data.GetRookAttackCardAmount(l_type) + string.Empty;
-	}
-
-	// ON CLICK
-	private void OnClick()
-	{
-		Dispatch(new BaseEvent(OmniverseUIEvent.Select, new object[] { this }));
 	}
 }
