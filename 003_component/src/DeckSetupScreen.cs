@@ -483,37 +483,27 @@ public class DeckSetupScreen : OmniverseEntity
 
 	private void ClearInventory(bool p_instant)
 	{
-		foreach (ItemTemplate item in InventoryItems)
-		{
-			item.RemoveListener(OmniverseUIEvent.InventoryCardSelect, OnInventoryCardSelect);
-			if (p_instant)
-				Destroy(item.gameObject);
-			else
-				item.Hide();
-		}
-		InventoryItems.Clear();
-
-		foreach (ConsumableTemplate item in m_inventoryConsumables)
-		{
-			item.RemoveListener(OmniverseUIEvent.InventoryCardSelect, OnInventoryCardSelect);
-			if (p_instant)
-				Destroy(item.gameObject);
-			else
-				item.Hide();
-		}
-		m_inventoryConsumables.Clear();
-
-		foreach (GearSlotView item in m_inventoryGear)
-		{
-			item.RemoveListener(OmniverseUIEvent.InventoryCardSelect, OnInventoryCardSelect);
-			if (p_instant)
-				Destroy(item.gameObject);
-			else
-				item.Hide();
-		}
-		m_inventoryGear.Clear();
+		ClearTiles(InventoryItems, p_instant, item => item.Hide());
+		ClearTiles(m_inventoryConsumables, p_instant, item => item.Hide());
+		ClearTiles(m_inventoryGear, p_instant, item => item.Hide());
 
 		HideDetails();
+	}
+
+	/// <summary>
+	/// Stops listening to the inventory tiles and takes them away: at once, or through p_hide.
+	/// </summary>
+	private void ClearTiles<T>(List<T> p_tiles, bool p_instant, System.Action<T> p_hide) where T : OmniverseEntity
+	{
+		foreach (T item in p_tiles)
+		{
+			item.RemoveListener(OmniverseUIEvent.InventoryCardSelect, OnInventoryCardSelect);
+			if (p_instant)
+				Destroy(item.gameObject);
+			else
+				p_hide(item);
+		}
+		p_tiles.Clear();
 	}
 
 	private void ShowDetails(GameCard p_card)
