@@ -264,6 +264,19 @@ public class BattleRulesTests : LevelTest
 	}
 
 	/// <summary>
+	/// A battle with Rook in focus, his bow drawn, facing an enemy held in place 14 units ahead.
+	/// </summary>
+	CharacterActor BowBattle()
+	{
+		StartLevel(p => { p.ProtoTools.Add(ProtoToolType.Bow); p.CurrentProtoTool = ProtoToolType.Bow; });
+		View.GameMode = GameModes.Battle;
+		Player.SwitchFocus();
+		CharacterActor enemy = SpawnEnemy(new Vector3(0f, 0f, 14f));
+		enemy.GetComponent<Agent>().Lock();
+		return enemy;
+	}
+
+	/// <summary>
 	/// Rook, in focus, shoots the enemy once with his bow's shot; returns the projectile fired.
 	/// </summary>
 	ProjectileEntity Shoot(CharacterActor p_enemy)
@@ -284,11 +297,7 @@ public class BattleRulesTests : LevelTest
 	[Fact]
 	public void ShotsFlyAndHurtWhatTheyReachAndFansGlovesAndGrenadesDoTheirPart()
 	{
-		StartLevel(p => { p.ProtoTools.Add(ProtoToolType.Bow); p.CurrentProtoTool = ProtoToolType.Bow; });
-		View.GameMode = GameModes.Battle;
-		Player.SwitchFocus();
-		CharacterActor enemy = SpawnEnemy(new Vector3(0f, 0f, 14f));
-		enemy.GetComponent<Agent>().Lock();
+		CharacterActor enemy = BowBattle();
 		float full = enemy.Health;
 		// Rook's shot: (strength 8 x 1 + 3) less the enemy's 20% defense.
 		const float hit = 8.8f;
@@ -417,11 +426,7 @@ public class BattleRulesTests : LevelTest
 	[Fact]
 	public void ABowVolleyBlowsUpOnItsTargetAndIsGoneAtItsTime()
 	{
-		StartLevel(p => { p.ProtoTools.Add(ProtoToolType.Bow); p.CurrentProtoTool = ProtoToolType.Bow; });
-		View.GameMode = GameModes.Battle;
-		Player.SwitchFocus();
-		CharacterActor enemy = SpawnEnemy(new Vector3(0f, 0f, 14f));
-		enemy.GetComponent<Agent>().Lock();
+		CharacterActor enemy = BowBattle();
 		float full = enemy.Health;
 		BowSuperProjectile volley = Projectile<BowSuperProjectile>("volley");
 		volley.Speed = 0f;
@@ -873,11 +878,7 @@ public class BattleRulesTests : LevelTest
 	[Fact]
 	public void ADualEmittersSecondShotFromTheOtherHandFliesAtTheSameSpeedAndHits()
 	{
-		StartLevel(p => { p.ProtoTools.Add(ProtoToolType.Bow); p.CurrentProtoTool = ProtoToolType.Bow; });
-		View.GameMode = GameModes.Battle;
-		Player.SwitchFocus();
-		CharacterActor enemy = SpawnEnemy(new Vector3(0f, 0f, 14f));
-		enemy.GetComponent<Agent>().Lock();
+		CharacterActor enemy = BowBattle();
 		float full = enemy.Health;
 		ProjectileEntity arrow = Projectile<ProjectileEntity>("dual_arrow");
 		arrow.gameObject.AddComponent<DualEmitter>().AlternateEmitterBone = "hand_left";
