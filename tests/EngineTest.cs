@@ -38,6 +38,27 @@ public abstract class EngineTest : IDisposable
 		Frames(5);
 	}
 
+	/// <summary>
+	/// The child of p_root at the slash-separated p_path, made where missing.
+	/// </summary>
+	protected static GameObject Node(GameObject p_root, string p_path)
+	{
+		Transform current = p_root.transform;
+		foreach (string name in p_path.Split('/'))
+		{
+			Transform child = current.FindChild(name);
+			if (child == null)
+			{
+				child = new GameObject(name).transform;
+				child.parent = current;
+				child.localPosition = Vector3.zero;
+				child.gameObject.layer = current.gameObject.layer;
+			}
+			current = child;
+		}
+		return current.gameObject;
+	}
+
 	public void Dispose()
 	{
 		Engine.Reset();

@@ -21,20 +21,7 @@ public class LevelSelectTests : LevelTest
 		foreach (string spec in p_specs)
 		{
 			string[] parts = spec.Split(':');
-			Transform node = p_root.transform;
-			if (parts[0].Length > 0)
-			{
-				foreach (string name in parts[0].Split('/'))
-				{
-					Transform child = node.FindChild(name);
-					if (child == null)
-					{
-						child = new GameObject(name).transform;
-						child.parent = node;
-					}
-					node = child;
-				}
-			}
+			Transform node = parts[0].Length > 0 ? Node(p_root, parts[0]).transform : p_root.transform;
 			if (parts.Length < 2) continue;
 			foreach (string type in parts[1].Split(','))
 			{

@@ -526,27 +526,6 @@ public abstract class LevelTest : EngineTest
 	#endregion
 
 	#region Building
-	/// <summary>
-	/// The child of p_root at the slash-separated p_path, made where missing.
-	/// </summary>
-	protected static GameObject Node(GameObject p_root, string p_path)
-	{
-		Transform current = p_root.transform;
-		foreach (string name in p_path.Split('/'))
-		{
-			Transform child = current.FindChild(name);
-			if (child == null)
-			{
-				child = new GameObject(name).transform;
-				child.parent = current;
-				child.localPosition = Vector3.zero;
-				child.gameObject.layer = current.gameObject.layer;
-			}
-			current = child;
-		}
-		return current.gameObject;
-	}
-
 	protected static T Add<T>(GameObject p_root, string p_path) where T : Component
 	{
 		return Node(p_root, p_path).AddComponent<T>();

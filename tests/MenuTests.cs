@@ -17,19 +17,9 @@ public class MenuTests : LevelTest
 	/// </summary>
 	static GameObject Node(GameObject p_root, string p_path, params Type[] p_types)
 	{
-		Transform __at = p_root.transform;
-		foreach (string __name in p_path.Split('/'))
-		{
-			Transform __child = __at.FindChild(__name);
-			if (__child == null)
-			{
-				__child = new GameObject(__name).transform;
-				__child.parent = __at;
-			}
-			__at = __child;
-		}
-		foreach (Type __type in p_types) __at.gameObject.AddComponent(__type);
-		return __at.gameObject;
+		GameObject __node = EngineTest.Node(p_root, p_path);
+		foreach (Type __type in p_types) __node.AddComponent(__type);
+		return __node;
 	}
 
 	static T Add<T>(GameObject p_root, string p_path, params Type[] p_types) where T : Component

@@ -44,31 +44,10 @@ public class ShopTests : EngineTest
 		{
 			string[] words = line.Split(new[] { ' ', '\t', '\r' }, StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0) continue;
-			Transform node = p_root.transform;
-			if (words[0] != ".")
-			{
-				foreach (string name in words[0].Split('/'))
-				{
-					Transform child = node.FindChild(name);
-					if (child == null)
-					{
-						child = new GameObject(name).transform;
-						child.parent = node;
-					}
-					node = child;
-				}
-			}
+			Transform node = words[0] != "." ? Node(p_root, words[0]).transform : p_root.transform;
 			for (int i = 1; i < words.Length; i++) node.gameObject.AddComponent(s_types[words[i]]);
 		}
 		return p_root;
-	}
-
-	/// <summary>
-	/// The object at p_path under p_root, made if missing.
-	/// </summary>
-	static GameObject Child(GameObject p_root, string p_path)
-	{
-		return Tree(p_root, p_path).transform.FindChild(p_path).gameObject;
 	}
 
 	static T Get<T>(GameObject p_root, string p_path) where T : Component
@@ -239,7 +218,7 @@ public class ShopTests : EngineTest
 			unlock_slot_confirmation/content/price UILabel");
 		for (int i = 0; i < Program.GemProducts.Length; i++)
 		{
-			Tree(Child(modals, "buy_gems/items/slot_" + i), @"
+			Tree(Node(modals, "buy_gems/items/slot_" + i), @"
 				. BuyGemsSlot
 				amount UILabel
 				price UILabel
@@ -282,7 +261,7 @@ public class ShopTests : EngineTest
 			_buyConfirmation_single");
 		foreach (string tab in new[] { "aliens", "proto_tool", "attacks", "consumables", "trinkets" })
 		{
-			Tree(Child(shop, "bottom_anchor/center/content/" + tab), ". MenuButton\nselected\nalert");
+			Tree(Node(shop, "bottom_anchor/center/content/" + tab), ". MenuButton\nselected\nalert");
 		}
 		shop.transform.FindChild("_buyConfirmation").gameObject.SetActive(false);
 		shop.transform.FindChild("_buyConfirmation_single").gameObject.SetActive(false);
@@ -341,7 +320,7 @@ public class ShopTests : EngineTest
 		screen.AlienSlots = deck.GetComponentInChildren<AlienSlotsView>();
 		for (int i = 1; i <= 5; i++)
 		{
-			Tree(Child(deck, "content/aliens/slots/slot_0" + i), @"
+			Tree(Node(deck, "content/aliens/slots/slot_0" + i), @"
 				. AlienSlotView TweenAlpha
 				base UISprite
 				alien/icon UISprite
@@ -357,13 +336,13 @@ public class ShopTests : EngineTest
 		{
 			if (i < 3)
 			{
-				screen.BenAttackList.Add(Tree(Child(deck, "content/loadout/ben_" + i), ItemTiles).GetComponent<ItemTemplate>());
-				screen.RookAttackList.Add(Tree(Child(deck, "content/loadout/rook_" + i), ItemTiles).GetComponent<ItemTemplate>());
-				GearSlotView gear = Tree(Child(deck, "content/stats/gear_" + i), GearTiles).GetComponent<GearSlotView>();
+				screen.BenAttackList.Add(Tree(Node(deck, "content/loadout/ben_" + i), ItemTiles).GetComponent<ItemTemplate>());
+				screen.RookAttackList.Add(Tree(Node(deck, "content/loadout/rook_" + i), ItemTiles).GetComponent<ItemTemplate>());
+				GearSlotView gear = Tree(Node(deck, "content/stats/gear_" + i), GearTiles).GetComponent<GearSlotView>();
 				gear.p_character = new[] { CharacterType.Ben10, CharacterType.Rook, CharacterType.None }[i];
 				screen.GearList.Add(gear);
 			}
-			screen.ConsumableList.Add(Tree(Child(deck, "content/consumables/slot_" + i), ConsumableTiles).GetComponent<ConsumableTemplate>());
+			screen.ConsumableList.Add(Tree(Node(deck, "content/consumables/slot_" + i), ConsumableTiles).GetComponent<ConsumableTemplate>());
 		}
 		Program.Set(screen, "m_itemTemplate", Tree(Engine.CreatePrefab("item"), ItemTiles).GetComponent<ItemTemplate>());
 		Program.Set(screen, "m_consumableTemplate", Tree(Engine.CreatePrefab("consumable"), ConsumableTiles).GetComponent<ConsumableTemplate>());
@@ -663,7 +642,7 @@ public class ShopTests : EngineTest
 			bottom_anchor/center TweenPosition");
 		foreach (string tab in new[] { "aliens", "proto_tool", "attacks", "consumables", "trinkets" })
 		{
-			Tree(Child(lab, "bottom_anchor/center/" + tab), ". MenuButton\nselected");
+			Tree(Node(lab, "bottom_anchor/center/" + tab), ". MenuButton\nselected");
 		}
 		lab.SetActive(false);
 		lab.transform.parent = m_menu.transform.FindChild("screen");
