@@ -400,6 +400,39 @@ public class MenuTests : LevelTest
 		}
 	}
 
+	/// <summary>
+	/// In the title scene, after Settings' Home too, a returning player's Play on the title loads the
+	/// level selection, whose title's Play reaches the root menu.
+	/// </summary>
+	[Fact]
+	public void ReturningPlayersPlayOnTheTitleSceneGoesToTheLevelSelection()
+	{
+		LevelSelectTests.BootPlayed();
+		BuildUI(Program.TitleScene);
+		Frames(2);
+		m_menu.Title.SendMessage("MenuClick");
+		m_modals.CartoonMenu.SendMessage("SettingsClick");
+		Frames(16);
+		m_menu.Settings.SendMessage("HomeClick");
+		m_modals._GenericBlocking.SendMessage("YesClick");
+		Frames(1);
+		LevelSelectTests.WaitFor(Program.TitleScene);
+		BuildUI(Program.TitleScene);
+		Frames(2);
+
+		m_menu.Title.SendMessage("PlayClick");
+		LevelSelectTests.WaitFor("level_selection");
+		Assert.Empty(Engine.exceptions);
+		LevelSelectTests.BuildLevelSelection();
+		Frames(2);
+		MainMenuScreen menu = App.UI.MainMenu;
+		Assert.Equal(MainMenuScreen.Screens.Title, menu.CurrentScreen);
+		menu.Title.SendMessage("PlayClick");
+		Frames(20);
+		Assert.Equal(MainMenuScreen.Screens.RootMenu, menu.CurrentScreen);
+		Assert.Empty(Engine.exceptions);
+	}
+
 	[Fact]
 	public void MenuButtonsChangeTheScreenAndTheHeaderAndBackReturnsToTheLastScreen()
 	{

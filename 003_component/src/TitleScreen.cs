@@ -127,7 +127,11 @@ public class TitleScreen : OmniverseEntity
 
     PlayHavenManagerWrapper.Instance.RequestContent("game_play");
 
-    if (application.Controller.Profile.Data.PlayedTutorial)
+    if (application.Controller.Profile.Data.PlayedTutorial && application.Controller.LevelSelect == null)
+    {
+      application.LoadLevel(LevelSelectScene, true);
+    }
+    else if (application.Controller.Profile.Data.PlayedTutorial)
     {
 
       float anim = 0.5f;
