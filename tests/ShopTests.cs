@@ -614,6 +614,13 @@ public class ShopTests : EngineTest
 		Assert.Contains(CharacterType.FourArms, Profile.AlienForms);
 		Assert.Equal(100 - 90, Profile.Money.Gems);
 		Assert.Equal(500, Profile.Money.Credits);
+
+		m_magnet.CorruptedDataFamily = CorruptedDataType.Gold;
+		Profile.AddToCorruptedData(CorruptedDataType.Gold);
+		Profile.Money.Credits = 1500;
+		Assert.Equal(PurchaseError.Success, controller.AddToResearchQueue(CorruptedDataType.Gold, Currency.Credit));
+		Assert.Equal(PurchaseError.Success, controller.PayToCompleteCurrentResearch(Currency.Gem));
+		Assert.Contains(GenericTrinketID.MagnetMedal, Profile.GenericTrinkets);
 		Assert.Empty(Engine.exceptions);
 	}
 

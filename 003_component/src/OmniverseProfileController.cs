@@ -980,6 +980,21 @@ public class OmniverseProfileController : OmniverseEntity
 				break;
 
 			case GameCardType.Trinket:
+				TrinketCard trinketCard = (TrinketCard)p_card;
+				switch (trinketCard.Type)
+				{
+					default:
+						Data.GenericTrinkets.Add(trinketCard.GenericTrinket);
+						break;
+
+					case CharacterType.Ben10:
+						Data.BenSpecialTrinkets.Add(trinketCard.BenTrinket);
+						break;
+
+					case CharacterType.Rook:
+						Data.RookSpecialTrinkets.Add(trinketCard.RookTrinket);
+						break;
+				}
 				break;
 		}
 	}
