@@ -48,8 +48,7 @@ public class AchievementsScreen : OmniverseEntity
     #region public methods
 	
 	/// <summary>
-	/// The list starts empty, and PopulateAchievements adds to it without clearing, so opening
-	/// achievements again stacks new tiles over old ones.
+	/// The list starts empty; PopulateAchievements replaces the tiles it holds.
 	/// </summary>
 	void Start()
 	{
@@ -161,6 +160,12 @@ public class AchievementsScreen : OmniverseEntity
         float finalPanelSize = 1100f;
 
         UIDragPanelContents dragg = GetComponentInChildren<UIDragPanelContents>();
+
+        foreach (AchievementItem oldItem in m_itemsList)
+        {
+            Destroy(oldItem.gameObject);
+        }
+        m_itemsList.Clear();
 
         // Three tiles per column, each 140 lower; for example the fourth item starts a new column
         // at 455 with Y back at 195.
