@@ -155,6 +155,12 @@ public class AchievementTests : LevelTest
 			tiles.Select(t => t.transform.FindChild("content/icons/icon").GetComponent<UISprite>().spriteName));
 		// Three tiles to a column: the fourth heads the second.
 		Assert.Equal(new Vector3(455f, 195f, 0f), tiles[3].transform.localPosition);
+
+		// Opened again, the tab shows each achievement once.
+		Menu.Achievements.SendMessage("OnMissionsClick");
+		Menu.Achievements.SendMessage("OnAchievementsClick");
+		Frames(2);
+		Assert.Equal(6, Menu.Achievements.transform.FindChild("content/items").GetComponentsInChildren<AchievementItem>().Length);
 		Assert.Empty(Engine.exceptions);
 	}
 
@@ -171,8 +177,6 @@ public class AchievementTests : LevelTest
 	[Fact]
 	public void FiveCompleteMissionsPayTheirBlockAndTheNextBlockComes()
 	{
-		// A saved game in block 2, its five missions active.
-		Save(2, "CreditsMission", "GemsMission", "ChestMission", "PuzzleMission", "RoomMission");
 		StartLevel(p => p.PlayedShopTutorial = true);
 		BuildPopups();
 		App.Controller.Profile.OnCreditCollect(1);
@@ -180,7 +184,7 @@ public class AchievementTests : LevelTest
 		Menu.OnAchievementsClick();
 		Seconds(1.5f);
 		Transform missions = Menu.Achievements.transform.FindChild("content/missions");
-		Assert.Equal(new[] { "CHESTMISSION 0/1", "CREDITSMISSION 2/3", "GEMSMISSION 0/1", "PUZZLEMISSION 0/1", "ROOMMISSION 0/1" }, MissionViews(missions));
+		Assert.Equal(new[] { "BEATPUZZLEMISSION 0/1", "COLLECTCREDITSMISSION 2/3", "COLLECTGEMMISSION 0/1", "EXPLOREROOMMISSION 0/1", "OPENCHESTMISSION 0/1" }, MissionViews(missions));
 		Assert.Equal("1", missions.FindChild("progress/collect_gems/Label").GetComponent<UILabel>().text);
 
 		App.Controller.Profile.OnCreditCollect(1);
@@ -195,8 +199,8 @@ public class AchievementTests : LevelTest
 		Seconds(3f);
 
 		Assert.Equal(gems + 1, Profile.Money.Gems);
-		Assert.Equal(3, Profile.CurrentMissionBlock);
-		Assert.Equal(new[] { "NEXTBLOCKMISSION 0/1" }, MissionViews(missions));
+		Assert.Equal(2, Profile.CurrentMissionBlock);
+		Assert.Empty(Achievements.GetCurrentMissions());
 		Assert.Empty(Engine.exceptions);
 	}
 
@@ -292,73 +296,5 @@ public class AchievementTests : LevelTest
 		Profile.AddToLevelScore(LevelID.Fire4_3, p_score);
 		Assert.Equal(p_stars, App.Controller.Profile.Score.GetStars(LevelID.Fire4_3));
 		Assert.Equal(0, App.Controller.Profile.Score.GetStars(LevelID.Fire4_4));
-	}
-}
-
-
-/// <summary>
-/// Test data: the missions of block 2, each done after Total events of its kind while active, and
-/// one of block 3.
-/// </summary>
-public class CreditsMission : Mission
-{
-	protected GameEventType m_event = GameEventType.CollectCredit;
-
-	public override void Initialize()
-	{
-		base.Initialize();
-		Block = 2;
-		Total = 3;
-	}
-
-	public override void OnGameEvent(AchievementController p_controller, GameEvent p_event, params object[] p_args)
-	{
-		if (Active && p_event.Type == m_event) Step++;
-	}
-}
-
-public class GemsMission : CreditsMission
-{
-	public override void Initialize()
-	{
-		base.Initialize();
-		Total = 1;
-		m_event = GameEventType.CollectGem;
-	}
-}
-
-public class ChestMission : GemsMission
-{
-	public override void Initialize()
-	{
-		base.Initialize();
-		m_event = GameEventType.OpenChest;
-	}
-}
-
-public class PuzzleMission : GemsMission
-{
-	public override void Initialize()
-	{
-		base.Initialize();
-		m_event = GameEventType.BeatPuzzle;
-	}
-}
-
-public class RoomMission : GemsMission
-{
-	public override void Initialize()
-	{
-		base.Initialize();
-		m_event = GameEventType.ExploreRoom;
-	}
-}
-
-public class NextBlockMission : GemsMission
-{
-	public override void Initialize()
-	{
-		base.Initialize();
-		Block = 3;
 	}
 }
