@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -151,14 +152,15 @@ public class GameSettingsTests : LevelTest
 		template.SetActive(false);
 		template.transform.parent = panel.transform;
 		LanguageSelectionItem item = template.AddComponent<LanguageSelectionItem>();
+		GameObject grid = new GameObject("grid");
+		grid.transform.parent = panel.transform;
 		GameObject box = new GameObject("checkbox");
 		box.transform.parent = template.transform;
 		UICheckbox checkbox = box.AddComponent<UICheckbox>();
 		checkbox.eventReceiver = template;
 		checkbox.functionName = "OnLanguageSelected";
+		checkbox.radioButtonRoot = grid.transform;
 		Label("label", exo, template.transform).gameObject.SetActive(true);
-		GameObject grid = new GameObject("grid");
-		grid.transform.parent = panel.transform;
 		LanguageSettings settings = language.AddComponent<LanguageSettings>();
 		settings.TemplateItem = item;
 		settings.TargetGrid = grid.AddComponent<UIGrid>();
@@ -186,6 +188,15 @@ public class GameSettingsTests : LevelTest
 		Assert.Equal(200f, title.transform.localPosition.x);
 		Assert.Equal("\u0646\u0639\u0645", ok.text);
 		Assert.Same(arabicFont, exo.replacement);
+
+		// Each later tap in the same visit leaves the game in the language tapped, its box alone checked.
+		foreach (Transform tapped in new[] { arabic, english, arabic, english, arabic })
+		{
+			tapped.GetComponentInChildren<UICheckbox>().SendMessage("OnClick");
+			Frames(1);
+			Assert.Equal(tapped == english ? "English" : "Arabic", Localization.instance.currentLanguage);
+			Assert.Equal(new[] { tapped }, grid.GetComponentsInChildren<UICheckbox>().Where(c => c.isChecked).Select(c => c.transform.parent));
+		}
 
 		// The next scene keeps the choice.
 		App.LoadLevel(Program.TitleScene, false);

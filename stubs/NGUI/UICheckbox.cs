@@ -2,6 +2,8 @@
 // Once started, each change sends the function named in functionName (OnActivate unless the scene
 // names another) with the new state to the event receiver, or to the checkbox's own object. A
 // state set before the checkbox starts is taken silently; until one is set, it is startsChecked.
+// Boxes under one radioButtonRoot are a group: one that becomes checked unchecks the others, and
+// unless optionCanBeNone a click leaves the group's checked box checked.
 using UnityEngine;
 
 public class UICheckbox : MonoBehaviour
@@ -9,6 +11,8 @@ public class UICheckbox : MonoBehaviour
 	public bool startsChecked = true;
 	public GameObject eventReceiver;
 	public string functionName = "OnActivate";
+	public Transform radioButtonRoot;
+	public bool optionCanBeNone;
 	bool m_checked;
 	bool m_set;
 	bool m_started;
@@ -21,6 +25,13 @@ public class UICheckbox : MonoBehaviour
 			bool __changed = value != isChecked;
 			m_checked = value;
 			m_set = true;
+			if (value && radioButtonRoot != null)
+			{
+				foreach (UICheckbox __other in radioButtonRoot.GetComponentsInChildren<UICheckbox>(true))
+				{
+					if (__other != this) __other.isChecked = false;
+				}
+			}
 			if (!__changed || !m_started) return;
 			GameObject __receiver = eventReceiver != null ? eventReceiver : gameObject;
 			__receiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
@@ -34,6 +45,6 @@ public class UICheckbox : MonoBehaviour
 
 	void OnClick()
 	{
-		if (enabled) isChecked = !isChecked;
+		if (enabled && (!isChecked || optionCanBeNone || radioButtonRoot == null)) isChecked = !isChecked;
 	}
 }
