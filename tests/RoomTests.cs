@@ -338,6 +338,23 @@ public class RoomTests : LevelTest
 	}
 
 	[Fact]
+	public void AnOrbIsCollectedOnceInFramesOfTwoPhysicsSteps()
+	{
+		StartLevel(p_profile => p_profile.CurrentGenericTrinket = GenericTrinketID.MagnetMedal);
+		OrbItem prefab = Item<OrbItem>(GameItem.ItemType.ManaOrb);
+		prefab.Orb = OrbItem.OrbType.Mana;
+		prefab.Power = 20f;
+		prefab.DestroyTime = 10f;
+		int collected = App.Controller.Achievement.History.FindAll(e => e.Type == GameEventType.CollectMana).Count;
+		OrbItem orb = (OrbItem)UnityEngine.Object.Instantiate(prefab, Ben.collider.bounds.center + new Vector3(-0.8f, 0f, 0f), Quaternion.identity);
+		Frames(40, 2f * Time.fixedDeltaTime);
+
+		Assert.True(orb == null);
+		Assert.Equal(collected + 1, App.Controller.Achievement.History.FindAll(e => e.Type == GameEventType.CollectMana).Count);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
 	public void TheCompanionFollowsTheHeroAndCatchesUpAlongHisTrailWhenFarBehind()
 	{
 		StartLevel();

@@ -165,6 +165,8 @@ public class OrbItem : GameItem
 			break;
 		}
 
+		// The object goes at the end of the frame; a disabled orb takes no more fixed steps before.
+		enabled = false;
 		DestroyObject(gameObject);
 	}
 	#endregion
