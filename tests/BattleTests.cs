@@ -518,6 +518,14 @@ public class BattleTests : LevelTest
 	public void DraggingFromTheHeroAimsInSlowMotionAndTapsWaitForTheRunningGame()
 	{
 		StartLevel();
+
+		// Out of battle, while the game is not running (paused), a tap does not move the hero.
+		Game.State = GameController.GameStates.Paused;
+		Vector3 target = Ben.MoveTarget;
+		Tap(ScreenOf(Ben.transform.position + new Vector3(-3f, 0f, 2f)));
+		Assert.Equal(target, Ben.MoveTarget);
+		Game.State = GameController.GameStates.Running;
+
 		RoomEntity room = EnterBattle(new Vector3(0f, 0f, 4f));
 		CharacterActor enemy = StartWave(room, new Vector3(2f, 0f, 10f)).Enemies[0];
 
@@ -532,13 +540,6 @@ public class BattleTests : LevelTest
 		Input.SetKey(KeyCode.Mouse0, false);
 		Frames(2);
 		Assert.Equal(1f, Time.timeScale);
-
-		// While the game is not running (paused), a tap does not move the hero.
-		Ben.CancelAttack();
-		Game.State = GameController.GameStates.Paused;
-		Vector3 at = Ben.transform.position;
-		Tap(ScreenOf(at + new Vector3(-3f, 0f, 2f)));
-		Assert.Equal(at, Ben.MoveTarget);
 		Assert.Empty(Engine.exceptions);
 	}
 

@@ -110,6 +110,24 @@ public class InputTests : LevelTest
 	}
 
 	[Fact]
+	public void ATapOnTheNearerOfTwoGemsInLineCollectsItAndAGemIsNoEnemy()
+	{
+		StartLevel();
+		int gems = Profile.Money.Gems;
+		GameItem near = Gem(new Vector3(3f, 0.5f, 3f));
+		Ray ray = Orbit.Main.ScreenPointToRay(ScreenOf(near.transform.position));
+		GameItem far = Gem(ray.GetPoint(Vector3.Distance(ray.origin, near.transform.position) + 3f));
+		Frames(1);
+		Assert.Null(far.TouchCollider.GetScreenTarget(ScreenOf(far.transform.position), Ben10Layer.EnemyLayer));
+
+		Tap(ScreenOf(near.transform.position));
+		Assert.True(near == null);
+		Assert.False(far == null);
+		Assert.Equal(gems + 1, Profile.Money.Gems);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
 	public void TouchReceiverTurnsAPressIntoDownHoldAndUpAndABlockedPressIsNoTap()
 	{
 		TouchReceiver receiver;

@@ -31,7 +31,7 @@ public class TouchCollider : OmniverseEntity {
 	
 	public bool IsTargeted(Vector2 p_inputScreenPosition) {
 		// Latches true once hit; stays set until the mouse button is released.
-		if(!m_isTargeted && this == GetScreenTarget(p_inputScreenPosition, gameObject.layer)) {
+		if(!m_isTargeted && this == GetScreenTarget(p_inputScreenPosition, transform.parent.gameObject.layer)) {
 			m_isTargeted = true;
 		}
 		return m_isTargeted;
@@ -67,15 +67,14 @@ public class TouchCollider : OmniverseEntity {
 				if(p_parentLayer == Ben10Layer.EnemyLayer) {
 					CharacterActor k_actor = k_target.transform.parent.GetComponent<CharacterActor>();
 					if(k_actor != null && k_actor.CurrentState != CharacterState.Death) {
-						break;
+						return k_target;
 					}
-					k_target = null;
 				} else {
-					break;
+					return k_target;
 				}
 			}
 		}
-		return k_target;
+		return null;
 	}
 
 	void Update() {
