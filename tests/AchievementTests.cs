@@ -95,8 +95,7 @@ public class AchievementTests : LevelTest
 	}
 
 	/// <summary>
-	/// A saved game in the given mission block whose progress is the given text tokens, or the
-	/// named missions active.
+	/// A saved game in the given mission block whose progress is the given text tokens.
 	/// </summary>
 	static void Save(int p_block, params string[] p_tokens)
 	{
@@ -104,7 +103,7 @@ public class AchievementTests : LevelTest
 		saved.Money = new OmniverseProfileController.Money();
 		saved.Reset();
 		saved.CurrentMissionBlock = p_block;
-		saved.Achievements = string.Concat(p_tokens.Select(t => (t.Contains(":") ? t : "step:0,class:" + t + ",active:True") + ";\n"));
+		saved.Achievements = string.Concat(p_tokens.Select(t => t + ";\n"));
 		PlayerPrefs.SetString("OmniverseProfile", JsonMapper.ToJson(saved));
 	}
 
