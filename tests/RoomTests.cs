@@ -145,6 +145,25 @@ public class RoomTests : LevelTest
 	}
 
 	[Fact]
+	public void ATapOnAChestBesideTheHeroOpensItAndDropsItsLoot()
+	{
+		StartLevel();
+		Chest chest = null;
+		BuildRoom(GameModes.Treasure, p_mode => chest = BuildChest(p_mode.gameObject));
+		Frames(2);
+		EnterRoom();
+		Frames(2);
+		Ben.SetPosition(chest.transform.position + new Vector3(0f, 0f, -1.4f));
+		Frames(2);
+
+		Tap(ScreenOf(chest.transform.position));
+		Seconds(2f);
+		Assert.True(chest.transform.FindChild("Dummy_Chest").gameObject.activeSelf);
+		Assert.Equal(3, View.Item.GetComponentsInChildren<GameItem>().Length);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
 	public void TheCrystalPuzzleShowsItsSequenceAndHitInOrderSucceedsWithXpAndScore()
 	{
 		StartLevel();
@@ -793,8 +812,9 @@ public class RoomTests : LevelTest
 	}
 
 	/// <summary>
-	/// A chest on the action layer: its model (Dummy_Chest), the light model it shows until opened,
-	/// its open clip that delivers at its end, and beside it the loot of three credits.
+	/// A chest on the action layer with its touch collider: its model (Dummy_Chest), the light model it
+	/// shows until opened, its open clip that delivers at its end, and beside it the loot of three
+	/// credits.
 	/// </summary>
 	Chest BuildChest(GameObject p_parent)
 	{
@@ -809,6 +829,10 @@ public class RoomTests : LevelTest
 		chest.CompleteActionList = new List<GameAction>();
 		Node(go, "Dummy_Chest");
 		Node(go, "chest");
+		GameObject touch = Node(go, "touch");
+		touch.layer = TouchLayer;
+		touch.AddComponent<BoxCollider>().size = Vector3.one;
+		touch.AddComponent<TouchCollider>();
 		GameObject light = Engine.CreatePrefab("light_chest");
 		light.AddComponent<MeshRenderer>().sharedMaterial = new Material();
 		chest.LightChestPrefab = light.transform;

@@ -366,6 +366,7 @@ public class PlayerActor : CharacterActor, TouchReceiver.IHandler, System.ICompa
             // check possibility of attack action
             if (FoundActionElement(p_position))
             {
+                m_HasExplorationTarget = true;
                 return;
             }
 
