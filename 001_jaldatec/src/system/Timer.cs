@@ -131,6 +131,16 @@ namespace jaldatec.system
 			Step = 0;
 		}
 		
+		private void RemoveFromTable()
+		{
+			object __key = null;
+			foreach (KeyValuePair<object, Timer> __pair in _timerTable)
+			{
+				if (__pair.Value == this) { __key = __pair.Key; break; }
+			}
+			if (__key != null) _timerTable.Remove (__key);
+		}
+		
 		protected override void OnStart()
 		{
 			Dispatch (new TimerEvent(TimerEvent.Type.START));
@@ -151,6 +161,7 @@ namespace jaldatec.system
 				if (Step >= Count)
 				{
 					IsComplete = true;
+					RemoveFromTable ();
 					Dispatch (new TimerEvent(TimerEvent.Type.COMPLETE));
 				}
 				else
