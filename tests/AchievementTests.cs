@@ -258,6 +258,16 @@ public class AchievementTests : LevelTest
 	}
 
 	[Fact]
+	public void TheFirstEventKeepsTheMissionsTheStartActivated()
+	{
+		Save(0);
+		Boot();
+		Achievements.Notify(GameEventType.BeatPuzzle);
+		Assert.Equal(1, Profile.CurrentMissionBlock);
+		Assert.Equal(5, Achievements.GetCurrentMissions().Count);
+	}
+
+	[Fact]
 	public void TheEndScreenShowsTheLevelsTalliesAndStars()
 	{
 		StartLevel();

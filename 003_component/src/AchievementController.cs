@@ -25,6 +25,7 @@ public class AchievementController : BaseController
     private void Awake()
     {
         application.Controller.Achievement.Load( application.Controller.Profile.Data.Achievements );
+        m_loaded = true;
         
         if ( null == AchievementList ) AchievementList = new System.Collections.Generic.List<GameAchievement>();
         if ( AchievementList.Count <= 0 )
@@ -231,8 +232,8 @@ public class AchievementController : BaseController
     
     public void Load( string p_data )
     {
-        // Load runs only until Notify sets m_loaded. Load itself never sets it, so the first
-        // Notify call reloads once from the profile and flips the flag.
+        // Load runs only until Awake or Notify sets m_loaded. Load itself never sets it, so
+        // whichever of them loads first flips the flag.
         if ( m_loaded ) return;
         
         ReloadAchievements();
@@ -299,7 +300,7 @@ public class AchievementController : BaseController
     
     public void Notify( GameEventType p_event, CharacterType p_character = CharacterType.None, params object[] p_args )
     {
-        // Saved progress is loaded lazily on the first event.
+        // Saved progress is loaded on the first event if Awake has not loaded it.
         if ( false == m_loaded )
         {
             Load( application.Controller.Profile.Data.Achievements );
