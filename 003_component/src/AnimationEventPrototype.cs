@@ -54,8 +54,8 @@ public class AnimationEventPrototype : MonoBehaviour {
         angles.x = WrapAngle(angles.x);
         angles.y = WrapAngle(angles.y);
         angles.z = WrapAngle(angles.z);
-        // Angles are read in world space but written back as local ones.
-        p_target.localEulerAngles = angles;
+        // Angles are read and written back in world space.
+        p_target.eulerAngles = angles;
     }
 
 
