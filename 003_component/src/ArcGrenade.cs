@@ -31,6 +31,7 @@ public class ArcGrenade : OmniverseEntity
 		if (m_timeElapsed > TotalTime)
 		{
 			
+			enabled = false;
 			Explode();
 		}
 		else
