@@ -26,7 +26,7 @@ public class AttackBuff : GameBuff
             m_effect.transform.localPosition = Vector3.zero;
             // Effect height follows the mesh bounds so it spans the character; a target without a
             // skinned mesh leaves ren null.
-            m_effect.transform.localScale = new Vector3(1,ren.bounds.size.y,1); 
+            if (ren) m_effect.transform.localScale = new Vector3(1,ren.bounds.size.y,1); 
 			
 			// Overwrites rather than multiplies, so overlapping attack buffs do not stack.
 			Target.Strength = AttackMultiplier;
