@@ -216,10 +216,13 @@ public class Automaton : CharacterActor
     public void Summon(int p_min, int p_max)
     {
         // randomize list
-        SpawnList.Sort(delegate (SpawnAction a, SpawnAction b)
+        for (int i = SpawnList.Count - 1; i > 0; i--)
         {
-            return Random.value < 0.5f ? -1 : 1;
-        });
+            int j = Random.Range(0, i + 1);
+            SpawnAction tmp = SpawnList[i];
+            SpawnList[i] = SpawnList[j];
+            SpawnList[j] = tmp;
+        }
         m_summonIndex = 0;
         m_summonCount = Random.Range(p_min, p_max);
 
