@@ -72,8 +72,13 @@ public class CameraLevelSweep : OmniverseEntity {
                 re.direction = Quaternion.AngleAxis( 90 * UnityEngine.Random.Range( 0, 4 ), Vector3.up ) * Vector3.forward;
                 RoomsToSweep.Add( re );
             }
-            // Random comparer shuffles the order roughly; it is not a uniform shuffle.
-            RoomsToSweep.Sort( (x, y) => UnityEngine.Random.Range( -1, 2 ) );
+            // Shuffles the generated list.
+            for( int i = RoomsToSweep.Count - 1; i > 0; i-- ) {
+                int j = UnityEngine.Random.Range( 0, i + 1 );
+                RoomEntry tmp = RoomsToSweep[i];
+                RoomsToSweep[i] = RoomsToSweep[j];
+                RoomsToSweep[j] = tmp;
+            }
         }
 
         if( NarratorAction != null && Duration < 0.1f ) {
@@ -95,9 +100,8 @@ public class CameraLevelSweep : OmniverseEntity {
         int n_rooms = RoomsToSweep.Count;
 
         if( m_autogenRoomList ) {
-            // Generated lists preview only three rooms; fewer than three rooms would index past
-            // the list.
-            n_rooms = 3;
+            // Generated lists preview at most three rooms.
+            n_rooms = Mathf.Min( 3, RoomsToSweep.Count );
         }
 
         var followPlayer = GetComponent<FollowPlayerBehaviour>();
