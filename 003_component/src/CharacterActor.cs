@@ -348,9 +348,9 @@ public class CharacterActor: ActorFSM<CharacterState>
 	public float Strength
 	{
 		get {
-			// This condition requires PlayedTutorial to be both true and false, so it can never
-			// hold and Strength always returns m_strength.
-			if (application && application.Controller && application.Controller.Profile && application.Controller.Profile.Data && application.Controller.Profile.Data.PlayedTutorial && !(this is PlayerActor) && !application.Controller.Profile.Data.PlayedTutorial)
+			// Non-player characters use the tutorial monster strength until the profile records
+			// that the tutorial has been played.
+			if (application && application.Controller && application.Controller.Profile && application.Controller.Profile.Data && !(this is PlayerActor) && !application.Controller.Profile.Data.PlayedTutorial)
 		{
 				return application.Controller.Profile.TutorialMonsterStr;
 			}
@@ -1235,7 +1235,7 @@ public class CharacterActor: ActorFSM<CharacterState>
 	
 	public void AttackImpulse()
 	{
-		if ( Target == null )
+		if ( Target == null || TargetActor == null )
 			return;
 		
 		Vector3 dir = (Target.position - transform.position).normalized;
@@ -1298,15 +1298,15 @@ public class CharacterActor: ActorFSM<CharacterState>
 		if ( application == null )
 			return;
 			
-		// Hits every character within the attack's reach. The only ones skipped are Ben10 and Rook
-		// when the attacker is one of them, so enemies can hit each other here.
+		// Hits every character within the attack's reach. The attacker itself is skipped, as are
+		// Ben10 and Rook when the attacker is one of them, so enemies can hit each other here.
 		Collider[] cols = Physics.OverlapSphere(transform.position, CurrentAttackData.Reach);
 		
 		foreach ( Collider col in cols )
 		{
 			CharacterActor actor = col.GetComponent<CharacterActor>();
 			
-			if ( actor == null )
+			if ( actor == null || actor == this )
 				continue;
 			
 			if ( (this == application.Game.Player.Ben10 || this == application.Game.Player.Rook) &&
@@ -1772,6 +1772,7 @@ public class CharacterActor: ActorFSM<CharacterState>
 		}
 		
 		List<Collider> colliders = new List<Collider>();
+		List<CharacterActor> hitActors = new List<CharacterActor>();
 		
 		// Half the length between the end-cap centres. For example height 4 and radius 1 give (2 -
 		// 1) = 1 along the axis.
@@ -1831,6 +1832,8 @@ public class CharacterActor: ActorFSM<CharacterState>
 			}
 			
 			if ( actor == null ) continue;
+			if ( hitActors.Contains(actor) ) continue;
+			hitActors.Add(actor);
 			
 			// Characters on this one's own layer are skipped, and Ben10 and Rook never damage each
 			// other.
