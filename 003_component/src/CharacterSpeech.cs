@@ -104,6 +104,11 @@ public class CharacterSpeech : OmniverseEntity
     {
         transform.gameObject.SetActive(true);
         m_message.text = p_text.ToUpper();
+        var panel = m_content.GetComponent<UIPanel>();
+        if (panel)
+        {
+            panel.alpha = 1.0f;
+        }
         m_pos.Play(true);
         CancelInvoke("Hide");
         Invoke("Hide", p_hideTime);
