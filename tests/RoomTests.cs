@@ -141,6 +141,8 @@ public class RoomTests : LevelTest
 		Assert.Equal(GameModes.Exploration, View.GameMode);
 		foreach (DoorEntity door in room.Doors) Assert.False(door.BlockingCollider.enabled);
 		Assert.Null(chest.GetComponent<Chest>());
+		Seconds(10f);
+		Assert.False(chest.gameObject.activeSelf);
 		Assert.Empty(Engine.exceptions);
 	}
 

@@ -108,10 +108,10 @@ public class Chest : ActionEntity
         m_lightChest.gameObject.SetActive(false);
     }
 
-    IEnumerator EnsureImDisabled()
+    IEnumerator EnsureImDisabled(GameObject p_chest)
     {
         yield return new WaitForSeconds(10);
-        gameObject.SetActive( false );
+        p_chest.SetActive( false );
     }
 
     void Update()
@@ -166,9 +166,9 @@ public class Chest : ActionEntity
             da.Run();
         }
 
-        // The coroutine still runs after Destroy because Destroy takes effect at the end of the
-        // frame, and the object is hidden after 10 seconds.
+        // Destroying the component stops its own coroutines, so the application hides the object
+        // after 10 seconds.
         Destroy(this); // remove this component, not the entire object.
-        StartCoroutine(EnsureImDisabled());
+        application.StartCoroutine(EnsureImDisabled(gameObject));
     }
 }
