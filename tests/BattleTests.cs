@@ -129,11 +129,17 @@ public class BattleTests : LevelTest
 		Assert.Equal(80 + 5, Game.Score);
 		Assert.Equal(0.0, Profile.Xp);
 
+		// A second kill while that XP is pending scores its own XP alone.
+		SpawnEnemy(new Vector3(0f, 0f, 7f)).TakeDamage(1000f);
+		Seconds(1f);
+		Assert.Equal(160f, Game.m_xp);
+		Assert.Equal(2 * (80 + 5), Game.Score);
+
 		// Out of battle the XP drains into the profile at 35% a second; the heroes level up (the
 		// progression table's top level) with the stats of their curves there.
 		View.Disengage();
 		Seconds(3.5f);
-		Assert.Equal(80.0, Profile.Xp, 3);
+		Assert.Equal(160.0, Profile.Xp, 3);
 		Assert.Equal(25, Ben.Level);
 		Assert.Equal(25, Rook.Level);
 		Assert.Equal(BenData.MaxHealth, Ben.MaxHealth);
@@ -146,7 +152,7 @@ public class BattleTests : LevelTest
 		Seconds(1f);
 		Assert.True(enemy == null);
 		Assert.Equal(0f, Game.m_xp);
-		Assert.Equal(80 + 5 + 5, Game.Score);
+		Assert.Equal(2 * (80 + 5) + 5, Game.Score);
 
 		// Ben falls: Rook takes the focus. Rook falls too: the game is lost.
 		Ben.TakeDamage(10000f);

@@ -745,11 +745,12 @@ public class GameController : BaseController {
             p_enemy.Loot.Generate ();
         }
 
+        float xpBefore = m_xp;
         GiveXp ((int)p_enemy.Data.XP);
 
-        // The score gain is based on the pending XP pool after this kill's XP has been added, not
-        // on this enemy's XP alone, plus the enemy's fixed bonus.
-        Score += (int) (m_xp * application.Controller.Profile.Score.MonsterScoreMultiplier) + p_enemy.BonusScore;
+        // The score gain is based on the XP this kill added to the pending pool, plus the enemy's
+        // fixed bonus.
+        Score += (int) ((m_xp - xpBefore) * application.Controller.Profile.Score.MonsterScoreMultiplier) + p_enemy.BonusScore;
         if (application.UI) {
             application.UI.RemoveEnemyBar(p_enemy);
         }
