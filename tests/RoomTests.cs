@@ -117,11 +117,13 @@ public class RoomTests : LevelTest
 		StartLevel();
 		Chest chest = null;
 		WaveAction wave = null;
+		Counted left = null;
 		RoomEntity room = BuildRoom(GameModes.Boss, p_mode =>
 		{
 			wave = Wave(p_mode, "wave_1", true, 1);
 			Add<RewardAction>(p_mode.gameObject, "reward");
 			chest = BuildChest(p_mode.gameObject);
+			p_mode.LeaveModeActionList.Add(left = Add<Counted>(p_mode.gameObject, "left"));
 		});
 		Frames(2);
 		Assert.False(chest.gameObject.activeSelf);
@@ -139,6 +141,7 @@ public class RoomTests : LevelTest
 		Assert.True(heavy.gameObject.activeSelf);
 		Assert.Equal(3, View.Item.GetComponentsInChildren<GameItem>().Length);
 		Assert.Equal(GameModes.Exploration, View.GameMode);
+		Assert.Equal(1, left.runs);
 		foreach (DoorEntity door in room.Doors) Assert.False(door.BlockingCollider.enabled);
 		Assert.Null(chest.GetComponent<Chest>());
 		Seconds(10f);
@@ -744,6 +747,15 @@ public class RoomTests : LevelTest
 	}
 
 	#region Room
+	/// <summary>
+	/// An action that counts its runs.
+	/// </summary>
+	class Counted : GameAction
+	{
+		public int runs;
+		public override void OnAction() { runs++; }
+	}
+
 	/// <summary>
 	/// A room at RoomAt, ten units square, with a door on each side, under the level's scene
 	/// trigger; p_fill puts each mode's content under its GameModeTrigger. It is built inactive and

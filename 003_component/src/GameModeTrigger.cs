@@ -23,8 +23,8 @@ public class GameModeTrigger : GameTrigger
 			return;			
 		}		
 
-		// The first activation is the enter; every later activation runs the leave actions,
-		// because m_activated is never reset.
+		// An activation while inactive is the enter; an activation while active runs the leave
+		// actions and resets m_activated.
 		if (!m_activated)
 		{
 			m_activated = true;
@@ -46,6 +46,7 @@ public class GameModeTrigger : GameTrigger
 		}
 		else
 		{			
+			m_activated = false;
 			foreach(GameAction action in LeaveModeActionList)
 			{
 				action.Run();
@@ -72,8 +73,7 @@ public class GameModeTrigger : GameTrigger
 			Activate();
 		}
 
-		// Leave actions run on every frame the mode differs, since m_activated stays true after
-		// the first call.
+		// Leave actions run once when the mode differs, since the leave resets m_activated.
 		if (application.Game.GameMode != GameMode && m_activated)  
 		{
 			Activate();
