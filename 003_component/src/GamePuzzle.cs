@@ -35,8 +35,8 @@ public class GamePuzzle : OmniverseEntity
 	}
 	
 	/// <summary>
-	/// Order: achievement, success actions, OnSuccess, then complete actions; reward only when a
-	/// game controller exists.
+	/// Order: achievement, success actions, OnSuccess, then complete actions and OnComplete; reward
+	/// only when a game controller exists.
 	/// </summary>
 	public void Success()
 	{
@@ -53,6 +53,8 @@ public class GamePuzzle : OmniverseEntity
 		{
 			CompleteActionList[i].Run();
 		}
+		
+		OnComplete();
 		
 		if(application.Controller.Game != null)
 		{
@@ -81,6 +83,8 @@ public class GamePuzzle : OmniverseEntity
 		{
 			CompleteActionList[i].Run();
 		}
+		
+		OnComplete();
 		
 		StartCoroutine(EnsureImDisabled());
 	}	
