@@ -321,7 +321,7 @@ public class GameView : OmniverseEntity, TouchReceiver.IHandler, IComparable<Tou
 	/// </summary>
 	public void UpdateActor(CharacterType type)
 	{
-		if (!playerActors.ContainsKey(type))
+		if (!playerActors.ContainsKey(type) || playerActors[type] == null)
 		{
 			this.StartCoroutine(UpdateActorInparts(type));
 		}
@@ -860,7 +860,7 @@ public class GameView : OmniverseEntity, TouchReceiver.IHandler, IComparable<Tou
 		if (application.UI != null && application.UI.IsMouseOver) 
 			return;
 
-		if (application.UI.Modal.BattlePauseScreen.gameObject.activeInHierarchy)
+		if (application.UI != null && application.UI.Modal.BattlePauseScreen.gameObject.activeInHierarchy)
 			return; 
 
 		// Any touch, including one that switches focus, puts time back to normal speed.
