@@ -248,6 +248,7 @@ public class HUDBattle : OmniverseEntity
         // Cancels any Deactivate still pending from Hide, so a quick Hide then Show does not
         // switch the panels off after they have slid back in.
         CancelInvoke("Deactivate");
+        m_hideCardsVersion++;
 
         m_stats.transform.gameObject.SetActive(true);
         m_omnitrix.transform.gameObject.SetActive(true);
@@ -323,7 +324,8 @@ public class HUDBattle : OmniverseEntity
 
     /// <summary>
     /// Listeners are removed at once, so clicks during the fade-out do nothing. The cards
-    /// themselves are hidden one second later, after the tween has finished.
+    /// themselves are hidden one second later, after the tween has finished, unless Show has
+    /// come first.
     /// </summary>
     private void HideCards()
     {
@@ -336,8 +338,10 @@ public class HUDBattle : OmniverseEntity
             m_rookCardsList[i].RemoveListener(OmniverseUIEvent.HUDItemSelect, this.ItemClickHandler);
             m_benCardsList[i].RemoveListener(OmniverseUIEvent.HUDItemSelect, this.ItemClickHandler);
         }
+        int version = ++m_hideCardsVersion;
         Utils.InvokeLater(1f, () => 
         {
+            if (version != m_hideCardsVersion) return;
             for (int i = 0; i < 3; i++)
             {
                 m_benCardsList[i].Hide();
@@ -951,4 +955,6 @@ public class HUDBattle : OmniverseEntity
     private bool m_isLoaded;
 
     private bool m_firstTime = false;
+
+    private int m_hideCardsVersion;
 }
