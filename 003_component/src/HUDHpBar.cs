@@ -71,8 +71,8 @@ public class HUDHpBar : OmniverseEntity {
 		}
 
 		/// <summary>
-		/// The bar counts as shown while its base sprite has non-zero alpha. If that alpha is 0,
-		/// Update calls Show(Character.Boss).
+		/// The bar counts as shown while its base sprite has non-zero alpha. If that alpha is 0 on a
+		/// bar that is not an enemy or miniboss bar, Update calls Show(Character.Boss).
 		/// </summary>
 		private bool Showing
 		{
@@ -128,6 +128,8 @@ public class HUDHpBar : OmniverseEntity {
 
 		public void ChangePortrait(string p_sprite)
 		{
+			if (m_portrait == null)
+				return;
 			m_portrait.spriteName = p_sprite;
 		}
 
@@ -208,7 +210,7 @@ public class HUDHpBar : OmniverseEntity {
 				return;
 			}
 
-			if (!Showing)
+			if (!Showing && m_characterType != Character.Enemy && m_characterType != Character.Miniboss)
 				Show(Character.Boss);
 
 			if (!Target.IsBoss)
