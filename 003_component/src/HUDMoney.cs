@@ -83,8 +83,18 @@ public class HUDMoney : OmniverseEntity {
 				// See if curernt value is not equal to actual, then update
 				if (CurrentCredits < application.Controller.Profile.Data.Money.Credits)
 					UpdateCredits();
+				else if (CurrentCredits > application.Controller.Profile.Data.Money.Credits)
+				{
+					CurrentCredits = application.Controller.Profile.Data.Money.Credits;
+					m_credits.text = CurrentCredits.ToString("000000");
+				}
 				if (CurrentGems < application.Controller.Profile.Data.Money.Gems)
 					UpdateCredits();
+				else if (CurrentGems > application.Controller.Profile.Data.Money.Gems)
+				{
+					CurrentGems = application.Controller.Profile.Data.Money.Gems;
+					m_gems.text = CurrentGems.ToString("000000");
+				}
 			}
 			else
 			{
