@@ -26,7 +26,8 @@ public class HealBuff : GameBuff
             m_effect.transform.localPosition = Vector3.zero;
             // Effect height follows the mesh bounds; a target without a skinned mesh leaves ren
             // null.
-            m_effect.transform.localScale = new Vector3(1,ren.bounds.size.y,1);
+            if (ren != null)
+                m_effect.transform.localScale = new Vector3(1,ren.bounds.size.y,1);
         }
 	}
 	
