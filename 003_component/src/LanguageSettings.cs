@@ -11,6 +11,16 @@ public class LanguageSettings : MonoBehaviour
   {
     transform.FindChild("Panel").gameObject.SetActive(true);
 
+    for (int i = TargetGrid.transform.childCount - 1; i >= 0; i--)
+    {
+      Transform child = TargetGrid.transform.GetChild(i);
+      if (child != TemplateItem.transform && child.GetComponent<LanguageSelectionItem>() != null)
+      {
+        child.parent = null;
+        Destroy(child.gameObject);
+      }
+    }
+
     int letter = 0;
     foreach (string language in SupportedLanguages)
     {
