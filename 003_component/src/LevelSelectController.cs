@@ -682,7 +682,7 @@ public class LevelSelectController : BaseController
         } else {
             if (m_swyping){
                 m_swyping = false;
-                float myAngle = Vector3.Angle(CameraTransform.forward, startDir);
+                float myAngle = Vector3.Angle(CameraTransform.forward, startDir) * Mathf.Sign(Vector3.Cross(startDir, CameraTransform.forward).y);
                 // On release the leftover angle to the checkpoint adds to the inertia; beyond ±0.3
                 // it steps one planet, never wrapping past either end.
                 m_swypeInertia += myAngle * 0.25f / 18f;
