@@ -193,9 +193,9 @@ public class LevelSelectionScreen : OmniverseEntity {
 
     #region Planet methods
     public void ShowPlanetInfo(WorldID p_worldID = WorldID.Diamond, bool p_resetLevel = false) {
-        // Asking again for the world already shown does nothing, so tweens and listeners are not
-        // replayed.
-        if (m_worldID == p_worldID) return;
+        // Asking again for the world already shown does nothing unless a reset is requested, so
+        // tweens and listeners are not replayed.
+        if (!m_firstTween && !p_resetLevel && m_worldID == p_worldID) return;
 
         m_currentLevel = m_worldColors[(int)p_worldID].ID;
 
@@ -310,7 +310,9 @@ public class LevelSelectionScreen : OmniverseEntity {
 
             // This runs inside the loop, so the selection is applied once per item; the final
             // result equals a single call.
-            if (p_resetLevel) {
+            if (_isWorldLocked && _currentWorld != WorldID.Forest) {
+                SelectLevel(-1);
+            } else if (p_resetLevel) {
                 SelectLevel(0);
             } else {
                 SelectLevel(CurrentLevelSelected);
