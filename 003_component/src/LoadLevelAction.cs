@@ -26,10 +26,10 @@ public class LoadLevelAction : GameAction
 	
 	void Update()
 	{
-		// m_triggered is never cleared, so LoadLevel is called on every frame after the fade until
-		// the scene changes.
+		// m_triggered is cleared before loading, so LoadLevel is called once after the fade.
 		if (m_triggered && TransitionControllerNGUI.IsFadeOutFinished())
 		{
+			m_triggered = false;
 			application.LoadLevel(Level, CleanLastScene, Arguments.ToArray());
 		}
 	}
