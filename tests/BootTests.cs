@@ -222,6 +222,10 @@ public class BootTests : EngineTest
 		BootWithScenes();
 
 		Assert.Equal(new[] { "text_Login", "text_PlayAsGuest", "text_LoginWarning" }, System.Array.ConvertAll(m_loginLabels, p_label => p_label.text));
+		Assert.Equal("main", Application.loadedLevelName);
+
+		m_login.SendMessage("OnGuestClick");
+		Frames(3);
 		Assert.Equal("main", TargetLevel.From);
 		Assert.Equal(p_scene, Application.loadedLevelName);
 		Assert.Empty(Engine.exceptions);
@@ -243,7 +247,10 @@ public class BootTests : EngineTest
 		Frames(3);
 
 		Assert.Equal(new[] { "AchievementModule.onOpenWindow(login)" }, calls);
-		Assert.Empty(m_loginLabels[2].text);
+		Assert.Equal("main", Application.loadedLevelName);
+
+		// The game goes on once the profile loader reports back.
+		Frames(60);
 		Assert.Equal(Program.TitleScene, Application.loadedLevelName);
 		Assert.Empty(Engine.exceptions);
 	}

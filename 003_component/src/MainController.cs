@@ -20,6 +20,7 @@ public class MainController : BaseController
 
     private bool m_login;
     private bool m_enabledButtons;
+    private bool m_trackedInit;
     #endregion
 
     #region Public Methods
@@ -30,7 +31,7 @@ public class MainController : BaseController
 
     private void Start()
     {
-        Logged(false);
+        m_login = false;
     }
 
     public void OnGUI()
@@ -75,7 +76,10 @@ public class MainController : BaseController
         if (Movie.State != MovieController.States.FINISHED)
             return;
 
-        CNGameTracking.Track("INIT");
+        if (!m_trackedInit) {
+            m_trackedInit = true;
+            CNGameTracking.Track("INIT");
+        }
 
         if (ProfileController.IsLogged || m_login) {
             if (m_enabledButtons) {
