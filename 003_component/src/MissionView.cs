@@ -21,6 +21,7 @@ public class MissionView : OmniverseEntity
 
 	public void Show()
 	{
+		gameObject.SetActive(true);
 		GetComponent<TweenScale>().Reset();
 
         UISprite baseSprite = transform.FindChild("base").GetComponent<UISprite>();
