@@ -107,12 +107,22 @@ public class MissionsScreen : OmniverseEntity
 	}
 	#endregion
 	
+    private Color[] m_fillColors;
+
     private void UpdateProgress(int p_missions)
     {
-        for (int i = 0; i < p_missions; i++)
+        if (m_fillColors == null)
+        {
+            m_fillColors = new Color[5];
+            for (int i = 0; i < 5; i++)
+            {
+                m_fillColors[i] = transform.FindChild("progress/fill_" + i).gameObject.GetComponent<UISprite>().color;
+            }
+        }
+        for (int i = 0; i < 5; i++)
         {
             var currentFill = transform.FindChild("progress/fill_" + i).gameObject.GetComponent<UISprite>();
-            currentFill.color = new Color(1f,1f,1f,1f);
+            currentFill.color = i < p_missions ? new Color(1f,1f,1f,1f) : m_fillColors[i];
         }
     }
 	private void UpdateReward()
