@@ -631,8 +631,12 @@ public class MenuTests : LevelTest
 		Frames(31);
 		Assert.False(blocking.gameObject.activeSelf);
 
+		// Shown once without its close button, it gets it back when shown the usual way.
+		m_modals.ShowGenericModalWithoutClose("wait", (int)ModalGeneric.ModalPosition.TopLeft);
+		Assert.False(Shown(m_modals.Generic, "content/close_btn"));
 		m_modals.ShowGenericModal("hello", (int)ModalGeneric.ModalPosition.TopLeft);
 		ModalGeneric generic = m_modals.Generic;
+		Assert.True(Shown(generic, "content/close_btn"));
 		Assert.Equal("HELLO", Text(generic, "content/message"));
 		Assert.Equal(UIAnchor.Side.TopLeft, generic.GetComponent<UIAnchor>().side);
 		Assert.Equal(new Vector3(420, -300, 0), generic.transform.FindChild("content").localPosition);

@@ -96,8 +96,8 @@ public class ModalGeneric : OmniverseEntity
     public void Show(string p_message, ModalPosition p_pos, bool p_hideClose)
     {
         transform.gameObject.SetActive(true);
-        m_close.transform.gameObject.SetActive(!p_hideClose);
         Show(p_message, p_pos);
+        m_close.transform.gameObject.SetActive(!p_hideClose);
     }
 
     public void Show(string p_message, string p_image, ModalPosition p_pos)
@@ -112,6 +112,8 @@ public class ModalGeneric : OmniverseEntity
     public void Show(string p_message, ModalPosition p_pos, float p_fadeOutTime = 0)
     {
         transform.gameObject.SetActive(true);
+
+        m_close.transform.gameObject.SetActive(true);
 
         // Starts transparent so the alpha tween fades in from zero.
         m_alpha.alpha = 0;
