@@ -108,9 +108,9 @@ public class NewItemModal : OmniverseEntity
 
     private void Deactivate()
     {
-        // The gem particle is not turned off here, so it stays active until the object itself is
-        // disabled.
+        // All card particles are turned off here before the object itself is disabled.
         m_content.transform.FindChild("new_alien_particle").gameObject.SetActive( false );
+        m_content.transform.FindChild("gem_particle").gameObject.SetActive( false );
         m_content.transform.FindChild("new_weapon_particle").gameObject.SetActive( false );
         transform.gameObject.SetActive( false );
         application.UI.Modal.ShowBackground( false );
