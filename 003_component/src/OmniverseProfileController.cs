@@ -943,6 +943,7 @@ public class OmniverseProfileController : OmniverseEntity
 
 		CompleteResearch(currentResearch);
 		Data.ResearchQueue.RemoveAt(0);
+		Data.ResearchTimer = 0.0;
 
 		SpendMoney(price, p_currency);
 
@@ -1145,8 +1146,8 @@ public class OmniverseProfileController : OmniverseEntity
 		}
 
 		int randomIndex = 0;
-		// Until the RP tutorial is played, XLR8 is always picked. It must be in the list, because
-		// FindIndex returns -1 when it is missing.
+		// Until the RP tutorial is played, XLR8 is picked when it is in the list; when it is
+		// missing, the pick is random.
 		if (!application.Controller.Profile.Data.PlayedRPTutorial)
 		{
 			randomIndex = remainingCards.FindIndex(
@@ -1154,6 +1155,10 @@ public class OmniverseProfileController : OmniverseEntity
 				{
 					return alien is AlienCard && ((AlienCard)alien).Type == CharacterType.XLR8;
 				});
+			if (randomIndex < 0)
+			{
+				randomIndex = UnityEngine.Random.Range(0, remainingCards.Count);
+			}
 		}
 		else
 		{
