@@ -28,6 +28,6 @@ public class ParticleSpawn : MonoBehaviour
 		particleGo.transform.parent = this.transform;
         particle.Play();
 		// The extra second allows particles already emitted to finish before destruction.
-		Destroy(particle.gameObject, particle.duration + 1.0f);
+		Destroy(particleGo, particle.duration + 1.0f);
 	}
 }
