@@ -36,6 +36,7 @@ public class PlayStreamedAudio : MonoBehaviour
         
         AudioSource audioSource = proxy.AddComponent<AudioSource>();
         audioSource.PlayOneShot(audioTrack);
+        Destroy(proxy, audioTrack.length);
         // Deactivating this object after the clip starts means enabling it again plays the sound
         // again.
         gameObject.SetActive(false);
