@@ -204,7 +204,7 @@ public class PlayerView : OmniverseEntity
         switch (FocusPlayerType)
         {
             case CharacterType.None:
-                break;
+                return;
 
             case CharacterType.Rook:
                 Focus = Ben10;
@@ -215,8 +215,7 @@ public class PlayerView : OmniverseEntity
                 break;
         }
 
-        // Focus is assumed non-null here; reaching this line with the None case would dereference
-        // a null focus.
+        // Focus is non-null here, since the None case returns above.
         DebugLog("Switching to " + Focus.name);
 
         if (application.Game.GameMode == GameModes.World)
