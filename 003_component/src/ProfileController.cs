@@ -285,7 +285,12 @@ public class ProfileController : OmniverseEntity
 
         // On timeout, the pending request's failure callback is raised, with null for a cookie, so
         // the loader chain still moves on.
-        switch (m_lastJSCall)
+        string lastCall = m_lastJSCall;
+        string cookieName = m_cookieName;
+        m_cookieName = string.Empty;
+        ResetJSRequest();
+
+        switch (lastCall)
         {
             case LOGIN_REQUEST:
                 OnLogin(false);
@@ -294,23 +299,20 @@ public class ProfileController : OmniverseEntity
                 OnAuthorization(false);
                 break;
             case COOKIE_REQUEST:
-                if (m_cookieName.Equals(TEGID_COOKIE))
+                if (cookieName.Equals(TEGID_COOKIE))
                 {
                     OnTEGIdReceived(null);
                 }
-                else if (m_cookieName.Equals(AUTHID_COOKIE))
+                else if (cookieName.Equals(AUTHID_COOKIE))
                 {
                     OnAuthIdReceived(null);
                 }
-                else if (m_cookieName.Equals(AUTHPASS_COOKIE))
+                else if (cookieName.Equals(AUTHPASS_COOKIE))
                 {
                     OnAuthPassReceived(null);
                 }
                 break;
         }
-
-        m_cookieName = string.Empty;
-        ResetJSRequest();
     }
 
     private void ResetJSRequest()
@@ -567,10 +569,10 @@ public class ProfileController : OmniverseEntity
             return;
         }
 
-        OnTEGIdReceived(p_result);
-        // Cleared after the handler, so handlers that start the next cookie request set the new
-        // name before this line wipes it.
+        // Cleared before the handler, so handlers that start the next cookie request keep the new
+        // name.
         m_cookieName = string.Empty;
+        OnTEGIdReceived(p_result);
     }
 
     private void AuthIdResult(string p_result)
@@ -580,8 +582,8 @@ public class ProfileController : OmniverseEntity
             return;
         }
 
-        OnAuthIdReceived(p_result);
         m_cookieName = string.Empty;
+        OnAuthIdReceived(p_result);
     }
 
     private void AuthPassResult(string p_result)
@@ -591,8 +593,8 @@ public class ProfileController : OmniverseEntity
             return;
         }
 
-        OnAuthPassReceived(p_result);
         m_cookieName = string.Empty;
+        OnAuthPassReceived(p_result);
     }
 
     #endregion
