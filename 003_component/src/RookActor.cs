@@ -213,7 +213,7 @@ public class RookActor : PlayerActor
 
     protected override void Update()
     {
-        if (CurrentState == CharacterState.Death)
+        if (CurrentState == CharacterState.Death && !MovingWeapon)
         {
             SheathWeapon(.1f); //Fix for task#1244
         }
@@ -314,7 +314,7 @@ public class RookActor : PlayerActor
         
         }
 
-        if (CurrentState == CharacterState.Death) 
+        if (CurrentState == CharacterState.Death && !MovingWeapon) 
         {
             SheathWeapon(.1f);
         }
