@@ -241,8 +241,8 @@ public class ScriptActionMethod
         List<ScriptActionMethod.Parameter> parameter_list = ParameterList;
         for (int index = 0; index < parameter_list.Count; index++)
         {
-            // A null type from an undefined parameter is added to the type array used for the
-            // lookup.
+            // A null type from an undefined parameter is added to the type array, and the typed
+            // lookup is then skipped.
             cache.Add(parameter_list[index].GetDataType());
             data.Add(parameter_list[index].GetData());
         }
@@ -251,7 +251,7 @@ public class ScriptActionMethod
         method = script.GetType().GetMethod(Method, new Type[]{});
         if (method == null)
         {
-            method = script.GetType().GetMethod(Method, cache.ToArray());
+            method = cache.Contains(null) ? null : script.GetType().GetMethod(Method, cache.ToArray());
             if (method == null)
             {
                 Debug.Log("TriggerAction> Target [" + Target.name + "][" + Script + "] method [" + Method + "] does not exist.");
