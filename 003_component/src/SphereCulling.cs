@@ -40,8 +40,9 @@ public class SphereCulling : OmniverseEntity {
             var t_parent = p_collider.transform.parent;
             if (t_parent == null) return;
 
-            var t_renderer = t_parent.GetComponentInChildren<MeshRenderer>();
-            if (t_renderer == null) return;
+            var t_renderers = t_parent.GetComponentsInChildren<MeshRenderer>(true);
+            if (t_renderers.Length == 0) return;
+            var t_renderer = t_renderers[0];
 
             t_renderer.gameObject.SetActive(p_visible);
         }
