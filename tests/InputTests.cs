@@ -18,7 +18,7 @@ public class InputTests : LevelTest
 		public int CompareTo(TouchReceiver.IHandler p_other) { return Priority.CompareTo(p_other.Priority); }
 		public void OnTouchDown(Vector2 p_position) { calls.Add("down " + p_position); }
 		public void OnHold(Vector2 p_first, Vector2 p_position) { calls.Add("hold " + p_first + " " + p_position); }
-		public void OnTouchUp(List<Vector2> p_positions) { calls.Add("up " + p_positions[p_positions.Count - 1]); }
+		public void OnTouchUp(List<Vector2> p_positions) { calls.Add("up " + p_positions[0] + " " + p_positions[p_positions.Count - 1]); }
 		public void OnKey(KeyboardReceiver p_receiver) { calls.Add("key"); }
 		public void OnKeyDown(KeyCode p_key) { calls.Add("keydown " + p_key); }
 		public void OnKeyUp(KeyCode p_key) { calls.Add("keyup " + p_key); }
@@ -138,13 +138,15 @@ public class InputTests : LevelTest
 		Mouse(160f, 230f, true);
 		Mouse(170f, 240f, false);
 		Frames(2);
-		Assert.Equal(new[] { "down (100.0, 200.0)", "hold (100.0, 200.0) (160.0, 230.0)", "up (170.0, 240.0)" }, handler.calls);
+		Assert.Equal(new[] { "down (100.0, 200.0)", "hold (100.0, 200.0) (160.0, 230.0)", "up (100.0, 200.0) (170.0, 240.0)" }, handler.calls);
 
-		// A HUD button blocks the touches before the release: the press is not taken as a tap.
+		// A HUD button blocks the touches before the release: the press is not taken as a tap,
+		// and no new press starts while the button stays down.
 		handler.calls.Clear();
 		Mouse(300f, 300f, true);
 		Mouse(300f, 300f, true);
 		TouchReceiver.BlockTouches();
+		Mouse(300f, 300f, true);
 		Mouse(300f, 300f, false);
 		Frames(1);
 		Assert.Equal(new[] { "down (300.0, 300.0)" }, handler.calls);

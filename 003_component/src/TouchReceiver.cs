@@ -41,8 +41,7 @@ public class TouchReceiver : InputReceiver<TouchReceiver.IHandler>
     /// </summary>
     public void BlockAllTouches()
     {
-        // This only resets the state to None. If the button is still held on the next frame, a new
-        // press starts, because m_IsTouchBlocked is never set here.
+        // This resets the state to None and blocks new presses until the button is released.
         TouchFSM.BlockTouch();
     }
 
@@ -154,6 +153,7 @@ public class TouchReceiver : InputReceiver<TouchReceiver.IHandler>
         public void BlockTouch()
         {
             m_CurrentState = State.None;
+            m_IsTouchBlocked = true;
         }
 
         /// <summary>
@@ -176,9 +176,13 @@ public class TouchReceiver : InputReceiver<TouchReceiver.IHandler>
         {
             // Drops samples left over once the button is up while no press is active, so a new
             // press starts with an empty buffer.
-            if (!m_IsDown && m_PositionBuffer.Count > 0)
+            if (!m_IsDown && m_CurrentState == State.None && m_PositionBuffer.Count > 0)
             {
                 m_PositionBuffer.Clear();
+            }
+            if (!m_IsDown)
+            {
+                m_IsTouchBlocked = false;
             }
 
             switch (m_CurrentState)
