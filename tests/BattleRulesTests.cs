@@ -494,6 +494,13 @@ public class BattleRulesTests : LevelTest
 		Seconds(1f);
 		Assert.False(tower.Laser.activeSelf);
 		Assert.Equal(health - 2f * 14.25f, Ben.Health, 3);
+
+		// A dead Rook nearer to it does not keep it off Ben in reach.
+		Rook.SetPosition(new Vector3(-10f, 0f, 0f));
+		Rook.TakeDamage(10000f);
+		Ben.SetPosition(new Vector3(-7f, 0f, 0f));
+		Seconds(0.5f);
+		Assert.True(tower.Laser.activeSelf);
 		Assert.Empty(Engine.exceptions);
 	}
 

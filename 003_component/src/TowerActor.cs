@@ -46,9 +46,9 @@ public class TowerActor : CharacterActor
         float distBen10 = Vector3.Distance(transform.position, ben10.position);
         float distRook = Vector3.Distance(transform.position, rook.position);
 
-        // Only the closer hero is considered; if it is the Rook and out of reach or dead, the
-        // farther Ben10 is not tried.
-        if (distBen10 < distRook && !application.Game.Player.Ben10.IsDead)
+        // Only the closer living hero is considered; if it is out of reach, the farther one is
+        // not tried.
+        if (!application.Game.Player.Ben10.IsDead && (distBen10 < distRook || application.Game.Player.Rook.IsDead))
         {
             if (distBen10 < m_defaultAttack.Reach)
             {
