@@ -32,7 +32,10 @@ using jaldatec.system;
         public override void OnComplete()
         {
             jaldatec.system.Activity.Remove(this);
-            Module.application.Controller.Achievement.OnGameEvent -= OnEvent;
+            if (Module.application.Controller.Achievement)
+            {
+                Module.application.Controller.Achievement.OnGameEvent -= OnEvent;
+            }
         }
 
         void OnEvent(GameEvent p_event)
