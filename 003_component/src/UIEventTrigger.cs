@@ -46,9 +46,13 @@ public class UIEventTrigger : DefaultTrigger
 		
 		for(int index = 0; index < EventFlags.Count; index++)
 		{
-			// Listeners are removed from application.UI, while they were added to
-			// application.UI.Modal.Generic.
-			application.UI.RemoveListener(EventFlags[index], OnEvent);			
+			// Listeners are removed from the same dispatcher they were added to.
+			switch(TargetUI)
+			{
+				case TargetUIFlag.ModalGeneric:
+				application.UI.Modal.Generic.RemoveListener(EventFlags[index], OnEvent);
+				break;
+			}
 		}
 	}
 	
