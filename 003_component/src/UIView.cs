@@ -66,9 +66,9 @@ public class UIView : OmniverseEntity
     
     public bool IsMouseOver
     {
-    	// Reads both Hud and MainMenu, so it assumes the HUD exists; Hud returns null once hasHUD
-    	// is false.
-    	get { return Hud.IsMouseOver || MainMenu.IsMouseOver; }
+    	// Reads both Hud and MainMenu; Hud returns null once hasHUD is false, and is then
+    	// treated as not under the mouse.
+    	get { return (Hud != null && Hud.IsMouseOver) || MainMenu.IsMouseOver; }
     }
     private bool hasHUD = true;
     
@@ -194,7 +194,7 @@ public class UIView : OmniverseEntity
 
 	public void Update()
 	{
-		if(application && application.UI && application.UI.Hud != null && application.Game.PlayerSpawned && application.Game.Player.Ben10 != null && application.Game.Player.Rook != null)
+		if(application && application.UI && application.UI.Hud != null && application.Game != null && application.Game.PlayerSpawned && application.Game.Player.Ben10 != null && application.Game.Player.Rook != null)
 		{
 			PlayerActor player = application.Game.Player.Ben10;
 			Hud.Ben10Hp.Target = player;
@@ -264,7 +264,8 @@ public class UIView : OmniverseEntity
 			{
 				AttackType type = slot.Type;
 				AttackData att = application.Game.Player.Rook.GetAttack(type);
-				Hud.SetItemCoolDown(cardSlot, 1 - att.CoolDownRatio);
+				if (att != null)
+					Hud.SetItemCoolDown(cardSlot, 1 - att.CoolDownRatio);
 			}
 
 			cardSlot = cardSlot + 1;
