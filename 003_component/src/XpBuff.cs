@@ -26,7 +26,10 @@ public class XpBuff : GameBuff
             m_effect.transform.localPosition = Vector3.zero;
             // Effect height follows the mesh bounds; a target without a skinned mesh leaves ren
             // null.
-            m_effect.transform.localScale = new Vector3(1, ren.bounds.size.y, 1);
+            if (ren)
+            {
+                m_effect.transform.localScale = new Vector3(1, ren.bounds.size.y, 1);
+            }
 
             if(Target.application && Target.application.Controller && Target.application.Controller.Game)
             {
