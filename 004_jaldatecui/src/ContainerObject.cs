@@ -235,8 +235,8 @@ namespace jaldatec.ui
 
         public void AddChildAt(int p_index, DisplayObject p_child)
         {
-            // Clamped to the current range; an empty list clamps to 0.
-            p_index = Mathf.Clamp(p_index, 0, numChildren-1);
+            // Clamped to the current range plus the end position; an empty list clamps to 0.
+            p_index = Mathf.Clamp(p_index, 0, numChildren);
 
             var hierarchy = m_hierarchy;
             var index = hierarchy.IndexOf(p_child);
@@ -261,7 +261,7 @@ namespace jaldatec.ui
             {
                 // Already a child: only its position in the order changes.
                 hierarchy.Remove(p_child);
-                hierarchy.Insert(p_index, p_child);
+                hierarchy.Insert(Mathf.Min(p_index, hierarchy.Count), p_child);
             }
 
             RefreshHierarchyName();
