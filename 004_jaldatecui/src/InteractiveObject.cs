@@ -60,9 +60,8 @@ namespace jaldatec.ui
 
       string groupName = p_target.m_tabGroup;
 
-      // The key lookup comes first, so a null group name makes ContainsKey throw before
-      // IsNullOrEmpty is reached.
-      if( !m_tabGroupTable.ContainsKey( groupName ) || String.IsNullOrEmpty( groupName ) )
+      // The empty check comes first, so a null group name never reaches ContainsKey.
+      if( String.IsNullOrEmpty( groupName ) || !m_tabGroupTable.ContainsKey( groupName ) )
         return null;
 
       List< InteractiveObject > tabGroup = m_tabGroupTable[ groupName ];
