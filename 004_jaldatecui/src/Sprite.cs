@@ -52,12 +52,15 @@ namespace jaldatec.ui
           return;
         }
 
+        if( m_filter != null )
+          return;
+
         m_filter = gameObject.AddComponent< MeshFilter >();
         gameObject.AddComponent< MeshRenderer >();
 
-        renderer.sharedMaterial = material;
-        // Assigning mainTexture changes the shared material, so every user of it sees the new
-        // texture.
+        renderer.sharedMaterial = new Material( material );
+        // The renderer holds its own copy of the material, so assigning mainTexture affects only
+        // this sprite.
         renderer.sharedMaterial.mainTexture = texture;
  
         BuildMesh();
@@ -186,6 +189,11 @@ namespace jaldatec.ui
           return;
 
         m_texture = value;
+
+        if( meshEnabled && renderer != null )
+          renderer.sharedMaterial.mainTexture = value;
+
+        SetDirtyFlag( DirtyFlag.MATERIAL );
       }
     }
 

@@ -9,6 +9,13 @@ namespace UnityEngine
 	{
 		Dictionary<string, object> m_properties = new Dictionary<string, object>();
 
+		public Material() {}
+
+		public Material(Material p_source)
+		{
+			m_properties = new Dictionary<string, object>(p_source.m_properties);
+		}
+
 		public Texture mainTexture
 		{
 			get { return GetTexture("_MainTex"); }
