@@ -108,9 +108,9 @@ public class SuperSlamwormActor : SlamwormActor
 		float ben10Distance = Vector3.Distance(transform.position, ben10.position);
 		float rookDistance = Vector3.Distance(transform.position, rook.position);
 
-		// On equal distances Rook is checked. A nearer dead Ben10 means no target, even if Rook is
-		// in reach.
-		if (ben10Distance < rookDistance && !application.Game.Player.Ben10.IsDead)
+		// Only the closer living hero is considered; if it is out of reach, the farther one is
+		// not tried.
+		if (!application.Game.Player.Ben10.IsDead && (ben10Distance < rookDistance || application.Game.Player.Rook.IsDead))
 		{
 			if (ben10Distance < m_defaultAttack.Reach)
 			{
