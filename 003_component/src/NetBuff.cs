@@ -49,8 +49,9 @@ public class NetBuff : GameBuff
             }
 
             // Fits the mesh footprint slightly inside its width and scales height by HeightScale,
-            // e.g. size 2 and default 0.5 give 1.9 by 2.2.
-            Vector3 scale = new Vector3(ren.bounds.size.x * 0.95f, ren.bounds.size.y * HeightScale * 2.2f, ren.bounds.size.z * 0.95f); 
+            // e.g. size 2 and default 0.5 give 1.9 by 2.2; a target without a skinned mesh keeps
+            // the effect's own scale.
+            Vector3 scale = ren ? new Vector3(ren.bounds.size.x * 0.95f, ren.bounds.size.y * HeightScale * 2.2f, ren.bounds.size.z * 0.95f) : m_effect.transform.localScale; 
             if(Target.GetComponentInChildren<RookActor>() != null)
             {
                 // Rook actors use a fixed net size instead of their bounds.
