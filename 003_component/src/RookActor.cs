@@ -215,7 +215,7 @@ public class RookActor : PlayerActor
     {
         if (CurrentState == CharacterState.Death && !MovingWeapon)
         {
-            SheathWeapon(.1f); //Fix for task#1244
+            SheathWeapon(.1f);
         }
 
         base.Update();
