@@ -216,13 +216,7 @@ public class Automaton : CharacterActor
     public void Summon(int p_min, int p_max)
     {
         // randomize list
-        for (int i = SpawnList.Count - 1; i > 0; i--)
-        {
-            int j = Random.Range(0, i + 1);
-            SpawnAction tmp = SpawnList[i];
-            SpawnList[i] = SpawnList[j];
-            SpawnList[j] = tmp;
-        }
+        Utils.Shuffle(SpawnList);
         m_summonIndex = 0;
         m_summonCount = Random.Range(p_min, p_max);
 

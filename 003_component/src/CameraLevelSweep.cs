@@ -72,13 +72,7 @@ public class CameraLevelSweep : OmniverseEntity {
                 re.direction = Quaternion.AngleAxis( 90 * UnityEngine.Random.Range( 0, 4 ), Vector3.up ) * Vector3.forward;
                 RoomsToSweep.Add( re );
             }
-            // Shuffles the generated list.
-            for( int i = RoomsToSweep.Count - 1; i > 0; i-- ) {
-                int j = UnityEngine.Random.Range( 0, i + 1 );
-                RoomEntry tmp = RoomsToSweep[i];
-                RoomsToSweep[i] = RoomsToSweep[j];
-                RoomsToSweep[j] = tmp;
-            }
+            Utils.Shuffle( RoomsToSweep );
         }
 
         if( NarratorAction != null && Duration < 0.1f ) {

@@ -104,4 +104,16 @@ public class Utils : MonoBehaviour
 		return p_list[UnityEngine.Random.Range(0, p_list.Count)];
 	}
 	
+	public static void Shuffle<T>(List<T> p_list)
+	{
+		// Each entry swaps with a random one at or before it, so every order is equally likely.
+		for (int i = p_list.Count - 1; i > 0; i--)
+		{
+			int j = UnityEngine.Random.Range(0, i + 1);
+			T tmp = p_list[i];
+			p_list[i] = p_list[j];
+			p_list[j] = tmp;
+		}
+	}
+	
 }
