@@ -218,12 +218,7 @@ public class SlamwormActor : CharacterActor
 		m_acidNextTargetIndex = m_acidNextTargetIndex % m_acidList.Count;
 		if (m_acidNextTargetIndex == 0)
 		{
-			m_acidList.Sort(delegate(Acid a, Acid b)
-			{
-				// Random.Range with ints excludes the max, so this returns only -1 or 0. It is a
-				// rough shuffle, not a uniform one.
-				return Random.Range(-1, 1);
-			});
+			Utils.Shuffle(m_acidList);
 		}
 
 		m_acidSpot = m_acidList[m_acidNextTargetIndex++];
