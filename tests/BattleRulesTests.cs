@@ -311,6 +311,12 @@ public class BattleRulesTests : LevelTest
 		Seconds(1f);
 		Assert.Equal(full - hit, enemy.Health, 3);
 		Assert.False(arrow.gameObject.activeSelf);
+		// Shot again from the pool near the end of its first ten seconds, it is not freed in flight.
+		Seconds(8.3f);
+		Assert.Same(arrow, Shoot(enemy));
+		Seconds(1f);
+		Assert.Equal(full - 2f * hit, enemy.Health, 3);
+		enemy.Health = full - hit;
 
 		// A fan: three arrows, 30 degrees apart.
 		ProjectileEntity fan = Projectile<ProjectileEntity>("fan");
@@ -477,17 +483,22 @@ public class BattleRulesTests : LevelTest
 		CapsuleCollider beam = Add<CapsuleCollider>(prefab.gameObject, "head/laser");
 		beam.direction = 2;
 		beam.height = 10f;
-		beam.radius = 0.5f;
+		beam.radius = 1f;
 		beam.transform.localPosition = new Vector3(0f, 0f, 5f);
 		prefab.Laser = beam.gameObject;
-		TowerActor tower = (TowerActor)UnityEngine.Object.Instantiate(prefab, new Vector3(-12f, 0f, 0f), Quaternion.LookRotation(Vector3.right));
+		TowerActor tower = (TowerActor)UnityEngine.Object.Instantiate(prefab, new Vector3(0f, 0f, -12f), Quaternion.identity);
 		Seconds(1f);
 		health = Ben.Health;
 		Assert.False(tower.Laser.activeSelf);
-		Ben.SetPosition(new Vector3(-7f, 0f, 0f));
+		// The beam burns up to its far end cap, where Rook stands (10 x 1 + 5, less 10%).
+		Rook.SetPosition(new Vector3(0f, 0f, -1.8f));
+		float rookHealth = Rook.Health;
+		Ben.SetPosition(new Vector3(0f, 0f, -7f));
 		Seconds(0.5f);
 		Assert.True(tower.Laser.activeSelf);
 		Assert.Equal(health - 14.25f, Ben.Health, 3);
+		Assert.Equal(rookHealth - 13.5f, Rook.Health, 3);
+		Rook.SetPosition(new Vector3(0f, 0f, -20f));
 		Seconds(1f);
 		Assert.Equal(health - 2f * 14.25f, Ben.Health, 3);
 		Ben.SetPosition(new Vector3(0f, 0f, 0f));
@@ -496,9 +507,9 @@ public class BattleRulesTests : LevelTest
 		Assert.Equal(health - 2f * 14.25f, Ben.Health, 3);
 
 		// A dead Rook nearer to it does not keep it off Ben in reach.
-		Rook.SetPosition(new Vector3(-10f, 0f, 0f));
+		Rook.SetPosition(new Vector3(0f, 0f, -10f));
 		Rook.TakeDamage(10000f);
-		Ben.SetPosition(new Vector3(-7f, 0f, 0f));
+		Ben.SetPosition(new Vector3(0f, 0f, -7f));
 		Seconds(0.5f);
 		Assert.True(tower.Laser.activeSelf);
 		Assert.Empty(Engine.exceptions);
@@ -825,7 +836,7 @@ public class BattleRulesTests : LevelTest
 		prefab.RecoverAnimation = Clip("slamworm_recover", 0.5f);
 		prefab.TauntAnimation = Clip("slamworm_taunt", 0.5f);
 		prefab.TauntAnimation.AddEvent(new AnimationEvent { functionName = "OnTauntComplete", time = 0.45f });
-		Node(prefab.gameObject, "spit");
+		Add<Acid>(prefab.gameObject, "spit/acid");
 		SetWorm(prefab, "m_tail", Node(prefab.gameObject, "tail").transform);
 		Transform neck = Node(prefab.gameObject, "neck").transform;
 		SetWorm(prefab, "m_neck", neck);
@@ -854,11 +865,14 @@ public class BattleRulesTests : LevelTest
 		Collider wormHead = worm.transform.FindChild("neck/head/touch").collider;
 		Assert.False(wormHead.enabled);
 
-		// It taunts, locks Ben, the nearer, and slams: he is in reach of its head, so he is hit
-		// (10 x 1 + 5, less 5%) and thrown, and it is ready again.
+		// It taunts, its neck keeping its line while no one is chosen, locks Ben, the nearer, and
+		// slams: he is in reach of its head, so he is hit (10 x 1 + 5, less 5%) and thrown, and it
+		// is ready again.
 		float health = Ben.Health;
 		worm.TauntAndAttack();
-		Seconds(0.7f);
+		Seconds(0.3f);
+		Assert.Equal(0f, Quaternion.Angle(Quaternion.identity, worm.transform.FindChild("neck").rotation), 1);
+		Seconds(0.4f);
 		Assert.Same(Ben.transform, worm.TargetLocked);
 		Seconds(1.2f);
 		Assert.Equal(health - 14.25f, Ben.Health, 3);
@@ -879,6 +893,14 @@ public class BattleRulesTests : LevelTest
 		Assert.False(wormHead.enabled);
 		Seconds(0.6f);
 		Assert.Equal(CharacterState.Idle, worm.CurrentState);
+
+		// Its acid burst spits from MinAcidCount up to MaxAcidCount times (this seed draws the top).
+		worm.MinAcidCount = 1;
+		worm.MaxAcidCount = 2;
+		worm.AcidDelay = 0.5f;
+		UnityEngine.Random.seed = 2;
+		Seconds(0.6f);
+		Assert.Equal(2, worm.AcidCount);
 		Assert.Empty(Engine.exceptions);
 	}
 

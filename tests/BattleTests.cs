@@ -154,6 +154,19 @@ public class BattleTests : LevelTest
 		Assert.Equal(0f, Game.m_xp);
 		Assert.Equal(2 * (80 + 5) + 5, Game.Score);
 
+		// Both beaten before, Octagon's body waits for Rhomboid's; any other enemy goes at once.
+		Profile.KilledOctagon = Profile.KilledRhomboid = true;
+		CharacterActor octagon = SpawnEnemy(Ben.transform.position + new Vector3(0f, 0f, 2f));
+		UI.RemoveEnemyBar(octagon);
+		Frames(1);
+		octagon.Type = CharacterType.Octagon;
+		octagon.TakeDamage(1000f);
+		enemy = SpawnEnemy(Ben.transform.position + new Vector3(0f, 0f, 2f));
+		enemy.TakeDamage(1000f);
+		Seconds(1f);
+		Assert.False(octagon == null);
+		Assert.True(enemy == null);
+
 		// Ben falls: Rook takes the focus. Rook falls too: the game is lost.
 		Ben.TakeDamage(10000f);
 		Frames(2);
@@ -250,7 +263,10 @@ public class BattleTests : LevelTest
 		Assert.Equal(Ben.MaxMana, Ben.Mana, 1);
 		Assert.Equal(1, Profile.GetConsumableAmount(ConsumableID.Mp100));
 
-		// Revive (key E): the fallen Rook stands up with half his health.
+		// Revive (key E): with both heroes standing it is not spent; the fallen Rook stands up
+		// with half his health.
+		Press(KeyCode.E);
+		Assert.Equal(1, Profile.GetConsumableAmount(ConsumableID.Revive));
 		Rook.TakeDamage(10000f);
 		Frames(2);
 		Assert.True(Rook.IsDead);
@@ -440,6 +456,14 @@ public class BattleTests : LevelTest
 		Assert.Equal(Ben.Health / Ben.MaxHealth, Hud.Ben10Hp.transform.FindChild("fill").GetComponent<UISprite>().fillAmount, 3);
 		Assert.Equal(Ben.Mana / Ben.MaxMana, Hud.BenMP, 2);
 		Assert.Equal(1f, Hud.RookMP, 3);
+		// At or below 40% the bar's alert pulses while Ben's mana comes back, and stops above it.
+		TweenColor manaAlert = Hud.transform.FindChild("bottom_anchor/content/stats/ben_mp/fill").GetComponent<TweenColor>();
+		Assert.Equal(UITweener.Style.PingPong, manaAlert.style);
+		Frames(1);
+		Assert.Equal(UITweener.Style.PingPong, manaAlert.style);
+		Ben.Mana = Ben.MaxMana / 2f;
+		Frames(1);
+		Assert.Equal(UITweener.Style.Once, manaAlert.style);
 
 		// Money: credits picked up show on the money display.
 		Profile.Money.Credits += 42;
@@ -493,9 +517,14 @@ public class BattleTests : LevelTest
 		Ben.TakeDamage(-10f);
 		Assert.Equal(BenData.Health - 37.5f, Ben.Health, 3);
 
-		// Rook's armour halves what is left after his defense of 10.
+		// Rook's armour halves what is left after his defense of 10, but only while he has mana.
 		Rook.TakeDamage(40f);
 		Assert.Equal(RookData.Health - 40f * 0.5f * 0.9f, Rook.Health, 3);
+		float mana = Rook.Mana;
+		Rook.Mana = 0f;
+		Rook.TakeDamage(40f);
+		Assert.Equal(RookData.Health - 18f - 36f, Rook.Health, 3);
+		Rook.Mana = mana;
 
 		// The medal stands Ben up once with half his health; the second fall is for good, and a dead
 		// hero takes no more.

@@ -1783,11 +1783,10 @@ public class CharacterActor: ActorFSM<CharacterState>
 		
 		float distance = Vector3.Distance(p1, p2);
 		
-		// With the example above, distance 2 / radius 1 = 2, so spheres sit at offsets 0 and 1
-		// from p2. Because the loop stops before i reaches divisions, the far end p1 gets no
-		// sphere of its own.
+		// With the example above, distance 2 / radius 1 = 2, so spheres sit at offsets 0, 1 and 2
+		// from p2, the last one on the far end p1.
 		float divisions = distance / m_colliderHit.radius;
-		for ( int i = 0; i < divisions; ++i )
+		for ( int i = 0; i <= divisions; ++i )
 		{
 			Draw draw = new Draw();
 			draw.Position = p2 + m_colliderHit.radius * direction.normalized * i;

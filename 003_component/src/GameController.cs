@@ -579,8 +579,11 @@ public class GameController : BaseController {
                 return;
             }
 
-            // The card is decremented before it takes effect. If no hero is dead, a revive card is
-            // still consumed, because ExecuteRevive returns without acting.
+            // A revive card with no hero dead is not spent. Otherwise the card is decremented before
+            // it takes effect.
+            if (consumable.Type == ConsumableCardType.Variant && !application.Game.Player.Ben10.IsDead && !application.Game.Player.Rook.IsDead) {
+                return;
+            }
             application.Controller.Profile.Data.AddToConsumableAmount(slot.ID, -1);
             ExecuteConsumable(consumable);
             application.Controller.Achievement.Notify(GameEventType.UseConsumable, CharacterType.None, consumable);
@@ -831,8 +834,8 @@ public class GameController : BaseController {
         }
 
         // While one of the pair is dead, its body is kept, and both are destroyed together once
-        // the second falls. Any other enemy killed in that window is not destroyed here.
-        if (m_killedOctagon || m_killedRhomboid) {
+        // the second falls. Any other enemy is destroyed at once.
+        if ((m_killedOctagon && p_enemy == m_DeadOctagon) || (m_killedRhomboid && p_enemy == m_DeadRhomboid)) {
             if (m_killedOctagon && m_killedRhomboid) {
                 Destroy(m_DeadOctagon.gameObject);
                 Destroy(m_DeadRhomboid.gameObject);

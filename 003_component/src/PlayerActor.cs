@@ -605,15 +605,15 @@ public class PlayerActor : CharacterActor, TouchReceiver.IHandler, System.ICompa
     public bool SpendMana(float p_amount)
     {
         if (Mana <= 0) return false;
-        // The alert is checked before the change, so it reflects the mana as it was.
-        CheckManaAlert(-1);
         Mana -= p_amount;
 
         if (Mana < 0) {
         
             Mana = 0;
+            CheckManaAlert();
             return false;
         }
+        CheckManaAlert();
         return true;
     }
 
@@ -621,11 +621,11 @@ public class PlayerActor : CharacterActor, TouchReceiver.IHandler, System.ICompa
     {
         // Fails when full; otherwise the amount is added and capped at MaxMana.
         if (Mana >= MaxMana) return false;
-        CheckManaAlert(1);
         Mana += p_amount;
         if (Mana > MaxMana) {
             Mana = MaxMana;
         }
+        CheckManaAlert();
         return true;
     }
 	
@@ -637,7 +637,7 @@ public class PlayerActor : CharacterActor, TouchReceiver.IHandler, System.ICompa
         CurrentState = CharacterState.CombatIdle;
     }
 
-    void CheckManaAlert(int p_increment)
+    void CheckManaAlert()
     {
         // avoid not initialized UI
         if (application.UI == null)
@@ -645,7 +645,8 @@ public class PlayerActor : CharacterActor, TouchReceiver.IHandler, System.ICompa
             return;
         }
 
-        // Alert threshold is 40 percent of MaxMana, e.g. 40 mana out of 100.
+        // Alert threshold is 40 percent of MaxMana, e.g. 40 mana out of 100, judged on the mana
+        // after the change.
         bool p_alert = Mana <= 0.4 * MaxMana;
 
         if (!m_manaAlert && p_alert)
@@ -653,7 +654,7 @@ public class PlayerActor : CharacterActor, TouchReceiver.IHandler, System.ICompa
             m_manaAlert = true;
             application.UI.Hud.ManaAlert(Type == CharacterType.Rook? CharacterType.Rook : CharacterType.Ben10, m_manaAlert);
         }
-        else if (m_manaAlert && p_increment > 0)
+        else if (m_manaAlert && !p_alert)
         {
             m_manaAlert = false;
             application.UI.Hud.ManaAlert(Type == CharacterType.Rook ? CharacterType.Rook : CharacterType.Ben10, m_manaAlert);

@@ -32,8 +32,8 @@ public class ProjectileView : OmniverseEntity
 		
 		if(p_projectile.GetType() == typeof(ProjectileEntity))
 		{
-			//Free the power after the time out
-			Utils.InvokeLater(10f, ()=>GameEffectPool.instance.FreeEffect<ProjectileEntity>(projectile));
+			//Free the power after the time out; the timer runs on the shot, so freeing it first ends it
+			Utils.InvokeLater(projectile, 10f, ()=>GameEffectPool.instance.FreeEffect<ProjectileEntity>(projectile));
 		}
 		else
 		{

@@ -48,8 +48,8 @@ public class RookActor : PlayerActor
     {
         get
         {
-            // Protection needs mana left, no recovery in progress and an active battle; the damage
-            // reduction itself is applied unconditionally in TakeDamage.
+            // Protection needs mana left, no recovery in progress and an active battle; only then
+            // does TakeDamage apply the damage reduction.
             return Mana > 0 && !Recovering && application.Game.InBattle;
         }
     }
@@ -340,9 +340,9 @@ public class RookActor : PlayerActor
     /// <param name="p_damage"></param>
     public override void TakeDamage(float p_damage)
     {
-        // With the default 0.5 reduction, 40 damage becomes 20; Abs keeps a reduction above 1 from
-        // turning damage into healing.
-        base.TakeDamage(p_damage * System.Math.Abs(1 - ProtoArmorDamageReduction));
+        // While protoarmored, with the default 0.5 reduction, 40 damage becomes 20; Abs keeps a
+        // reduction above 1 from turning damage into healing.
+        base.TakeDamage(ProtoArmored ? p_damage * System.Math.Abs(1 - ProtoArmorDamageReduction) : p_damage);
     }
 
     /// <summary>

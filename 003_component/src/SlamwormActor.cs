@@ -81,10 +81,10 @@ public class SlamwormActor : CharacterActor
 		get
 		{
 			Vector3 center = Vector3.zero;
-			// With no targets this returns the world origin, not the worm's position.
+			// With no targets this returns the worm's own position.
 			if (TargetList.Count <= 0)
 			{
-				return center;
+				return transform.position;
 			}
 
 			center = TargetList[0].position;
@@ -533,9 +533,9 @@ public class SlamwormActor : CharacterActor
 					if (m_acidAttackCheck >= AcidDelay)
 					{
 						m_acidAttackCheck = 0f;
-						// The int overload excludes MaxAcidCount, so a burst spits from
-						// MinAcidCount up to MaxAcidCount minus 1 times.
-						AcidCount = Random.Range(MinAcidCount, MaxAcidCount);
+						// The int overload excludes its maximum, so a burst spits from
+						// MinAcidCount up to MaxAcidCount times.
+						AcidCount = Random.Range(MinAcidCount, MaxAcidCount + 1);
 						SpitRandom(0.4f);
 					}
 				}
