@@ -129,7 +129,8 @@ public class UiTests : EngineTest
 		m_stage.AddChild(pane);
 		MoveTo(150f, 150f);
 		int changes = 0;
-		pane.AddListener(UIEvent.Type.CHANGE, e => changes++);
+		float changedAt = 0f;
+		pane.AddListener(UIEvent.Type.CHANGE, e => { changes++; changedAt = pane.content.y; });
 
 		// A step of 10 pixels, over 200 pixels of content beyond the mask.
 		Input.SetScrollWheel(3f);
@@ -137,6 +138,13 @@ public class UiTests : EngineTest
 		Assert.Equal(10f, pane.scrollY, 4);
 		Assert.Equal(-10f, pane.content.y, 4);
 		Assert.Equal(1, changes);
+
+		// Smoothed, the content eases to its target, settles on it and tells so.
+		pane.smooth = 0.9f;
+		pane.ratioY = 1f;
+		Frames(60);
+		Assert.Equal(1f, pane.ratioY);
+		Assert.Equal(-200f, changedAt);
 	}
 
 	[Fact]

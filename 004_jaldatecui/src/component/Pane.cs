@@ -154,10 +154,13 @@ namespace jaldatec.ui.component
                 this.content.x = Mathf.Lerp(this.content.x, this.m_nextContentX, l_fade);
                 this.content.y = Mathf.Lerp(this.content.y, this.m_nextContentY,l_fade);
                 // CHANGE is sent every frame while either axis is still 1 unit or more from its
-                // target. Easing stops once both are within 1 unit, so the content may stop
-                // slightly short of the target.
+                // target. Once both are within 1 unit, the content takes its target and a last
+                // CHANGE is sent.
                 if (Mathf.Abs(this.m_nextContentX - this.content.x) >= 1) { this.Dispatch(new UIEvent(UIEvent.Type.CHANGE)); return; }
                 if (Mathf.Abs(this.m_nextContentY - this.content.y) >= 1) { this.Dispatch(new UIEvent(UIEvent.Type.CHANGE)); return; }
+                this.content.x = this.m_nextContentX;
+                this.content.y = this.m_nextContentY;
+                this.Dispatch(new UIEvent(UIEvent.Type.CHANGE));
                 this.m_isActive = false;
             }
         }
