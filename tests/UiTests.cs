@@ -148,6 +148,34 @@ public class UiTests : EngineTest
 	}
 
 	[Fact]
+	public void TabStepsToTheNextOfItsGroupInTabIndexOrder()
+	{
+		Frames(1);
+		TabStop(0);
+		InteractiveObject b = TabStop(1);
+		Frames(1);
+
+		// A copy of b, kept inactive, joins the group only when given its index: after b.
+		InteractiveObject c = (InteractiveObject)Object.Instantiate(b);
+		c.gameObject.SetActive(false);
+		m_stage.AddChild(c);
+		c.tabIndex = 2;
+		m_stage.focus = b;
+		Input.SetKey(KeyCode.Tab, true);
+		Frames(1);
+		Assert.Same(c, m_stage.focus);
+	}
+
+	InteractiveObject TabStop(int p_index)
+	{
+		InteractiveObject stop = UI.Instantiate<InteractiveObject>();
+		m_stage.AddChild(stop);
+		stop.tabIndex = p_index;
+		stop.tabGroup = "form";
+		return stop;
+	}
+
+	[Fact]
 	public void TextFieldInputDispatchesChangeThatCanBeDiscardedAndApplyOnEnter()
 	{
 		TextField field = UI.Instantiate<TextField>();

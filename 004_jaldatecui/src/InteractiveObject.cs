@@ -144,9 +144,9 @@ namespace jaldatec.ui
         if( m_tabGroupTable[ m_tabGroup ].Contains( this ) )
           return;
           
-        // The insert position is clamped to the current list length, so a large index appends near
+        // The insert position is clamped to the current list length, so a large index appends at
         // the end. Insertion only happens when the object is not yet a member.
-        m_tabGroupTable[ m_tabGroup ].Insert( Mathf.Clamp( tabIndex, 0, m_tabGroupTable[ m_tabGroup ].Count - 1 ), this );
+        m_tabGroupTable[ m_tabGroup ].Insert( Mathf.Clamp( tabIndex, 0, m_tabGroupTable[ m_tabGroup ].Count ), this );
       }
     }
 
