@@ -26,6 +26,13 @@ public class PartTests : EngineTest
 		Engine.Pause(true);
 		Engine.Pause(false);
 		Engine.Quit();
+		// On iOS an iPad gets the iPad key, any other device the iPhone key.
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		iPhoneSettings.generation = iPhoneGeneration.iPad1Gen;
+		bango.Init();
+		iPhoneSettings.generation = iPhoneGeneration.iPhone;
+		bango.Init();
+		iPhoneSettings.generation = iPhoneGeneration.Unknown;
 		const string agent = "com.bango.android.BangoAgent.";
 		Assert.Equal(new[]
 		{
@@ -38,7 +45,9 @@ public class PartTests : EngineTest
 			agent + "onEvent(BGO_APP_PAGEVIEW, Title, Main)",
 			agent + "onEvent(BGO_APP_IDLE_START)",
 			agent + "onEvent(BGO_APP_IDLE_END)",
-			agent + "onEvent(BGO_APP_SESSION_END)"
+			agent + "onEvent(BGO_APP_SESSION_END)",
+			agent + "onStartSession(null, YOUR_BANGO_IPAD_APP_KEY)",
+			agent + "onStartSession(null, YOUR_BANGO_IPHONE_APP_KEY)"
 		}, AndroidJavaObject.calls.Select(c => c.ToString()));
 	}
 

@@ -82,8 +82,7 @@ public class BangoManager : MonoBehaviour
 			{
 				m_AppKey = "YOUR_BANGO_IPAD_APP_KEY";
 			}
-			// This check runs after the iPad one, so the iPhone key wins whenever both hold.
-			if (iPhoneSettings.generation >= iPhoneGeneration.iPhone)
+			else if (iPhoneSettings.generation >= iPhoneGeneration.iPhone)
 			{
 				m_AppKey = "YOUR_BANGO_IPHONE_APP_KEY";
 			}				
