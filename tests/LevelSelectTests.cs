@@ -113,6 +113,7 @@ public class LevelSelectTests : LevelTest
 		for (int i = 1; i <= 7; i++) Tree(screen, LevelItem("bottom_anchor/level_info/levels/level_" + i));
 		for (int i = 1; i <= 3; i++) Tree(screen, LevelItem("bottom_anchor/final_level/levels/level_" + i));
 		for (int i = 0; i < s_worlds.Length; i++) Tree(screen, "bottom_anchor/little_balls/" + i + "_world:UISprite");
+		foreach (string panel in new[] { "level_info", "final_level" }) screen.transform.FindChild("bottom_anchor/" + panel).GetComponent<TweenPosition>().to = Vector3.up;
 		Program.Set(screen.GetComponent<LevelSelectionScreen>(), "m_worldColors", Enum.GetValues(typeof(WorldID)).Cast<WorldID>().Select(w =>
 			new LevelSelectionScreen.WorldColor { World = w, Key = w.ToString().ToLower(), ID = (int)w + 1, PlanetColor = Color.white }).ToArray());
 		Program.Set(menu, "m_levelSelection", screen.GetComponent<LevelSelectionScreen>());
@@ -284,6 +285,13 @@ public class LevelSelectTests : LevelTest
 		Frames(2);
 		Assert.Equal(p_screen, OmniverseEntity.m_application.UI.MainMenu.CurrentScreen);
 		Assert.Equal(p_world, select.GetCurrentWorld());
+		// The Ship world's panel slides in and the normal one out; every other world the reverse.
+		if (p_screen == MainMenuScreen.Screens.LevelSelection)
+		{
+			Frames(40);
+			Transform panels = OmniverseEntity.m_application.UI.MainMenu.LevelSelection.transform.FindChild("bottom_anchor");
+			Assert.Equal(new[] { p_world != WorldID.Ship, p_world == WorldID.Ship }, new[] { "level_info", "final_level" }.Select(n => panels.FindChild(n).localPosition == Vector3.up));
+		}
 		Assert.Empty(Engine.exceptions);
 	}
 

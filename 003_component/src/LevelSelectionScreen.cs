@@ -205,7 +205,7 @@ public class LevelSelectionScreen : OmniverseEntity {
             m_worldID = p_worldID;
 
         var _finalLevelTween = m_finalLevel.GetComponent<TweenPosition>();
-        var _normalTween = m_levelInfo.GetComponent<TweenPosition>();
+        var _normalTween = m_bottomAnchor.transform.FindChild("level_info").GetComponent<TweenPosition>();
         var _worldName = m_worldName.GetComponent<TweenPosition>();
 
         if (!m_firstTween)
