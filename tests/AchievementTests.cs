@@ -295,10 +295,10 @@ public class AchievementTests : LevelTest
 	[Theory]
 	[InlineData(0, 0)]
 	[InlineData(1, 1)]
-	[InlineData(100, 1)]
-	[InlineData(101, 2)]
-	[InlineData(200, 2)]
-	[InlineData(201, 3)]
+	[InlineData(99, 1)]
+	[InlineData(100, 2)]
+	[InlineData(199, 2)]
+	[InlineData(200, 3)]
 	public void StarsGoByTheLevelsThresholds(int p_score, int p_stars)
 	{
 		Boot();

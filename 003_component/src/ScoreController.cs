@@ -42,9 +42,8 @@ public class ScoreController : BaseController
     #region Public Methods
 
     /// <summary>
-    /// Returns 0 to 3. Scores are compared with strict greater-than, so a score equal to
-    /// ThreeStarsScore rates only two stars; e.g. with TwoStarsScore 100 and ThreeStarsScore 200,
-    /// 200 gives 2 and 201 gives 3.
+    /// Returns 0 to 3. A score equal to a threshold reaches it, as on the end game screen; e.g.
+    /// with TwoStarsScore 100 and ThreeStarsScore 200, 199 gives 2 and 200 gives 3.
     /// </summary>
     public int GetStars(LevelID p_level)
     {
@@ -57,11 +56,11 @@ public class ScoreController : BaseController
 
             var score = application.Controller.Profile.Data.GetLevelScore(p_level);
 
-            if (score > level.ThreeStarsScore) {
+            if (score >= level.ThreeStarsScore) {
                 return 3;
             }
 
-            if (score > level.TwoStarsScore) {
+            if (score >= level.TwoStarsScore) {
                 return 2;
             }
 
