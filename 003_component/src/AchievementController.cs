@@ -442,7 +442,7 @@ public class AchievementController : BaseController
         {
             const float CONV_PERCENT = 100.0f;
             // Progress is reported as a percentage. For example, Step 3 of Total 4 gives 75.
-            float percentCompleted = achievement.Step / achievement.Total * CONV_PERCENT;
+            float percentCompleted = (float)achievement.Step / achievement.Total * CONV_PERCENT;
             
             // Values above 100 or below 0 are clamped into the 0–100 range.
             percentCompleted = UnityEngine.Mathf.Clamp( percentCompleted, 0.0f, CONV_PERCENT );
