@@ -200,6 +200,9 @@ public class AchievementTests : LevelTest
 		Assert.Equal(gems + 1, Profile.Money.Gems);
 		Assert.Equal(2, Profile.CurrentMissionBlock);
 		Assert.Empty(Achievements.GetCurrentMissions());
+		// With nothing left to collect the menu's achievements alert stays off.
+		Menu.Show(true);
+		Assert.False(Menu.transform.FindChild("right_anchor/buttons/achievements/alert").gameObject.activeSelf);
 		Assert.Empty(Engine.exceptions);
 	}
 

@@ -443,10 +443,14 @@ public class MenuTests : LevelTest
 		Frames(2);
 		TitleScreen title = m_menu.Title;
 
+		// A double tap: the second ask for the screen being opened leaves its show alone.
+		m_menu.SendMessage("OnDeckSetupClick");
+		Frames(2);
 		m_menu.SendMessage("OnDeckSetupClick");
 		Frames(16);
 		Assert.True(title == null);
 		Assert.Equal(MainMenuScreen.Screens.DeckSetup, m_menu.CurrentScreen);
+		Assert.False(Shown(m_menu.DeckSetup, "content/stats"));
 		Assert.Equal(MainMenuScreen.Screens.Title, m_menu.LastScreen);
 		Assert.True(Shown(m_menu, "screen/header"));
 		Assert.True(Shown(m_menu, "top_left_anchor/back"));

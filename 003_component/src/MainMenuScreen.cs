@@ -535,17 +535,16 @@ public class MainMenuScreen : OmniverseEntity
 	/// </summary>
 	public void ChangeScreenWithParams(Screens p_screen, params object[] p_params)
 	{
-		// Cancel any pending ShowScreen before anything else. Without this, a quick second switch
-		// would let the earlier timer call Show on the newer screen before its half-second delay.
-		CancelInvoke("ShowScreen");
         m_screen.gameObject.SetActive(true);
 		// Asking for the screen already shown is a no-op. The screen panel is still reactivated
-		// first, and any pending ShowScreen has already been cancelled, so that screen's delayed
-		// Show call will not run.
+		// first, and a pending ShowScreen for that screen is left to run.
 		if (p_screen == CurrentScreen)
 		{
 			return;
 		}
+		// Cancel any pending ShowScreen. Without this, a quick second switch would let the earlier
+		// timer call Show on the newer screen before its half-second delay.
+		CancelInvoke("ShowScreen");
 		
 
 		bool hasAnimation = false;
@@ -1118,7 +1117,7 @@ public class MainMenuScreen : OmniverseEntity
    private void CheckMissions()
    {
        var missions = application.Controller.Achievement.GetCurrentMissions();
-       bool missionsCompletes = true;
+       bool missionsCompletes = missions.Count > 0;
 	
       foreach(var mission in missions)
       {
@@ -1128,8 +1127,8 @@ public class MainMenuScreen : OmniverseEntity
     	 }
        }
        
-       // The achievements alert lights only when every current mission is complete. With no
-       // missions the list is empty, so it lights as well.
+       // The achievements alert lights only when there are current missions and every one of them
+       // is complete.
        if (missionsCompletes)
        {
            var achIcon = m_achievementsBtn.transform.FindChild("alert").gameObject; 
