@@ -240,6 +240,14 @@ public class AchievementTests : LevelTest
 		}
 		Assert.Equal(new[] { "SLOTNAME_BENATTACKSLOT_2", "SLOTNAME_ROOKATTACKSLOT_2", "SLOTNAME_CONSUMABLESLOT_2", "SLOTNAME_ALIENSLOT_2", "ALIENNAME_XLR8" }, shown);
 		Assert.Equal("XLR8 1", Modals.ItemUnlocked.transform.FindChild("content/image").GetComponent<UISprite>().spriteName);
+		// Shown again within half a second of a hide, by either overload, it stays up.
+		foreach (System.Action show in new System.Action[] { () => Modals.ItemUnlocked.Show(xlr8, "again"), () => Modals.ItemUnlocked.Show(false, "again") })
+		{
+			Modals.ItemUnlocked.Hide();
+			show();
+			Seconds(1f);
+			Assert.True(Modals.ItemUnlocked.gameObject.activeSelf);
+		}
 		Assert.Empty(Engine.exceptions);
 	}
 	[Fact]

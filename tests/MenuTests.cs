@@ -650,6 +650,12 @@ public class MenuTests : LevelTest
 		Assert.True(closed);
 		Frames(16);
 		Assert.False(generic.gameObject.activeSelf);
+		// Shown again within half a second of a hide, as on CloseModal, it stays up.
+		m_modals.ShowGenericModal("hello", (int)ModalGeneric.ModalPosition.TopLeft);
+		generic.Hide();
+		m_modals.ShowGenericModal("next", (int)ModalGeneric.ModalPosition.TopLeft);
+		Frames(16);
+		Assert.True(generic.gameObject.activeSelf);
 
 		m_modals.ShowNewItem("card_xlr8", GameCardType.Collectable, 3);
 		NewItemModal item = m_modals.NewItem;

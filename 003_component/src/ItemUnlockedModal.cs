@@ -107,6 +107,7 @@ public class ItemUnlockedModal : OmniverseEntity
         transform.FindChild("voice").GetComponent<PlaySoundAction>().Run();
 
         m_pos.Play(true);
+        CancelInvoke("Deactivate");
         CancelInvoke("Hide");
         // Auto-hides after seven seconds. The earlier pending Hide is cancelled so repeat unlocks
         // restart the timer.
@@ -166,6 +167,7 @@ public class ItemUnlockedModal : OmniverseEntity
 
         m_pos.Play(true);
         transform.FindChild("voice").GetComponent<PlaySoundAction>().Run();
+        CancelInvoke("Deactivate");
         CancelInvoke("Hide");
         Invoke("Hide", 7.0f);
     }

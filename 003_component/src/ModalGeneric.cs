@@ -158,6 +158,7 @@ public class ModalGeneric : OmniverseEntity
 
         m_alpha.Play(true);
 
+        CancelInvoke("Deactivate");
         CancelInvoke("Hide");
         // A fade-out time of 0 means no automatic hide, and the modal stays until closed. Any
         // earlier timer is still cancelled.
