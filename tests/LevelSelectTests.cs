@@ -398,7 +398,7 @@ public class LevelSelectTests : LevelTest
 	[Fact]
 	public void TheEndOfALevelCountsTheScoreUpWithItsStarsAndGoesOn()
 	{
-		StartLevel();
+		StartLevel(p => p.PlayTime = 1000);
 		EndGamePrefab(Menu, Modals);
 		Game.Score = 150;
 		Game.GameWin();
@@ -409,6 +409,9 @@ public class LevelSelectTests : LevelTest
 		Assert.Equal(new[] { true, true, false }, new[] { 1, 2, 3 }.Select(i => end.FindChild("level_complete/_screen1/center_anchor/star_particle_0" + i).gameObject.activeSelf));
 		Assert.Equal(150, Profile.GetLevelScore(LevelID.Forest2_2));
 		Assert.Equal(2, App.Controller.Profile.Score.GetStars(LevelID.Forest2_2));
+		// The autosave, 13 seconds in, adds the time played in the level to the saved play time.
+		Seconds(4f);
+		Assert.InRange(Profile.PlayTime, 1013.0, 1000.0 + Time.time);
 
 		end.SendMessage("OnReplayClick");
 		Assert.Equal(Level, TargetLevel.Target);

@@ -599,21 +599,23 @@ public class ShopTests : EngineTest
 		});
 		OmniverseProfileController controller = App.Controller.Profile;
 
+		// Paid for half way, the queue leaves none of its time to the next research.
+		Assert.Equal(PurchaseError.Success, controller.AddToResearchQueue(CorruptedDataType.Silver, Currency.Credit));
+		Frames(30, 1f);
+		Assert.Equal(PurchaseError.Success, controller.PayToCompleteAllResearchs(Currency.Gem));
+		Assert.Contains(CharacterType.FourArms, Profile.AlienForms);
+		Assert.Equal(100 - 90, Profile.Money.Gems);
+		Assert.Equal(2000, Profile.Money.Credits);
+
 		Assert.Equal(PurchaseError.Success, controller.AddToResearchQueue(CorruptedDataType.Gold, Currency.Credit));
 		Assert.Equal(new GameCard[] { m_heatblast }, Profile.ResearchQueue);
-		Assert.Equal(1500, Profile.Money.Credits);
+		Assert.Equal(500, Profile.Money.Credits);
 		Assert.Equal(0, Profile.GetCorruptedData(CorruptedDataType.Gold));
 		Frames(59, 1f);
 		Assert.DoesNotContain(CharacterType.Heatblast, Profile.AlienForms);
 		Frames(2, 1f);
 		Assert.Contains(CharacterType.Heatblast, Profile.AlienForms);
 		Assert.Empty(Profile.ResearchQueue);
-
-		Assert.Equal(PurchaseError.Success, controller.AddToResearchQueue(CorruptedDataType.Silver, Currency.Credit));
-		Assert.Equal(PurchaseError.Success, controller.PayToCompleteCurrentResearch(Currency.Gem));
-		Assert.Contains(CharacterType.FourArms, Profile.AlienForms);
-		Assert.Equal(100 - 90, Profile.Money.Gems);
-		Assert.Equal(500, Profile.Money.Credits);
 
 		m_magnet.CorruptedDataFamily = CorruptedDataType.Gold;
 		Profile.AddToCorruptedData(CorruptedDataType.Gold);

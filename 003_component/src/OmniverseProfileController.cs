@@ -292,10 +292,9 @@ public class OmniverseProfileController : OmniverseEntity
 				return;
 			}
 
+			// The time played since the last save (or since this scene started) is added.
+			Data.PlayTime += m_timer;
 			m_timer = 0f;
-			// Net effect: PlayTime becomes Time.time. For example, PlayTime 100 and Time.time 250
-			// give 100 + (250 - 100) = 250.
-			Data.PlayTime += Time.time - Data.PlayTime;
 			SaveProfile();
 			m_shouldSave = false;
 		}
@@ -1035,6 +1034,7 @@ public class OmniverseProfileController : OmniverseEntity
 			CompleteResearch(researchedCard);
 		}
 		Data.ResearchQueue.Clear();
+		Data.ResearchTimer = 0.0;
 
 		SpendMoney(price, p_currency);
 		
