@@ -452,7 +452,15 @@ public class ShopTests : EngineTest
 		Assert.Equal("4,99 €", Get<UILabel>(gems, "items/slot_1/price").text);
 		Assert.Equal("600", Get<UILabel>(gems, "items/slot_1/total").text);
 
+		// A second tap while the store is taking the purchase (its handler put before the game's)
+		// is dropped, so the purchase gets its one answer.
+		OmniverseGoogleIAB billing = OmniversePurchaseController.Instance.GetComponent<OmniverseGoogleIAB>();
+		Action<GooglePurchase> tap = p => gems.transform.FindChild("items/slot_1").SendMessage("BuyClick");
+		billing.enabled = false;
+		GoogleIABManager.purchaseSucceededEvent += tap;
+		billing.enabled = true;
 		gems.transform.FindChild("items/slot_1").SendMessage("BuyClick");
+		GoogleIABManager.purchaseSucceededEvent -= tap;
 		Frames(2);
 		Assert.Equal(11 + 600, Profile.Money.Gems);
 		Assert.Equal(600, Profile.GemsPurchased);

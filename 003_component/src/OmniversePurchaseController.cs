@@ -108,8 +108,10 @@ public class OmniversePurchaseController : OmniverseEntity
 	
 	public void Buy(string p_productID, int p_quantity = 1)
     {
-		// Only one purchase at a time; a second Buy while this flag is set is dropped silently.
+		// Only one purchase at a time; a second Buy while this flag is set is dropped silently. The
+		// flag is set before the store is called, since its answer (which clears it) may come at once.
 		if(this.m_isPurchasing) return;
+		this.m_isPurchasing = true;
 
 		this.m_currentProduct = p_productID;
         Debug.Log("Buying: " + p_productID + " Quantity: " + p_quantity);
