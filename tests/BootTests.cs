@@ -256,7 +256,7 @@ public class BootTests : EngineTest
 	}
 
 	[Fact]
-	public void ProfileLoaderReportsNotLoggedInWhenThePageIsSilentAndWhenTheServiceHasNoAddress()
+	public void ProfileLoaderReportsNotLoggedInWhenThePageIsSilentOrGivesNoAUTHpassAndWhenTheServiceHasNoAddress()
 	{
 		Boot();
 		List<bool> reports = new List<bool>();
@@ -271,17 +271,26 @@ public class BootTests : EngineTest
 		Frames(40);
 		Assert.Equal(new[] { false }, reports);
 
-		Frames(120);
-		ProfileLoader.Instance.LoadProfile();
+		// The page's cookies (a value may end in '=' padding), first with the service at an address
+		// but no AUTHpass, then with all three and no address: neither time is the profile fetched.
 		GameObject page = GameObject.Find("ProfileController");
-		page.SendMessage("LoginCheckResult", "LOGGED");
-		page.SendMessage("AuthorizationCheckResult", "AUTHORIZED");
-		page.SendMessage("TEGidResult", "TEGid=teg");
-		page.SendMessage("AuthIdResult", "authid=id");
-		page.SendMessage("AuthPassResult", "authpass=pass");
-		Frames(3);
-		Assert.Equal(new[] { false, false }, reports);
-		Assert.Equal("teg", ProfileController.TEGid);
+		string service = System.IO.Path.GetTempFileName();
+		System.IO.File.WriteAllText(service, "{\"version\":2,\"data\":" + JsonMapper.ToJson(OmniverseEntity.m_application.Controller.Profile.Data) + "}");
+		foreach (string address in new[] { new System.Uri(service).AbsoluteUri, "" })
+		{
+			Singleton<GameConfiguration>.Instance.LoadFromXml("<server-configuration><server-base-address>" + address + "</server-base-address></server-configuration>");
+			Frames(160);
+			ProfileLoader.Instance.LoadProfile();
+			page.SendMessage("LoginCheckResult", "LOGGED");
+			page.SendMessage("AuthorizationCheckResult", "AUTHORIZED");
+			page.SendMessage("TEGidResult", "TEGid=dGVnMQ==");
+			page.SendMessage("AuthIdResult", "authid=id");
+			page.SendMessage("AuthPassResult", address == "" ? "authpass=pass" : "authpass=");
+			Frames(3);
+		}
+		System.IO.File.Delete(service);
+		Assert.Equal(new[] { false, false, false }, reports);
+		Assert.Equal("dGVnMQ==", ProfileController.TEGid);
 		Assert.False(ProfileController.IsLogged);
 		Assert.Empty(Engine.exceptions);
 	}

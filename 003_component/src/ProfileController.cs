@@ -511,14 +511,14 @@ public class ProfileController : OmniverseEntity
     #region Result Callback
 
     /// <summary>
-    /// Returns the text after the first '='. For "TEGid=abc=1" that is "abc", and anything after a
-    /// second '=' is lost. Text with no '=' is returned unchanged.
+    /// Returns all the text after the first '='. For "TEGid=abc=1" that is "abc=1". Text with no
+    /// '=' is returned unchanged.
     /// </summary>
     private string ParseJSResult(string p_data)
     {
         if (!string.IsNullOrEmpty(p_data))
         {
-            string[] tokens = p_data.Split(new char[] { '=' });
+            string[] tokens = p_data.Split(new char[] { '=' }, 2);
             if (tokens.Length > 1)
             {
                 return tokens[1];

@@ -103,8 +103,8 @@ public class ProfileLoader : OmniverseEntity
     {
         ProfileController.Instance.onAuthPassReceived -= AuthPassReceived;
 
-        // AUTHPass is not required here, although IsLogged requires it.
-        if (!string.IsNullOrEmpty(ProfileController.TEGid) && !string.IsNullOrEmpty(ProfileController.AUTHid))
+        // All three cookies are required, as IsLogged requires them.
+        if (!string.IsNullOrEmpty(ProfileController.TEGid) && !string.IsNullOrEmpty(ProfileController.AUTHid) && !string.IsNullOrEmpty(ProfileController.AUTHPass))
         {
             StartCoroutine(LoadPlayerProfile());
         }
