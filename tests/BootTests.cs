@@ -41,13 +41,18 @@ public class BootTests : EngineTest
 		AssertWoke("comic_intro");
 		Assert.True(OmniverseEntity.m_application.GetComponent<TransitionController>().enabled);
 
+		// A copy of the NGUI fade without its sprite removes itself and leaves the fade to the scene's.
+		Engine.sceneLoader += p_scene => new GameObject("copy").AddComponent<TransitionControllerNGUI>();
 		OmniverseEntity.m_application.LoadLevel("forest_2.3", false);
 		Frames(2);
 		AssertWoke("forest_2.3");
 		Assert.Equal(1, OmniverseEntity.m_application.Controller.Game.XpMultiplier);
 		// A level fades in with the NGUI fade and switches the other one off.
 		Assert.False(OmniverseEntity.m_application.GetComponent<TransitionController>().enabled);
-		Assert.True(OmniverseEntity.m_application.GetComponentInChildren<UISprite>().enabled);
+		UISprite fade = OmniverseEntity.m_application.GetComponentInChildren<UISprite>();
+		Assert.True(fade.enabled);
+		Frames(31);
+		Assert.False(fade.enabled);
 		Assert.Empty(Engine.exceptions);
 	}
 

@@ -27,9 +27,9 @@ public class TransitionControllerNGUI : MonoBehaviour {
 	void Awake () {
 		m_sprite = GetComponent<UISprite>();
 		if(!m_sprite) {
-			// Without a sprite the component removes itself, though instance is still set to it
-			// below.
+			// Without a sprite the component removes itself and does not become the instance.
 			Destroy(this);
+			return;
 		}
 		m_lastFadeState = m_fadeState = FadeType.None;
 		instance = this;
