@@ -15,14 +15,22 @@ public class RoomTests : LevelTest
 	public void BothHeroesInARoomLockItsDoorsRunItsWaveAndItsEndOpensThemForExploring()
 	{
 		StartLevel();
-		RoomEntity room = BuildRoom(GameModes.Battle, p_mode => Wave(p_mode, "wave_1", true, 1));
+		jaldatec.component.AnimationScriptEvent sign = null;
+		RoomEntity room = BuildRoom(GameModes.Battle, p_mode =>
+		{
+			Wave(p_mode, "wave_1", true, 1);
+			sign = Add<jaldatec.component.AnimationScriptEvent>(p_mode.transform.parent.gameObject, "door_south/sign");
+		});
 		WaveAction wave = room.GetComponentInChildren<WaveAction>();
 		Frames(2);
 		Assert.Empty(Engine.exceptions);
 		Assert.Contains(room.GetComponent<RandomSelectionAction>(), room.transform.parent.GetComponent<SceneTrigger>().ActionList);
 		Assert.False(room.Doors[0].BlockingCollider.enabled);
+		// The animation events of the room and its doors are off until the heroes come in.
+		Assert.False(sign.enabled);
 
 		EnterRoom();
+		Assert.True(sign.enabled);
 		Assert.Same(room, Trigger.CurrentRoom);
 		Assert.Equal(GameModes.Battle, View.GameMode);
 		foreach (DoorEntity door in room.Doors) Assert.True(door.BlockingCollider.enabled);
@@ -115,12 +123,16 @@ public class RoomTests : LevelTest
 	public void AfterTheBossWaveTheChestShowsAndTheHerosActionOpensItDropsItsLootAndEndsTheRoom()
 	{
 		StartLevel();
+		CharacterActor queen = NewActor<CharacterActor>("AntQueen", CharacterType.AntQueen, Ben10Layer.EnemyLayer, EnemyData, EnemyAttack);
+		queen.gameObject.AddComponent<Agent>();
+		Library.Characters[(int)CharacterType.AntQueen - 1] = queen;
 		Chest chest = null;
 		WaveAction wave = null;
 		Counted left = null;
 		RoomEntity room = BuildRoom(GameModes.Boss, p_mode =>
 		{
 			wave = Wave(p_mode, "wave_1", true, 1);
+			wave.transform.FindChild("spawn_0").GetComponent<SpawnAction>().Type = CharacterType.AntQueen;
 			Add<RewardAction>(p_mode.gameObject, "reward");
 			chest = BuildChest(p_mode.gameObject);
 			p_mode.LeaveModeActionList.Add(left = Add<Counted>(p_mode.gameObject, "left"));
@@ -129,6 +141,9 @@ public class RoomTests : LevelTest
 		Assert.False(chest.gameObject.activeSelf);
 		EnterRoom();
 		Seconds(1.2f);
+		// The boss has the boss bar alone: its enemy bar is gone.
+		Assert.Same(wave.Enemies[0], Hud.BossHp.Target);
+		Assert.Single(Hud.GetComponentsInChildren<HUDHpBar>(), p_bar => p_bar.Target == wave.Enemies[0]);
 		wave.Enemies[0].Health = 0f;
 		Seconds(1f);
 		Assert.True(chest.gameObject.activeInHierarchy);
@@ -156,6 +171,8 @@ public class RoomTests : LevelTest
 		Chest chest = null;
 		BuildRoom(GameModes.Treasure, p_mode => chest = BuildChest(p_mode.gameObject));
 		Frames(2);
+		// An empty entry before the room's end is passed over.
+		chest.CompleteActionList.Insert(0, null);
 		EnterRoom();
 		Frames(2);
 		Ben.SetPosition(chest.transform.position + new Vector3(0f, 0f, -1.4f));
@@ -165,6 +182,8 @@ public class RoomTests : LevelTest
 		Seconds(2f);
 		Assert.True(chest.transform.FindChild("Dummy_Chest").gameObject.activeSelf);
 		Assert.Equal(3, View.Item.GetComponentsInChildren<GameItem>().Length);
+		Assert.Equal(GameModes.Exploration, View.GameMode);
+		Assert.Null(chest.GetComponent<Chest>());
 		Assert.Empty(Engine.exceptions);
 	}
 
@@ -432,8 +451,12 @@ public class RoomTests : LevelTest
 		show.Active = true;
 		PlaySoundAction sound = Add<PlaySoundAction>(level, "gate/sound");
 		sound.Sound = gong;
+		// A random sound of no chance never plays.
+		PlayRandomSoundAction hush = Add<PlayRandomSoundAction>(level, "gate/hush");
+		hush.SoundList = new List<AudioClip> { new AudioClip { name = "hush" } };
+		hush.PlayChance = 0f;
 		gate.EnterActionList = new List<GameAction> { show };
-		gate.ExitActionList = new List<GameAction> { sound };
+		gate.ExitActionList = new List<GameAction> { sound, hush };
 		gate.StayActionList = new List<GameAction>();
 
 		// The E key stops the fan and breaks the crate half a second later, once.
@@ -480,6 +503,7 @@ public class RoomTests : LevelTest
 		Ben.MoveTarget = Vector3.zero;
 		Seconds(2f);
 		Assert.Contains(gong, Effects.audio.oneShots);
+		Assert.DoesNotContain(hush.SoundList[0], Effects.audio.oneShots);
 
 		Input.SetKey(KeyCode.E, true);
 		Frames(1);
@@ -553,6 +577,10 @@ public class RoomTests : LevelTest
 		if (p_wrongCrystal) Act(puzzle.PuzzleList[1]);
 		else Seconds(3.2f);
 		Assert.True(puzzle.animation.IsPlaying("failure"));
+		// The failure stops the room timer.
+		float left = Trigger.CurrentTime;
+		Seconds(0.5f);
+		Assert.Equal(left, Trigger.CurrentTime);
 		Assert.All(puzzle.PuzzleList, p_crystal => Assert.False(p_crystal.IsEnabled()));
 		Assert.Equal(score, Game.Score);
 		Assert.Equal(GameModes.Exploration, View.GameMode);

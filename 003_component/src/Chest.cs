@@ -155,12 +155,11 @@ public class Chest : ActionEntity
         // Complete actions
         foreach (GameAction da in CompleteActionList)
         {
-            // A null entry stops the loop and skips everything after it, including removing this
-            // component.
+            // A null entry is skipped with a warning.
             if (da == null)
             {
                 Debug.LogWarning(name + "> CompleteActionList has an empty value.");
-                return;
+                continue;
             }
 
             da.Run();

@@ -79,6 +79,7 @@ public class CrystalPuzzle : GamePuzzle
 		base.OnFail();
 		
 		animation.Play("failure");
+		application.Game.Trigger.StopTimer();
 	}
 
 	public override void OnSuccess()

@@ -47,9 +47,8 @@ public class PlayRandomSoundAction : PlaySoundAction
 			return;
 		}
 		
-		// Chance is rolled only strictly between 0 and 1; a value of 0 or less, or 1 or more,
-		// always plays.
-		if (PlayChance > 0 && PlayChance < 1)
+		// Chance is rolled below 1; a value of 0 or less never plays, 1 or more always plays.
+		if (PlayChance < 1)
 		{
 			if (PlayChance <= Random.Range(0f, 1f))
 			{

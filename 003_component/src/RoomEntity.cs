@@ -458,7 +458,8 @@ public class RoomEntity : OmniverseEntity
 		// Disabling saves each event's previous enabled flag, then turns it off. Enabling restores
 		// only events that have a saved state, so events added after the disable are left as they
 		// are. Two disables in a row overwrite the saved flags with false.
-		foreach (AnimationScriptEvent evaluator in Utils.GetComponentsInChildrenIncludeDisabled<AnimationScriptEvent>(gameObject))
+		List<AnimationScriptEvent> roomEvents = Utils.GetComponentsInChildrenIncludeDisabled<AnimationScriptEvent>(gameObject);
+		foreach (AnimationScriptEvent evaluator in roomEvents)
 		{
 			if (p_enable && m_animationEventSavedState.ContainsKey(evaluator))
 			{
@@ -472,11 +473,12 @@ public class RoomEntity : OmniverseEntity
 		}
 
 		// Door children are covered separately, since the doors need not sit under this room in
-		// the hierarchy.
+		// the hierarchy; those that do were covered above.
 		foreach (DoorEntity Door in Doors)
 		{
 			foreach (AnimationScriptEvent evaluator in Utils.GetComponentsInChildrenIncludeDisabled<AnimationScriptEvent>(Door.gameObject))
 			{
+				if (roomEvents.Contains(evaluator)) continue;
 				if (p_enable && m_animationEventSavedState.ContainsKey(evaluator))
 				{
 					evaluator.enabled = m_animationEventSavedState[evaluator];
