@@ -98,18 +98,9 @@ using System.Collections.Generic;
                         m_bossHpBar.Target = actor;
                         m_bossHpBar.Show(HUDHpBar.Character.Boss);
 
-                        // Removing and destroying the actor's normal enemy bar avoids showing two
-                        // bars for the same boss; break is needed because the list is changed while
-                        // iterating.
-                        foreach (HUDHpBar h in application.UI.EnemyBars)
-                        {
-                            if(h.Target == actor)
-                            {
-                                application.UI.EnemyBars.Remove(h);
-                                Destroy(h.gameObject);
-                                break;
-                            }
-                        }
+                        // Removing the actor's normal enemy bar avoids showing two bars for the
+                        // same boss.
+                        application.UI.RemoveEnemyBar(actor);
                     }
                 }
                 if(this.enabled && EnemiesStartDisabled)
