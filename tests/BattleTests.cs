@@ -59,6 +59,7 @@ public class BattleTests : LevelTest
 		// A tap on Rook gives him the focus: he takes the touches, Ben follows, the HUD shows it.
 		Tap(ScreenOf(Rook.transform.position + Vector3.up));
 		Assert.Same(Rook, Player.Focus);
+		Assert.Same(Rook, Rook.TouchCollider.Actor);
 		Assert.True(Rook.GetComponent<TouchReceiver>().enabled);
 		Assert.False(Ben.GetComponent<TouchReceiver>().enabled);
 		Assert.True(Ben.GetComponent<FollowCharacterBehaviour>().enabled);

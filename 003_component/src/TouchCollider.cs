@@ -14,7 +14,7 @@ public class TouchCollider : OmniverseEntity {
 			// Walks up from itself, checking only objects on ActorLayer; result is cached once
 			// found.
 			for(Transform k_temp=transform; k_temp!=null; k_temp = k_temp.parent) {
-				if((k_temp.gameObject.layer & ActorLayer) != 0) {
+				if(((1 << k_temp.gameObject.layer) & ActorLayer) != 0) {
 					m_actor = k_temp.GetComponent<CharacterActor>();
 					if(m_actor) { return m_actor; }
 				}
