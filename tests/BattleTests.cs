@@ -281,9 +281,11 @@ public class BattleTests : LevelTest
 		Assert.Equal(2f * BenData.Defense, Ben.Defense, 3);
 		Assert.Equal(2f * RookData.Defense, Rook.Defense, 3);
 
-		// An empty slot spends nothing.
+		// An empty slot spends nothing, and its button stays off when the HUD is filled again.
 		Press(KeyCode.E);
 		Assert.Equal(0, Profile.GetConsumableAmount(ConsumableID.Revive));
+		Hud.UpdateHUD();
+		Assert.False(items.FindChild("item_3/button").GetComponent<UIButton>().isEnabled);
 		Assert.Empty(Engine.exceptions);
 	}
 

@@ -73,9 +73,8 @@ public class HUDConsumable : OmniverseEntity
 		{
 			m_content.spriteName = p_card.Sprite;
 			m_amountTxt.text = m_amount+"";
+			m_button.isEnabled = true;
 		}
-
-		m_button.isEnabled = true;
 	}
 
 	public void Empty()
