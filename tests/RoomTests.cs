@@ -719,6 +719,21 @@ public class RoomTests : LevelTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	[Theory]
+	[InlineData(GameModes.Battle)]
+	[InlineData(GameModes.Boss)]
+	public void AFightingModeWithNoWavesStillReadiesItsRoom(GameModes p_mode)
+	{
+		StartLevel();
+		RoomEntity room = BuildRoom(p_mode, p_trigger => { });
+		Frames(2);
+		EnterRoom();
+		Frames(2);
+		Assert.Equal(p_mode, View.GameMode);
+		foreach (DoorEntity door in room.Doors) Assert.True(door.BlockingCollider.enabled);
+		Assert.Empty(Engine.exceptions);
+	}
+
 	[Fact]
 	public void AnEnemyFallenFarBelowTheHeroDiesAndTheWaveEnds()
 	{

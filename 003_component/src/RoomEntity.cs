@@ -245,7 +245,7 @@ public class RoomEntity : OmniverseEntity
 			{
 			case GameModes.Battle:
 				List<WaveAction> waves = new List<WaveAction>( gameMode.GetComponentsInChildren<WaveAction>() );
-				if ( null != waves )
+				if ( waves.Count > 0 )
 				{
 					ConnectWaves( waves );
 	
@@ -294,7 +294,7 @@ public class RoomEntity : OmniverseEntity
 			case GameModes.Challenge:
 			case GameModes.Boss:
 				List<WaveAction> wavesBoss = new List<WaveAction>( gameMode.GetComponentsInChildren<WaveAction>() );
-				if ( null != wavesBoss )
+				if ( wavesBoss.Count > 0 )
 				{
 					ConnectWaves( wavesBoss );
 
