@@ -115,6 +115,13 @@ public class UiTests : EngineTest
 		slider.ratio = 1f;
 		Frames(60);
 		Assert.Equal(1f, slider.ratio);
+
+		// Turned horizontal, the slider is 100 x 20 and its slide, 25 long, spans its height.
+		slider.direction = Slider.Direction.HORIZONTAL;
+		Rect slide = slider.GetChildByName("slide").rect;
+		Assert.Equal(new Vector2(25f, 20f), new Vector2(slide.width, slide.height));
+		Frames(60);
+		Assert.Equal(1f, slider.ratio);
 	}
 
 	[Fact]
